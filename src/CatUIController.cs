@@ -50,8 +50,8 @@ public class CatUIController : MonoBehaviour {
         SetHUDEnabled(true);
         status = CatHUDStatus.main;
         // The work button is shown and usable only when the slot state is 1.
-        work.interactable = (actualSlot.meta.getState == 1);
-        work.gameObject.SetActive(actualSlot.meta.getState == 1);
+        work.interactable = ((int)actualSlot.meta.getState == 1);
+        work.gameObject.SetActive((int)actualSlot.meta.getState == 1);
         handCursor.enabled = false;
         spongeCursor.enabled = false;
         foodCursor.enabled = false;
@@ -133,15 +133,15 @@ public class CatUIController : MonoBehaviour {
         MelvovexAudio.WEvent("cat_ronron_stop");
         // Cure only when the finished minigame matches the slot's current need, compared as int
         // against getState. Otherwise the reward below is still paid.
-        if((int)typeFinished == actualSlot.meta.getState) {
+        if((int)typeFinished == (int)actualSlot.meta.getState) {
             actualSlot.meta.nextSickPref.SetValue(-1L);
             actualSlot.meta.nextSickStatePref.SetValue(-1);
             actualSlot.meta.SetIdle();
             GeneralStats.firstCatCared.SetValue(true);
         }
 
-        work.interactable = (actualSlot.meta.getState == 1);
-        work.gameObject.SetActive(actualSlot.meta.getState == 1);
+        work.interactable = ((int)actualSlot.meta.getState == 1);
+        work.gameObject.SetActive((int)actualSlot.meta.getState == 1);
         // This resets status to main, re-shows the HUD and hides all cursors, so the work button
         // lines above get set again with the same values.
         PrepareForCat(actualCat, actualSlot);

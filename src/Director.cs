@@ -105,8 +105,8 @@ public class Director : MonoBehaviour
         Localization.Initialize();
         StaticAnalytics.Initialize();
         GameControl.instance.Initialize();
-        WoloAudio.musicVolume = (Options.music.content ? 1f : 0f);
-        WoloAudio.WEvent("app_start", 0f, 1f, 1f);
+        MelvovexAudio.musicVolume = (Options.music.content ? 1f : 0f);
+        MelvovexAudio.WEvent("app_start", 0f, 1f, 1f);
         // Set before notifications and tutorial start, after audio and game control are ready.
         Director.initialized = true;
         NotificationsManager.Initialize();
@@ -180,6 +180,12 @@ public class Director : MonoBehaviour
         // Set every frame so the 60 fps target is reapplied even if something else changes it.
         Application.targetFrameRate = 60;
         RelicSystem.Recheck(false);
+        NotificationsManager.Update(Time.deltaTime);
+    }
+
+    private void OnApplicationPause(bool _pause)
+    {
+        if (_pause) StaticAnalytics.LeftApplication(); else StaticAnalytics.ReturnedApplication();
     }
 
     private void OnApplicationFocus(bool status)

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using DalviriaCore;
 
 public class FishingPopup : Popup
 {
@@ -67,7 +66,7 @@ public class FishingPopup : Popup
 
     public override void Back()
     {
-        WoloAudio.WEvent("button");
+        MelvovexAudio.WEvent("button");
         UIController.UnRegisterCoinsController(canvas);
         UIController.instance.ClosedMenu();
         CoinPool.instance.RestartPool();
@@ -179,7 +178,7 @@ public class FishingPopup : Popup
         // premium currency and 2 for wood. The animation starts from the matching icon's position.
         UIController.instance.coinsController.StartAnim(1, money.gameObject.transform.position, _qty, false, false);
     }
-    public void HardMoney(int qty, bool fished)
+    public void HardMoney(int qty, bool fished = false)
     {
         type = Type.Normal;
         money.color = new Color(1, 1, 1, 0);
@@ -309,7 +308,7 @@ public class FishingPopup : Popup
     {
         if (Belnoren.Publi.ready)
         {
-            WoloAudio.WEvent("button");
+            MelvovexAudio.WEvent("button");
             Belnoren.Publi.ShowRewardedAd(() =>
             {
                 StaticAnalytics.SeenVideo(videoLocation, prevQty);
@@ -335,7 +334,7 @@ public class FishingPopup : Popup
                     // popups already queued.
                     UIController.instance.queue.Insert(0, () =>
                     {
-                        WoloAudio.WEvent("popup");
+                        MelvovexAudio.WEvent("popup");
                         // The doubled popup is opened as RewardLocation.Video. That branch hides
                         // the get-more button, so a doubled reward cannot be doubled again.
                         if (type == Type.Wood) PopupPool.Instance.ReusePopup<FishingPopup>().Wood(qty, RewardLocation.Video);

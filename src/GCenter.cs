@@ -1,7 +1,6 @@
 using UnityEngine;
 using GooglePlayGames.BasicApi;
 using GooglePlayGames;
-using GooglePlayGames.BasicApi.SavedGame;
 using System;
 using UnityEngine.SocialPlatforms;
 using Belnoren;

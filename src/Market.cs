@@ -115,7 +115,7 @@ public class Market : Interface {
 
 
 	public void Exchange() {
-		popupProduct.succesfullBuyAction();
+		popupProduct.succesfullBuyAction.Invoke();
 		popup.SetActive(false);
 	}
 

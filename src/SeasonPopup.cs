@@ -1,5 +1,4 @@
 using System;
-using DG.Tweening;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -229,9 +229,9 @@ public static class StaticAnalytics
     {
         StaticAnalytics_DDNA.BoatUpgrade(_zone, _level, _price);
 
-        // Reaching level 1 in Zone1 also sends a one-off first-upgrade event, besides the normal
+        // Reaching level 1 in the first zone (Sea) also sends a one-off first-upgrade event, besides the normal
         // upgrade event.
-        if(_zone == RelicMeta.Zone.Zone1 && _level == 1)
+        if(_zone == RelicMeta.Zone.Sea && _level == 1)
         {
             StaticAnalytics_DDNA.FirstBoatUpgrade();
         }

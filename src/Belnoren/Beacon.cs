@@ -2,10 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Specials.CSV;
-using Melvovex;
-using Melvovex.Pooling;
-using Pool = Melvovex.Pooling;
 using GameAnalyticsSDK;
 using System.Runtime.CompilerServices;
 

@@ -1,0 +1,106 @@
+using System;
+using Belnoren;
+using UnityEngine;
+
+/// <summary>
+/// The slots where picked-up bottles wait until they can be opened. Each slot saves the second
+/// its bottle is ready at, -1 when empty. Ready bottles blink; the others show a button to open
+/// them at once.
+/// </summary>
+public class BottleSlots : MonoBehaviour {
+	public static BottleSlots instance;
+	/// <summary>
+	/// What the bottle being opened gives; Zone runs it when the player picks the prize.
+	/// </summary>
+	public static Action actionBottle;
+	/// <summary>
+	/// Prizes still in the bottle being opened.
+	/// </summary>
+	public static int prizesLeft;
+
+	/// <summary>
+	/// The popup of a slot (open now for shells).
+	/// </summary>
+	public GameObject popup;
+	public GameObject[] bottles;
+	public GameObject[] buyNowButtons;
+	/// <summary>
+	/// Seconds a bottle waits in its slot.
+	/// </summary>
+	public int waitSeconds = 3600;
+
+	PrefLong[] readyAt;
+	bool[] parpadeo;
+
+	void Awake() {
+		instance = this;
+	}
+
+	/// <summary>
+	/// Loads the slots' saves (made once).
+	/// </summary>
+	public void Initialize() {
+		if (readyAt == null) {
+			readyAt = new PrefLong[bottles.Length];
+			parpadeo = new bool[bottles.Length];
+			for (int i = 0; i < bottles.Length; i++) {
+				readyAt[i] = new PrefLong("bottleSlot" + i, Pref.MergeType.Local, -1L);
+				SaveCentral.AddPref(readyAt[i]);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Shows the bottles kept from before: each in its slot, ready ones blinking.
+	/// </summary>
+	public void CheckOldBottles() {
+		for (int i = 0; i < bottles.Length; i++) bottles[i].SetActive(CheckSlotFull(i));
+		CheckParpadeo();
+		UpdateBuyNowSlotButtons();
+	}
+
+	/// <summary>
+	/// Puts a bottle in the first empty slot; false when all are full.
+	/// </summary>
+	public bool AddBottle() {
+		for (int i = 0; i < bottles.Length; i++) {
+			if (!CheckSlotFull(i)) {
+				readyAt[i].SetValue(Tools.NowSeconds() + waitSeconds);
+				CheckOldBottles();
+				return true;
+			}
+		}
+		return false;
+	}
+
+	public bool CheckSlotFull(int _slot) {
+		return readyAt[_slot].content >= 0;
+	}
+
+	public bool CheckSlotReady(int _slot) {
+		return CheckSlotFull(_slot) && readyAt[_slot].content <= Tools.NowSeconds();
+	}
+
+	/// <summary>
+	/// Seconds until the slot's bottle is ready: 0 once it is, -1 for an empty slot.
+	/// </summary>
+	public long TimeLeftSlot(int _slot) {
+		if (!CheckSlotFull(_slot)) return -1;
+		return Math.Max(0L, readyAt[_slot].content - Tools.NowSeconds());
+	}
+
+	public void CheckParpadeo() {
+		for (int i = 0; i < bottles.Length; i++) parpadeo[i] = CheckSlotReady(i);
+	}
+
+	public void UpdateBuyNowSlotButtons() {
+		for (int i = 0; i < buyNowButtons.Length; i++) buyNowButtons[i].SetActive(CheckSlotFull(i) && !CheckSlotReady(i));
+	}
+
+	void Update() {
+		if (parpadeo == null) return;
+		for (int i = 0; i < bottles.Length; i++) {
+			bottles[i].transform.localScale = Vector3.one * (parpadeo[i] ? Mathf.Lerp(0.9f, 1.1f, Mathf.PingPong(Time.timeSinceLevelLoad * 2f, 1f)) : 1f);
+		}
+	}
+}

@@ -1,0 +1,46 @@
+using UnityEngine;
+
+/// <summary>
+/// The bottle floating on the sea. Tapping it puts it in an empty bottle slot.
+/// </summary>
+public class BottleSystem : MonoBehaviour {
+	public static BottleSystem instance;
+
+	public Transform bottle;
+
+	void Awake() {
+		instance = this;
+	}
+
+	/// <summary>
+	/// World distance from the pointer to the bottle.
+	/// </summary>
+	public float Distance() {
+		return Vector2.Distance(Camera.main.ScreenToWorldPoint(Input.mousePosition), bottle.position);
+	}
+
+	/// <summary>
+	/// Whether the bottle floats inside the camera's view.
+	/// </summary>
+	public bool OnScreen() {
+		Vector3 cam = Camera.main.transform.position;
+		float halfHeight = Camera.main.orthographicSize;
+		float halfWidth = halfHeight * Screen.width / Screen.height;
+		return bottle.gameObject.activeSelf && Mathf.Abs(bottle.position.x - cam.x) <= halfWidth && Mathf.Abs(bottle.position.y - cam.y) <= halfHeight;
+	}
+
+	public void TapBottle() {
+		if (BottleSlots.instance.AddBottle()) bottle.gameObject.SetActive(false);
+	}
+
+	/// <summary>
+	/// Takes the bottle away when no slot is left empty to hold it.
+	/// </summary>
+	public void RefreshState() {
+		bool room = false;
+		for (int i = 0; i < BottleSlots.instance.bottles.Length; i++) {
+			if (!BottleSlots.instance.CheckSlotFull(i)) room = true;
+		}
+		if (!room) bottle.gameObject.SetActive(false);
+	}
+}

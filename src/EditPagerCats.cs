@@ -1,0 +1,5 @@
+/// <summary>
+/// The pages of the cat editor.
+/// </summary>
+public class EditPagerCats : EditPager {
+}

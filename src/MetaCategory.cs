@@ -1,0 +1,7 @@
+/// <summary>
+/// Categories a meta can belong to.
+/// </summary>
+public static class MetaCategory
+{
+    public enum Collection { None }
+}

@@ -1,0 +1,61 @@
+/// <summary>
+/// One of the four seats of a boat. Its number is zone*4 + seat, the form RelicSystem.givenRelics
+/// keeps. catIdPref holds the id of the seated cat, -1 for an empty seat; state holds the cat's
+/// need as a SlotState.
+/// </summary>
+public class SlotMeta
+{
+    public enum SlotState { Idle, Bored, Dirty, Hungry }
+
+    public PrefInt catIdPref;
+    public PrefInt state;
+    public PrefLong nextSickPref;
+    public PrefInt nextSickStatePref;
+    /// <summary>
+    /// The seated cat, read from catIdPref by Refresh.
+    /// </summary>
+    public CatMeta cat;
+    private int number;
+
+    public SlotMeta(int _number, int _catId)
+    {
+        number = _number;
+        catIdPref = new PrefInt("slot" + _number + "_cat", Pref.MergeType.Local, _catId);
+        state = new PrefInt("slot" + _number + "_state", Pref.MergeType.Local, (int)SlotState.Idle);
+        nextSickPref = new PrefLong("slot" + _number + "_nextSick", Pref.MergeType.Local, -1L);
+        nextSickStatePref = new PrefInt("slot" + _number + "_nextSickState", Pref.MergeType.Local, -1);
+    }
+
+    public SlotState getState
+    {
+        get { return (SlotState)state.content; }
+    }
+
+    public void SetIdle()
+    {
+        state.SetValue((int)SlotState.Idle);
+    }
+
+    /// <summary>
+    /// True when one of the relics RelicSystem has handed out waits at this seat.
+    /// </summary>
+    public bool hasRelic
+    {
+        get
+        {
+            foreach (PrefInt p in RelicSystem.givenRelics)
+            {
+                if (p.content == number)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+    }
+
+    public void Refresh()
+    {
+        cat = catIdPref.content >= 0 ? GeneralStats.idCats[catIdPref.content] : null;
+    }
+}

@@ -1,0 +1,33 @@
+// Stands in for Unity's UI graphics: Graphic and MaskableGraphic, Text and Image. They keep what
+// the game sets (text, font, colour, sprite, fill) for the game and the host to read back.
+// Leaves out drawing, layout, masking and UI raycasting.
+// Like the rest of the Unity stand-in, it leaves out drawing, physics and sound.
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+	public abstract class Graphic : UIBehaviour
+	{
+		public Color color { get; set; } = new Color(1f, 1f, 1f, 1f);
+	}
+
+	public abstract class MaskableGraphic : Graphic
+	{
+	}
+
+	public class Text : MaskableGraphic
+	{
+		public string text { get; set; } = "";
+		public Font font { get; set; }
+		public int fontSize { get; set; } = 14;
+		public FontStyle fontStyle { get; set; }
+		public bool resizeTextForBestFit { get; set; }
+		public bool supportRichText { get; set; } = true;
+	}
+
+	public class Image : MaskableGraphic
+	{
+		public Sprite sprite { get; set; }
+		public float fillAmount { get; set; } = 1f;
+	}
+}
