@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// A zone's boat at one level, with a slot for each cat it carries. A boat with spAnim sails in
-/// by its own animation; the others are moved by Zone.
+/// A zone's boat at one level, with a slot for each cat it carries (level + 1 of them). A boat
+/// with spAnim sails in by its own animation; the others are moved by Zone.
 /// </summary>
 public class Boat : MonoBehaviour {
 	public BoatSlot[] slots;

@@ -113,7 +113,7 @@ public class Cat : MonoBehaviour {
 			transform.localScale = new Vector3(_z * reScaleX, _z * reScaleY, _z);
 			return;
 		}
-		idleTime = GameControl.instance.Idle(transform, _z, idleTime, 0.97f, 1.03f, expression != null && expression.superExcited ? 12f : 4f);
+		idleTime = GameControl.instance.Idle(gameObject, _z, idleTime, 0.97f, 1.03f, expression != null && expression.superExcited ? 12f : 4f);
 	}
 
 	/// <summary>

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -114,13 +113,13 @@ public class GameControl : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Breathing idle: squashes and stretches _t around the uniform scale _z between _min and _max,
+	/// Breathing idle: squashes and stretches _go around the uniform scale _z between _min and _max,
 	/// _speed radians a second. Returns the timer to pass in next frame.
 	/// </summary>
-	public float Idle(Transform _t, float _z, float _time, float _min, float _max, float _speed) {
+	public float Idle(GameObject _go, float _z, float _time, float _min, float _max, float _speed) {
 		_time = (_time + Time.deltaTime * _speed) % (Mathf.PI * 2);
 		float lp = (Mathf.Sin(_time) + 1) / 2f;
-		_t.localScale = new Vector3(_z * Mathf.Lerp(_min, _max, lp), _z * Mathf.Lerp(_max, _min, lp), _z);
+		_go.transform.localScale = new Vector3(_z * Mathf.Lerp(_min, _max, lp), _z * Mathf.Lerp(_max, _min, lp), _z);
 		return _time;
 	}
 }

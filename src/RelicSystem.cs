@@ -60,7 +60,7 @@ public static class RelicSystem
         }
 
 
-
+        RecountRelics();
         if (nextCat.content < 0)
         {
             RefreshNextRelicCat();
@@ -68,7 +68,6 @@ public static class RelicSystem
 
         Recheck();
         CheckRelicIntegrity();
-        RecountRelics();
     }
 
     /// <summary>
