@@ -26,7 +26,6 @@ static class Program
 
 	static void Main(string[] args)
 	{
-		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		showLog = args.Contains("--log");
 		Console.SetOut(logs);
 		Console.SetError(logs);
@@ -246,13 +245,13 @@ static class Program
 			last.TryGetValue(kv.Key, out string was);
 			if (was == kv.Value || Regex.IsMatch(kv.Value, @"^\d\d:\d\d:\d\d$") || was == null && !kv.Key.StartsWith("text ") && kv.Key != "open" && kv.Key != "uiState")
 				continue;
-			string change = kv.Key + ": " + (was == null ? "" : was + " -> ") + kv.Value.Replace("\n", " / ");
+			string change = (was == null ? "" : was + " -> ") + kv.Value.Replace("\n", " / ");
 			if (kv.Key.StartsWith("text "))
-				texts.Add("  " + change);
+				texts.Add("  " + kv.Key + ": " + change);
 			else if (kv.Key == "open" || kv.Key == "uiState")
-				Print("  " + change);
+				Print("  " + kv.Key + ": " + change);
 			else
-				saved.Add(change.Replace(":", ""));
+				saved.Add(kv.Key + " " + change);
 		}
 		if (saved.Count > 0)
 			Print("  saved: " + string.Join(", ", saved));

@@ -1,8 +1,9 @@
 // Unity's part of the game: the two scenes (init, main) as their builders make them, the game's
 // data assets, and the store prices. Tests call Start or Launch and then step the frames.
 using System;
-using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.Loader;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Purchasing;
@@ -22,13 +23,52 @@ public static class Scenes
 		typeof(RelicPopup), typeof(SeasonPopup), typeof(RatePopup), typeof(BoxPopup), typeof(ResourcesPopup),
 	};
 
-	/// <summary>Registers the scenes and loads init, as the player's launch does.</summary>
+	/// <summary>
+	/// Registers the scenes and loads init, as the player's launch does. A launch is a new process:
+	/// the engine is reset and the game's statics go back to their initial values, as Unity's
+	/// domain reload does; the saved prefs stay.
+	/// </summary>
 	public static void Start()
 	{
+		Host.Reset();
+		FreshStatics();
 		Filler.Clear();
 		Host.RegisterScene("init", BuildInit);
 		Host.RegisterScene("main", BuildMain);
 		Host.LoadScene("init");
+	}
+
+	/// <summary>
+	/// Gives the game's static fields the values of a new process: a second copy of the game's
+	/// assembly is loaded, its static initialisers run, and its numbers, texts, enums, nulls and
+	/// empty collections are copied over.
+	/// </summary>
+	static void FreshStatics()
+	{
+		const BindingFlags statics = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+		var context = new AssemblyLoadContext("launch", true);
+		Assembly fresh = context.LoadFromAssemblyPath(typeof(Director).Assembly.Location);
+		foreach (Type t in typeof(Director).Assembly.GetTypes())
+		{
+			Type freshType = fresh.GetType(t.FullName);
+			if (t.ContainsGenericParameters || freshType == null)
+				continue;
+			foreach (FieldInfo f in t.GetFields(statics))
+			{
+				if (f.IsLiteral || f.IsInitOnly)
+					continue;
+				object v;
+				try { v = freshType.GetField(f.Name, statics).GetValue(null); }
+				catch (TargetInvocationException) { continue; }
+				if (v == null || v is string || v.GetType().IsPrimitive)
+					f.SetValue(null, v);
+				else if (v.GetType().IsEnum)
+					f.SetValue(null, Enum.ToObject(f.FieldType, Convert.ToInt64(v)));
+				else if (v is System.Collections.ICollection c && c.Count == 0 && !f.FieldType.IsArray)
+					f.SetValue(null, Activator.CreateInstance(f.FieldType));
+			}
+		}
+		context.Unload();
 	}
 
 	/// <summary>Start, then frames until the game has started: past the loading and the intro (false if not within maxSeconds).</summary>

@@ -60,7 +60,7 @@ public static class RelicSystem
         }
 
 
-        RecountRelics();
+        RelicMeta.Initialize();
         if (nextCat.content < 0)
         {
             RefreshNextRelicCat();
