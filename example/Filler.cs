@@ -52,8 +52,8 @@ public static class Filler
 		"Market.popup", "MapController.popup", "BottleSlots.popup", "QuestNotification.panel", "Veil.veil", "NewTutorial.tutorialVeil",
 	};
 
-	/// <summary>Fields the game fills at run time, and ones the scene builder sets itself.</summary>
-	public static readonly HashSet<string> Skip = new() { "ScrollerCell.itemCat", "ScrollerCell.itemSkin", "PopupPool.pools" };
+	/// <summary>Fields the game fills at run time, ones the scene builder sets itself, and ones the scene leaves empty (no boat has an arrival of its own: Zone sails them in).</summary>
+	public static readonly HashSet<string> Skip = new() { "ScrollerCell.itemCat", "ScrollerCell.itemSkin", "PopupPool.pools", "Boat.spAnim" };
 
 	/// <summary>References to data assets, by "Type.field".</summary>
 	public static readonly Dictionary<string, object> Refs = new();

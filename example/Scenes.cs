@@ -139,8 +139,9 @@ public static class Scenes
 			Sku(store.shellProducts[i], "sailorcats.shells" + i);
 		for (int i = 0; i < store.baitProducts.Length; i++)
 			Sku(store.baitProducts[i], "sailorcats.baits" + i);
+		// Daily product 1 is the daily skin (DailySystem.SkinProductPlacement), sold as daily3.
 		for (int i = 0; i < store.dailyProducts.Length; i++)
-			Sku(store.dailyProducts[i], "sailorcats.daily" + i);
+			Sku(store.dailyProducts[i], "sailorcats.daily" + (i == 1 ? 3 : i == 3 ? 1 : i));
 
 		// The map: zone z is a square 1.8 units wide, four in a row, wound counterclockwise.
 		MapController map = ui.mapMenu.GetComponent<MapController>();

@@ -93,10 +93,10 @@ public class CoinsController : MonoBehaviour {
 
 		int remainingCoins = 0;
 
-		// Sums value still in flight across every running animation. The cast truncates, so 7
-		// coins of 2.5 count as 17.
+		// Sums value of this type still in flight across every running animation. The cast
+		// truncates, so 7 coins of 2.5 count as 17.
 		foreach(CoinAnim ca in coinAnimations) {
-			remainingCoins += (int)(ca.coinValue * (ca.qty - ca.coinsFinished));
+			if(ca.type == _coinType) remainingCoins += (int)(ca.coinValue * (ca.qty - ca.coinsFinished));
 		}
 
 		if(blockCoinsRefresh[_coinType]) {

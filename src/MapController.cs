@@ -135,7 +135,7 @@ public class MapController : Interface {
 			// A point counts as inside when it is on the same side of every outline edge. The
 			// outline must be convex and wound consistently. When outlines overlap, the later zone
 			// wins.
-			for (int i = 0; i < zonesBoundaries.Count && i < unlockedZones; i++) {
+			for (int i = 0; i < zonesBoundaries.Count && i <= unlockedZones; i++) {
 				bool sign = true;
 				for (int j = 0; j < zonesBoundaries[i].Length; j++) {
 					if(Sign(zonesBoundaries[i][j].position, zonesBoundaries[i][(j + 1) % zonesBoundaries[i].Length].position, p) < 0) {

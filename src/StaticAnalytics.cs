@@ -74,10 +74,10 @@ public static class StaticAnalytics
             // Initialize DDNA
             StaticAnalytics_DDNA.Initialize();
 
+            initialized = true;
+
             // Update Session Manager
             ReturnedApplication();
-
-            initialized = true;
         }
     }
 
@@ -102,8 +102,7 @@ public static class StaticAnalytics
     public static void ReturnedApplication()
     {
         // Does nothing until Initialize has run, because the Pref fields are still null before
-        // then. Initialize itself calls this just before setting the flag, so that call is
-        // skipped.
+        // then.
         if (initialized)
         {
             // Calculate times and store them 

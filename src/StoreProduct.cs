@@ -239,8 +239,9 @@ public class StoreProduct : MonoBehaviour {
                 break;
         }
 
-        // Only coin-to-wood, wood-to-coin and shell-to-coin or -wood trades are sent to analytics;
-        // other pairs are not reported.
+        // Only coin-to-wood, wood-to-coin and shell-to-coin or -wood trades are sent to analytics,
+        // once the trade is made; other pairs are not reported.
+        succesfullBuyAction.AddListener(() => {
         switch(currency)
         {
             case Currency.Coins:
@@ -268,6 +269,7 @@ public class StoreProduct : MonoBehaviour {
                 }
                 break;
         }
+        });
 
     }
 

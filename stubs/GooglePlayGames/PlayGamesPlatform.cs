@@ -1,5 +1,6 @@
 // Stands in for the Google Play Games plug-in (GooglePlayGames, GooglePlayGames.BasicApi): a
-// platform that Activate makes Social.Active, signing a local player in and answering success.
+// platform that Activate makes Social.Active, signing a local player in and answering success
+// while one is signed in.
 namespace GooglePlayGames.BasicApi
 {
 	public class PlayGamesClientConfiguration

@@ -45,16 +45,19 @@ namespace UnityEngine.SocialPlatforms
 		public readonly List<KeyValuePair<string, long>> scores = new List<KeyValuePair<string, long>>();
 		public readonly List<string> asked = new List<string>();
 
+		/// <summary>A report needs a signed-in player; without one it fails and nothing is kept.</summary>
 		public void ReportProgress(string achievementID, double _progress, Action<bool> callback)
 		{
-			progress[achievementID] = _progress;
-			callback(true);
+			bool signedIn = user.id.Length > 0;
+			if (signedIn) progress[achievementID] = _progress;
+			callback(signedIn);
 		}
 
 		public void ReportScore(long score, string board, Action<bool> callback)
 		{
-			scores.Add(new KeyValuePair<string, long>(board, score));
-			callback(true);
+			bool signedIn = user.id.Length > 0;
+			if (signedIn) scores.Add(new KeyValuePair<string, long>(board, score));
+			callback(signedIn);
 		}
 
 		public void ShowLeaderboardUI() { asked.Add("ShowLeaderboardUI"); }

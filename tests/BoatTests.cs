@@ -1,0 +1,119 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// The boat: its upgrades, caring for its cats and the chest arrival.
+public class BoatTests
+{
+	[Fact]
+	public void UpgradeLoadsTheNewBoatSeatsAFreeCatAndTheLastSeatGetsANeed()
+	{
+		Play.Launch();
+		GameControl game = GameControl.instance;
+		Boat before = game.boat;
+		CatMeta tom = (CatMeta)Scenes.Cats.allMetas[1];
+		tom.AddUnique();
+
+		UIController.instance.UpgradeActive(true, false);
+		UIController.instance.Open();
+
+		Assert.NotSame(before, game.boat);
+		Assert.Equal(1, game.boat.meta.state.content);
+		Assert.Same(tom, game.boat.slots[1].cat.meta);
+		Assert.Equal(tom.id, game.boat.meta.slots[1].catIdPref.content);
+		Assert.NotEqual(SlotMeta.SlotState.Idle, game.boat.meta.slots[game.boat.slots.Length - 1].getState);
+		Assert.Equal(UIState.AnimationStatic, UIController.uiState);
+		Play.Wait(5f);
+		Assert.Equal(UIState.Main, UIController.uiState);
+	}
+
+	[Fact]
+	public void TheThirdUpgradeGivesTheBoatsFinalSkinAndIsTheLast()
+	{
+		Play.Launch();
+		BoatMeta boat = GameControl.instance.boat.meta;
+		boat.state.SetValue(2);
+
+		UIController.instance.Open();
+		Assert.Equal(3, boat.state.content);
+		Assert.Equal(-1, boat.finalSkin.state.content);
+		Play.Wait(2f);
+		Assert.Equal(boat.finalSkin.GetName(), Object.FindObjectOfType<SkinPopup>().titleText.text);
+		UIController.instance.Open();
+		Assert.Equal(3, boat.state.content);
+	}
+
+	// Screen pixels of a world point, through the main camera.
+	static Vector2 ScreenOf(Vector3 _world)
+	{
+		Camera cam = Camera.main;
+		float unit = cam.orthographicSize / (Screen.height / 2f);
+		return new Vector2(Screen.width / 2f + (_world.x - cam.transform.position.x) / unit, Screen.height / 2f + (_world.y - cam.transform.position.y) / unit);
+	}
+
+	[Fact]
+	public void ScratchingAFocusedBoredCatForTheScratchTimeCuresItAndPaysCoins()
+	{
+		Play.Launch();
+		BoatSlot slot = GameControl.instance.boat.slots[0];
+		slot.meta.state.SetValue((int)SlotMeta.SlotState.Bored);
+		int coins = GeneralStats.coins.content;
+		UIController.instance.FocusToCat(slot.cat, slot);
+		CatUIController.instance.ScratchMiniGame();
+		Play.Wait(4f);
+
+		Vector2 at = ScreenOf(slot.cat.bodyRend.transform.position);
+		Host.MouseDown(at.x, at.y);
+		for (int f = 0; f < 240 && slot.meta.getState == SlotMeta.SlotState.Bored; f++)
+		{
+			Host.MouseMove(at.x + f % 2 * 10, at.y);
+			Host.Step(Scenes.Frame);
+			Assert.True(f > 100 || slot.meta.getState == SlotMeta.SlotState.Bored);
+		}
+		Host.MouseUp(at.x, at.y);
+		Assert.Equal(SlotMeta.SlotState.Idle, slot.meta.getState);
+		Assert.InRange(GeneralStats.coins.content - coins, 1, 2);
+	}
+
+	[Fact]
+	public void RenamingKeepsTheNewNameAndRefusesOneOverTheLimit()
+	{
+		Play.Launch();
+		Cat cat = GameControl.instance.leadCat;
+		UIController.instance.FocusToCat(cat, GameControl.instance.boat.slots[0]);
+		InputField field = CatUIController.instance.nameField;
+
+		field.text = "Captain";
+		field.onEndEdit.Invoke(field.text);
+		Assert.Equal("Captain", cat.meta.GetName());
+		field.text = new string('x', field.characterLimit + 1);
+		field.onEndEdit.Invoke(field.text);
+		Assert.Equal("Captain", cat.meta.GetName());
+		Assert.Equal("Captain", field.text);
+	}
+
+	[Fact]
+	public void TheChestArrivalBringsTheBoatInAndATapRunsTheBottlesAction()
+	{
+		Play.Launch();
+		int opened = 0;
+		BottleSlots.actionBottle = () => opened++;
+		UIController.instance.EnterAnim();
+		Zone zone = GameControl.instance.currentZone;
+		zone.StartAnim(2, 0);
+		Transform boat = GameControl.instance.boat.transform;
+		Assert.True(boat.position.x > 5.9f);
+
+		Play.Wait(5.1f);
+		Assert.Equal(1f, boat.position.x, 3);
+		Assert.True(zone.waitingPick);
+		Assert.Equal(0, opened);
+		Host.MouseDown(10f, 10f);
+		Host.Step(Scenes.Frame);
+		Host.MouseUp(10f, 10f);
+		Play.Wait(0.2f);
+		Assert.Equal(1, opened);
+		Assert.False(UIController.chestPrize);
+		Assert.Equal(UIState.Main, UIController.uiState);
+	}
+}

@@ -1,0 +1,46 @@
+using UnityEngine;
+using Xunit;
+
+// The rate popup, which follows the final skin of a boat's last upgrade.
+public class PopupTests
+{
+	// With five new cats or skins, the last upgrade of the boat shows its final skin; closing that
+	// (back key) brings the rate popup when it may show.
+	static RatePopup UpgradeToTheLastLevel()
+	{
+		GameControl.instance.boat.meta.state.SetValue(2);
+		GeneralStats.newCatsAndSkins.SetValue(5);
+		UIController.instance.Open();
+		Play.Wait(2f);
+		Host.KeyDown(KeyCode.Escape);
+		Play.Wait(0.5f);
+		return RatePopup.instance;
+	}
+
+	[Fact]
+	public void RateWithTheNetworkReachableOpensTheRateLink()
+	{
+		Play.Launch();
+		RatePopup popup = UpgradeToTheLastLevel();
+		Assert.True(popup.gameObject.activeSelf);
+		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		Application.lastOpenedURL = null;
+
+		popup.Rate();
+		Assert.Equal(SocialManager.URL_BASE + "rate", Application.lastOpenedURL);
+		Assert.False(popup.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void DontShowAgainStopsTheRatePopupFromComingBack()
+	{
+		Play.Launch();
+		RatePopup popup = UpgradeToTheLastLevel();
+		Assert.True(popup.gameObject.activeSelf);
+		popup.DontShowAgain();
+
+		// A day later, the next last-level upgrade shows no rate popup.
+		GeneralStats.lastRateShowed.SetValue(GeneralStats.lastRateShowed.content - 2 * 86400);
+		Assert.False(UpgradeToTheLastLevel().gameObject.activeSelf);
+	}
+}
