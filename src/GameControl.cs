@@ -100,7 +100,7 @@ public class GameControl : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Gives the skins won by installing Happy Hop once the player has it.
+	/// Gives the skins won by installing the other app (wasHopInstalled) once the player has it.
 	/// </summary>
 	public void CheckUnlocks() {
 		if (!GeneralStats.wasHopInstalled.content)
