@@ -14,7 +14,6 @@ public class Curtain : MonoBehaviour {
 
 	void Awake() {
 		instance = this;
-		finished = false;
 	}
 
 	public void Launch(Action _onClosed) {
