@@ -43,14 +43,6 @@ public class BoatTests
 		Assert.Equal(3, boat.state.content);
 	}
 
-	// Screen pixels of a world point, through the main camera.
-	static Vector2 ScreenOf(Vector3 _world)
-	{
-		Camera cam = Camera.main;
-		float unit = cam.orthographicSize / (Screen.height / 2f);
-		return new Vector2(Screen.width / 2f + (_world.x - cam.transform.position.x) / unit, Screen.height / 2f + (_world.y - cam.transform.position.y) / unit);
-	}
-
 	[Fact]
 	public void ScratchingAFocusedBoredCatForTheScratchTimeCuresItAndPaysCoins()
 	{
@@ -62,7 +54,7 @@ public class BoatTests
 		CatUIController.instance.ScratchMiniGame();
 		Play.Wait(4f);
 
-		Vector2 at = ScreenOf(slot.cat.bodyRend.transform.position);
+		Vector2 at = Play.ScreenOf(slot.cat.bodyRend.transform.position);
 		Host.MouseDown(at.x, at.y);
 		for (int f = 0; f < 240 && slot.meta.getState == SlotMeta.SlotState.Bored; f++)
 		{

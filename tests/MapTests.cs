@@ -3,18 +3,6 @@ using Xunit;
 
 public class MapTests
 {
-	/// <summary>A tap at a world point, in screen pixels through the main camera.</summary>
-	static void Tap(float _x, float _y)
-	{
-		Camera cam = Camera.main;
-		float unit = cam.orthographicSize / (Screen.height / 2f);
-		float px = (_x - cam.transform.position.x) / unit + Screen.width / 2f, py = (_y - cam.transform.position.y) / unit + Screen.height / 2f;
-		Host.MouseDown(px, py);
-		Host.Step(Scenes.Frame);
-		Host.MouseUp(px, py);
-		Host.Step(Scenes.Frame);
-	}
-
 	[Fact]
 	public void TapInsideANewlyUnlockedZoneEntersItSeatsItsCatAndStartsAShoal()
 	{
@@ -24,7 +12,7 @@ public class MapTests
 		UIController.instance.MapButton();
 		Play.Wait(0.5f);
 
-		Tap(-1.5f, 2.5f);
+		Play.Tap(new Vector3(-1.5f, 2.5f));
 
 		Assert.Equal(1, GeneralStats.currentZone.content);
 		Assert.Equal(0, zone.state.content);
@@ -43,7 +31,7 @@ public class MapTests
 		Play.Wait(0.5f);
 		MapController map = MapController.instance;
 
-		Tap(-1f, 2f);
+		Play.Tap(new Vector3(-1f, 2f));
 		Assert.True(map.popup.activeSelf);
 		Assert.Equal("0/" + RelicMeta.relicsToZone[0], map.popupRelicsBarText.text);
 		Assert.Equal(0, GeneralStats.currentZone.content);
@@ -80,17 +68,17 @@ public class MapTests
 	/// <summary>Press on the swipe area (its pointer-down runs StartSwipe), drag left by the given world units, release.</summary>
 	static void Swipe(float _left)
 	{
-		float unit = Camera.main.orthographicSize / (Screen.height / 2f);
-		float x = Screen.width / 2f, y = Screen.height / 2f;
-		Host.MouseDown(x, y);
+		Vector3 centre = Camera.main.transform.position;
+		Vector2 from = Play.ScreenOf(centre), to = Play.ScreenOf(centre - Vector3.right * _left);
+		Host.MouseDown(from.x, from.y);
 		UIController.instance.StartSwipe();
 		Host.Step(Scenes.Frame);
 		for (int i = 1; i <= 10; i++)
 		{
-			Host.MouseMove(x - _left / unit * i / 10f, y);
+			Host.MouseMove(Mathf.Lerp(from.x, to.x, i / 10f), from.y);
 			Host.Step(Scenes.Frame);
 		}
-		Host.MouseUp(x - _left / unit, y);
+		Host.MouseUp(to.x, to.y);
 		Host.Step(Scenes.Frame);
 		Play.Wait(1f);
 	}

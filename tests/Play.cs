@@ -19,4 +19,22 @@ public static class Play
 		for (float t = 0; t < _seconds; t += Scenes.Frame)
 			Host.Step(Scenes.Frame);
 	}
+
+	/// <summary>Screen pixels of a world point, through the main camera.</summary>
+	public static Vector2 ScreenOf(Vector3 _world)
+	{
+		Camera cam = Camera.main;
+		float unit = cam.orthographicSize / (Screen.height / 2f);
+		return new Vector2(Screen.width / 2f + (_world.x - cam.transform.position.x) / unit, Screen.height / 2f + (_world.y - cam.transform.position.y) / unit);
+	}
+
+	/// <summary>A tap at a world point: press for a frame, release for a frame.</summary>
+	public static void Tap(Vector3 _world)
+	{
+		Vector2 at = ScreenOf(_world);
+		Host.MouseDown(at.x, at.y);
+		Host.Step(Scenes.Frame);
+		Host.MouseUp(at.x, at.y);
+		Host.Step(Scenes.Frame);
+	}
 }
