@@ -37,4 +37,12 @@ public static class Play
 		Host.MouseUp(at.x, at.y);
 		Host.Step(Scenes.Frame);
 	}
+
+	/// <summary>Buys the boat's next level as a player does and waits until the construction has ended.</summary>
+	public static void Upgrade()
+	{
+		UIController.instance.UpgradeActive(true, false);
+		UIController.instance.Open();
+		Wait(5f);
+	}
 }
