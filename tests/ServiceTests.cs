@@ -49,6 +49,7 @@ public class ServiceTests
 		Assert.False(GCenter.logged);
 
 		GCenter.ShowLeaderboard(0);
+		Host.Step(Scenes.Frame);
 		Assert.True(GCenter.logged);
 		Assert.True(Options.connected.content);
 		Assert.Equal(new[] { "ShowLeaderboardUI" }, PlayGamesPlatform.Instance.asked);
@@ -59,6 +60,7 @@ public class ServiceTests
 	{
 		Play.Launch();
 		GCenter.Initialize();
+		Host.Step(Scenes.Frame);
 		var progress = PlayGamesPlatform.Instance.progress;
 		progress.Clear();
 		GeneralStats.timesFished.SetValue(25);
@@ -83,6 +85,7 @@ public class ServiceTests
 	{
 		Play.Launch();
 		GCenter.Initialize();
+		Host.Step(Scenes.Frame);
 		GCenter.ReportScore(40, 0);
 		Assert.Equal(40, PlayerPrefs.GetInt("sub_record"));
 

@@ -1,6 +1,7 @@
 // Stands in for Unity's social API (UnityEngine.Social, UnityEngine.SocialPlatforms): the active
 // platform, its local user, and the reports and boards the game asks for. Before a platform is
-// activated, a local one answers the same way.
+// activated, a local one answers the same way. Sign-in answers on the next frame, as the plug-in's
+// callbacks come on the game thread.
 using System;
 using System.Collections.Generic;
 
@@ -28,8 +29,11 @@ namespace UnityEngine.SocialPlatforms
 
 		public void Authenticate(Action<bool> callback)
 		{
-			id = playerId;
-			callback(true);
+			Engine.answers.Add(() =>
+			{
+				id = playerId;
+				callback(true);
+			});
 		}
 
 		internal void SignOut() { id = string.Empty; }

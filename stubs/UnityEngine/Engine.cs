@@ -20,6 +20,8 @@ namespace UnityEngine
 		internal static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		internal static readonly List<AsyncOperation> loads = new List<AsyncOperation>();
 		internal static readonly List<Exception> exceptions = new List<Exception>();
+		/// <summary>Answers a plug-in hands to the game thread; they run with the next Updates.</summary>
+		internal static readonly List<Action> answers = new List<Action>();
 		/// <summary>While a scene builder runs, Awake and OnEnable wait until it has returned (as a scene's objects are whole before any Awake).</summary>
 		static int suspended;
 
@@ -233,6 +235,10 @@ namespace UnityEngine
 					}
 			} while (started);
 			Call("Update");
+			Action[] due = answers.ToArray();
+			answers.Clear();
+			foreach (Action a in due)
+				try { a(); } catch (Exception e) { Report(e); }
 			RunCoroutines();
 			Call("LateUpdate");
 			GUI.BeginFrame();
@@ -411,6 +417,7 @@ namespace UnityEngine
 			behaviours.Clear();
 			pendingDestroy.Clear();
 			coroutines.Clear();
+			answers.Clear();
 			scenes.Clear();
 			loads.Clear();
 			exceptions.Clear();
