@@ -7,6 +7,7 @@ using System.Runtime.Loader;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Purchasing;
+using UnityEngine.UI;
 
 public static class Scenes
 {
@@ -143,6 +144,12 @@ public static class Scenes
 		for (int i = 0; i < store.dailyProducts.Length; i++)
 			Sku(store.dailyProducts[i], "sailorcats.daily" + (i == 1 ? 3 : i == 3 ? 1 : i));
 
+		// The main menu holds the options panel under its title; the store and the map show their titles.
+		Label(ui.mainMenu.transform, "options", 0);
+		Filler.Fill(Child(ui.mainMenu.transform, "Options").AddComponent<Options>(), 1);
+		Label(store.transform, "store_canvas", 2);
+		Label(ui.mapMenu.transform, "map_canvas", 0);
+
 		// The map: zone z is a square 1.8 units wide, four in a row, wound counterclockwise.
 		MapController map = ui.mapMenu.GetComponent<MapController>();
 		for (int z = 0; z < 8; z++)
@@ -154,6 +161,24 @@ public static class Scenes
 			outline[2].localPosition = new Vector3(x + 0.9f, y + 0.9f, 0f);
 			outline[3].localPosition = new Vector3(x - 0.9f, y + 0.9f, 0f);
 		}
+	}
+
+	static GameObject Child(Transform _parent, string _name)
+	{
+		GameObject go = new GameObject(_name);
+		go.AddComponent<RectTransform>();
+		go.transform.SetParent(_parent);
+		return go;
+	}
+
+	/// <summary>A label that shows a fixed text of the language files, by section and index.</summary>
+	static void Label(Transform _parent, string _section, int _id)
+	{
+		GameObject go = Child(_parent, "title");
+		go.AddComponent<Text>();
+		LocalizedText label = go.AddComponent<LocalizedText>();
+		label.index = _section;
+		label.id = _id;
 	}
 
 	static void Sku(StoreProduct _product, string _sku)
