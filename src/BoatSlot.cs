@@ -12,13 +12,14 @@ public class BoatSlot : MonoBehaviour {
 	public SlotMeta meta;
 
 	/// <summary>
-	/// Sits _cat on this seat, drawn just above the seat's sprite.
+	/// Sits _cat on this seat, in the skin worn there, drawn just above the seat's sprite.
 	/// </summary>
 	public void SetupCat(Cat _cat) {
 		cat = _cat;
 		cat.transform.SetParent(transform);
 		cat.transform.localPosition = Vector3.zero;
 		cat.transform.localScale = Vector3.one;
+		if (meta != null && meta.skin != null) cat.SetupSkin(SailorPool.GetSkin(meta.skin));
 		cat.SetupLayer(rend.sortingLayerName);
 		cat.SetupOrder(rend.sortingOrder + 1);
 	}

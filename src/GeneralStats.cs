@@ -131,7 +131,7 @@ public static class GeneralStats
             for (int s = 0; s < boat.slots.Length; s++)
             {
                 boat.slots[s] = new SlotMeta(i * 4 + s, i == 0 && s == 0 ? firstCat.id : -1);
-                Save(boat.slots[s].catIdPref, boat.slots[s].state, boat.slots[s].nextSickPref, boat.slots[s].nextSickStatePref);
+                Save(boat.slots[s].catIdPref, boat.slots[s].state, boat.slots[s].nextSickPref, boat.slots[s].nextSickStatePref, boat.slots[s].skinIdPref);
             }
             zoneMetas[i] = zone;
             allBoats[i] = boat;
@@ -307,13 +307,17 @@ public static class GeneralStats
     }
 
     /// <summary>
-    /// Recounts the seats each cat takes from the saved seats.
+    /// Recounts the seats each cat and each skin takes from the saved seats.
     /// </summary>
     public static void RefreshSkinUsage()
     {
         foreach (CatMeta c in idCats.Values)
         {
             c.used = 0;
+        }
+        foreach (SkinMeta k in idSkins.Values)
+        {
+            k.used = 0;
         }
         foreach (BoatMeta b in allBoats)
         {
@@ -322,6 +326,10 @@ public static class GeneralStats
                 if (s.catIdPref.content >= 0)
                 {
                     idCats[s.catIdPref.content].Equipped();
+                }
+                if (s.skinIdPref.content >= 0)
+                {
+                    idSkins[s.skinIdPref.content].Equipped();
                 }
             }
         }

@@ -1,7 +1,7 @@
 /// <summary>
 /// One of the four seats of a boat. Its number is zone*4 + seat, the form RelicSystem.givenRelics
-/// keeps. catIdPref holds the id of the seated cat, -1 for an empty seat; state holds the cat's
-/// need as a SlotState.
+/// keeps. catIdPref holds the id of the seated cat, -1 for an empty seat; skinIdPref the id of the
+/// skin worn in the seat, -1 for none; state holds the cat's need as a SlotState.
 /// </summary>
 public class SlotMeta
 {
@@ -11,10 +11,12 @@ public class SlotMeta
     public PrefInt state;
     public PrefLong nextSickPref;
     public PrefInt nextSickStatePref;
+    public PrefInt skinIdPref;
     /// <summary>
-    /// The seated cat, read from catIdPref by Refresh.
+    /// The seated cat and the skin worn in the seat, read from catIdPref and skinIdPref by Refresh.
     /// </summary>
     public CatMeta cat;
+    public SkinMeta skin;
     private int number;
 
     public SlotMeta(int _number, int _catId)
@@ -24,6 +26,7 @@ public class SlotMeta
         state = new PrefInt("slot" + _number + "_state", Pref.MergeType.Local, (int)SlotState.Idle);
         nextSickPref = new PrefLong("slot" + _number + "_nextSick", Pref.MergeType.Local, -1L);
         nextSickStatePref = new PrefInt("slot" + _number + "_nextSickState", Pref.MergeType.Local, -1);
+        skinIdPref = new PrefInt("slot" + _number + "_skin", Pref.MergeType.Local, -1);
     }
 
     public SlotState getState
@@ -57,5 +60,6 @@ public class SlotMeta
     public void Refresh()
     {
         cat = catIdPref.content >= 0 ? GeneralStats.idCats[catIdPref.content] : null;
+        skin = skinIdPref.content >= 0 ? GeneralStats.idSkins[skinIdPref.content] : null;
     }
 }
