@@ -12,7 +12,7 @@ public class PageFiller : MonoBehaviour {
 	/// </summary>
 	public void UpdatePage() {
 		foreach (ScrollerCell c in itemTransformList) {
-			c.gameObject.SetActive(c.itemCat != null);
+			c.gameObject.SetActive(c.itemCat != null || c.itemSkin != null);
 		}
 	}
 }
