@@ -7,6 +7,7 @@ using System.Runtime.Loader;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Purchasing;
+using UnityEngine.UI;
 
 public static class Scenes
 {
@@ -105,6 +106,7 @@ public static class Scenes
 		Filler.Refs["RatePopup.blondie"] = Cats.allMetas[8];
 		Filler.Sizes["SailorPool.cats"] = Cats.allMetas.Length;
 		Filler.Sizes["SailorPool.skins"] = Skins.allMetas.Length;
+		Filler.Sizes["PageFiller.itemTransformList"] = 4;
 
 		// Director first: its Start loads the data every other Start reads.
 		Filler.Root<Director>();
@@ -143,6 +145,8 @@ public static class Scenes
 		for (int i = 0; i < store.dailyProducts.Length; i++)
 			Sku(store.dailyProducts[i], "sailorcats.daily" + (i == 1 ? 3 : i == 3 ? 1 : i));
 
+		LayOutSeats(game, ui);
+
 		// The map: zone z is a square 1.8 units wide, four in a row, wound counterclockwise.
 		MapController map = ui.mapMenu.GetComponent<MapController>();
 		for (int z = 0; z < 8; z++)
@@ -153,6 +157,25 @@ public static class Scenes
 			outline[1].localPosition = new Vector3(x + 0.9f, y - 0.9f, 0f);
 			outline[2].localPosition = new Vector3(x + 0.9f, y + 0.9f, 0f);
 			outline[3].localPosition = new Vector3(x - 0.9f, y + 0.9f, 0f);
+		}
+	}
+
+	/// <summary>The boats' seats in a row a unit apart; in the editors, each used cell under its seat, the unused cells below, the trash to the right.</summary>
+	static void LayOutSeats(GameControl _game, UIController _ui)
+	{
+		foreach (Boat boat in _game.boatPrefabs)
+			for (int i = 0; i < boat.slots.Length; i++)
+				boat.slots[i].transform.localPosition = new Vector3(i - 1.5f, 0f, 0f);
+		CatEditorController cats = _ui.editCatsMenu.GetComponent<CatEditorController>();
+		EditorController skins = _ui.editSkinsMenu.GetComponent<EditorController>();
+		foreach (var (pager, trash) in new (EditPager, Image)[] { (cats.editPager, cats.trash), (skins.editPager, skins.trash) })
+		{
+			for (int i = 0; i < 4; i++)
+			{
+				pager.usedPageFillerEdit.itemTransformList[i].transform.localPosition = new Vector3(i - 1.5f, -2f, 0f);
+				pager.unusedPageFillerEdit.itemTransformList[i].transform.localPosition = new Vector3(i - 1.5f, -3.5f, 0f);
+			}
+			trash.transform.localPosition = new Vector3(2.5f, -1f, 0f);
 		}
 	}
 
