@@ -5,32 +5,77 @@ using Xunit;
 public class MenuTests
 {
 	[Fact]
-	public void EachEditorOpensFromMainAndCloseSlidesItOutReturnsItsSailorsAndDestroysIt()
+	public void EachEditorOpensOnTheCrewTheCatOneSeatsTheFreeCatInPlaceOfAnotherTheSkinOneDressesACatAndCloseKeepsBoth()
 	{
 		Play.Launch();
-		CatMeta meta = (CatMeta)Scenes.Cats.allMetas[1];
-		foreach (bool cats in new[] { true, false })
-		{
-			if (cats) UIController.instance.ShowEditCatsMenu(); else UIController.instance.ShowEditSkinsMenu();
-			Play.Wait(0.5f);
-			dynamic editor = cats ? CatEditorController.instance : EditorController.instance;
-			Assert.Equal(UIState.Editing, UIController.uiState);
-			Assert.Same(editor, BackStackAndroid.stack.Last());
-			Assert.Equal(0f, (float)editor.container.position.y);
-			ScrollerCell cell = editor.editPager.usedPageFillerEdit.itemTransformList[0];
-			Cat cat = cell.itemCat = SailorPool.GetCat(meta);
+		((CatMeta)Scenes.Cats.allMetas[8]).AddUnique();
+		Play.Upgrade();
+		CatMeta free = (CatMeta)Scenes.Cats.allMetas[9];
+		free.AddUnique();
+		SkinMeta skin = (SkinMeta)Scenes.Skins.allMetas[5];
+		skin.AddOne();
+		BoatSlot[] seats = GameControl.instance.boat.slots;
 
-			editor.Close();
-			Play.Wait(0.1f);
-			Assert.True(editor.container.position.y < 0f);
-			Assert.Equal(UIState.Main, UIController.uiState);
-			Play.Wait(0.5f);
-			Assert.True((Object)editor == null);
-			Assert.DoesNotContain(editor, BackStackAndroid.stack);
-			Assert.False(cat.gameObject.activeSelf);
-			Assert.Same(cat, SailorPool.GetCat(meta));
-			SailorPool.ReturnCat(cat);
+		UIController.instance.ShowEditCatsMenu();
+		Play.Wait(0.5f);
+		CatEditorController cats = CatEditorController.instance;
+		Assert.Same(free, cats.editPager.unusedPageFillerEdit.itemTransformList[0].itemCat.meta);
+		Play.Tap(cats.editPager.unusedPageFillerEdit.itemTransformList[0].transform.position);
+		Play.Tap(seats[1].transform.position);
+		Cat shown = cats.editPager.usedPageFillerEdit.itemTransformList[1].itemCat;
+		cats.Close();
+		Play.Wait(0.5f);
+		Assert.True(cats == null);
+		Assert.False(shown.gameObject.activeSelf);
+		Assert.Same(free, seats[1].cat.meta);
+
+		UIController.instance.ShowEditSkinsMenu();
+		Play.Wait(0.5f);
+		EditPager skins = EditorController.instance.editPager;
+		foreach (BoatSlot seat in new[] { seats[1], seats[0] })
+		{
+			Play.Tap(skins.unusedPageFillerEdit.itemTransformList[0].transform.position);
+			Play.Tap(seat.transform.position);
 		}
+		EditorController.instance.Close();
+		Play.Wait(0.5f);
+		Assert.Equal(-1, seats[0].meta.skinIdPref.content);
+
+		Scenes.Launch();
+		BoatSlot kept = GameControl.instance.boat.slots[1];
+		Assert.Equal(free.id, kept.cat.meta.id);
+		Assert.Equal(skin.id, Worn(kept.cat).id);
+		Assert.Equal(1, GeneralStats.idSkins[skin.id].used);
+	}
+
+	[Fact]
+	public void TheTrashUnseatsACatToTheBenchAndTheSeatStaysEmptyAfterARelaunch()
+	{
+		Play.Launch();
+		CatMeta milo = (CatMeta)Scenes.Cats.allMetas[8];
+		milo.AddUnique();
+		Play.Upgrade();
+		UIController.instance.ShowEditCatsMenu();
+		Play.Wait(0.5f);
+		CatEditorController editor = CatEditorController.instance;
+
+		Play.Tap(editor.editPager.usedPageFillerEdit.itemTransformList[1].transform.position);
+		Play.Tap(editor.trash.transform.position);
+		Assert.Same(milo, editor.editPager.unusedPageFillerEdit.itemTransformList[0].itemCat.meta);
+		editor.Close();
+		Play.Wait(0.5f);
+
+		Scenes.Launch();
+		Assert.Null(GameControl.instance.boat.slots[1].cat);
+		Assert.Equal(-1, GameControl.instance.boat.meta.slots[1].catIdPref.content);
+	}
+
+	static SkinMeta Worn(Cat _cat)
+	{
+		foreach (Transform t in _cat.transform)
+			if (t.GetComponent<Skin>() is Skin s)
+				return s.meta;
+		return null;
 	}
 
 	[Fact]
