@@ -106,6 +106,7 @@ public static class Scenes
 		Filler.Refs["RatePopup.blondie"] = Cats.allMetas[8];
 		Filler.Sizes["SailorPool.cats"] = Cats.allMetas.Length;
 		Filler.Sizes["SailorPool.skins"] = Skins.allMetas.Length;
+		Filler.Sizes["PageFiller.itemTransformList"] = 4;
 
 		// Director first: its Start loads the data every other Start reads.
 		Filler.Root<Director>();
@@ -149,6 +150,7 @@ public static class Scenes
 		Filler.Fill(Child(ui.mainMenu.transform, "Options").AddComponent<Options>(), 1);
 		Label(store.transform, "store_canvas", 2);
 		Label(ui.mapMenu.transform, "map_canvas", 0);
+		LayOutSeats(game, ui);
 
 		// The map: zone z is a square 1.8 units wide, four in a row, wound counterclockwise.
 		MapController map = ui.mapMenu.GetComponent<MapController>();
@@ -179,6 +181,25 @@ public static class Scenes
 		LocalizedText label = go.AddComponent<LocalizedText>();
 		label.index = _section;
 		label.id = _id;
+	}
+
+	/// <summary>The boats' seats in a row a unit apart; in the editors, each used cell under its seat, the unused cells below, the trash to the right.</summary>
+	static void LayOutSeats(GameControl _game, UIController _ui)
+	{
+		foreach (Boat boat in _game.boatPrefabs)
+			for (int i = 0; i < boat.slots.Length; i++)
+				boat.slots[i].transform.localPosition = new Vector3(i - 1.5f, 0f, 0f);
+		CatEditorController cats = _ui.editCatsMenu.GetComponent<CatEditorController>();
+		EditorController skins = _ui.editSkinsMenu.GetComponent<EditorController>();
+		foreach (var (pager, trash) in new (EditPager, Image)[] { (cats.editPager, cats.trash), (skins.editPager, skins.trash) })
+		{
+			for (int i = 0; i < 4; i++)
+			{
+				pager.usedPageFillerEdit.itemTransformList[i].transform.localPosition = new Vector3(i - 1.5f, -2f, 0f);
+				pager.unusedPageFillerEdit.itemTransformList[i].transform.localPosition = new Vector3(i - 1.5f, -3.5f, 0f);
+			}
+			trash.transform.localPosition = new Vector3(2.5f, -1f, 0f);
+		}
 	}
 
 	static void Sku(StoreProduct _product, string _sku)
