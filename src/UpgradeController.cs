@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Events;
 
 /// <summary>
 /// The boat upgrade menu that UIController.ShowUpgradeMenu opens.
@@ -17,6 +18,34 @@ public class UpgradeController : Interface {
 
 	void Start() {
 		Suscribe();
+	}
+
+	/// <summary>
+	/// The menu's upgrade button. When coins and wood cover the current level's cost it takes both,
+	/// closes the menu and builds the next level: the smoke appears and Open raises the level under
+	/// it. If not, the store opens and the costs are refreshed when it closes. A boat at level 3
+	/// has nothing left to buy.
+	/// </summary>
+	public void UpgradeButton() {
+		BoatMeta boat = GameControl.instance.boat.meta;
+		if (boat.state.content >= 3)
+			return;
+		int coins = boat.r_coinCosts[boat.state.content].content;
+		int wood = boat.r_woodCosts[boat.state.content].content;
+		if (coins <= GeneralStats.coins.content && wood <= GeneralStats.wood.content) {
+			GeneralStats.AddCoins(-coins);
+			GeneralStats.AddWood(-wood);
+			// Closed first: HideEditMenu pops EditingBoat only while it is the state, and Open
+			// leaves it for AnimationStatic until the smoke has cleared and Main is entered.
+			Back();
+			UIController.instance.UpgradeActive(true, false);
+			UIController.instance.Open();
+		} else {
+			Market m = GameControl.instance.OpenStore(0);
+			UnityEvent e = new UnityEvent();
+			e.AddListener(UpgradePager.instance.UpdateUpgradePanels);
+			m.callbackList.Add(e);
+		}
 	}
 
 	public override void Suscribe() {
