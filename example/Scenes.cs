@@ -143,6 +143,11 @@ public static class Scenes
 		for (int i = 0; i < store.dailyProducts.Length; i++)
 			Sku(store.dailyProducts[i], "sailorcats.daily" + (i == 1 ? 3 : i == 3 ? 1 : i));
 
+		// The upgrade menu shows the next level's costs.
+		var pager = new GameObject("UpgradePager");
+		pager.transform.SetParent(ui.upgradeMenu.transform);
+		Filler.Fill(pager.AddComponent<UpgradePager>(), 1);
+
 		// The map: zone z is a square 1.8 units wide, four in a row, wound counterclockwise.
 		MapController map = ui.mapMenu.GetComponent<MapController>();
 		for (int z = 0; z < 8; z++)
