@@ -6,17 +6,22 @@ using Xunit;
 public class BoatTests
 {
 	[Fact]
-	public void UpgradeLoadsTheNewBoatSeatsAFreeCatAndTheLastSeatGetsANeed()
+	public void TheUpgradeButtonPaysLoadsTheNewBoatSeatsAFreeCatAndTheLastSeatGetsANeed()
 	{
 		Play.Launch();
 		GameControl game = GameControl.instance;
 		Boat before = game.boat;
 		CatMeta tom = (CatMeta)Scenes.Cats.allMetas[1];
 		tom.AddUnique();
+		GeneralStats.AddCoins(1500);
+		GeneralStats.AddWood(1000);
+		UIController.instance.ShowUpgradeMenu();
+		Assert.Equal("1000", UpgradePager.instance.coinCost.text);
+		Assert.Equal("800", UpgradePager.instance.woodCost.text);
 
-		UIController.instance.UpgradeActive(true, false);
-		UIController.instance.Open();
-
+		UpgradeController.instance.UpgradeButton();
+		Assert.Equal(500, GeneralStats.coins.content);
+		Assert.Equal(200, GeneralStats.wood.content);
 		Assert.NotSame(before, game.boat);
 		Assert.Equal(1, game.boat.meta.state.content);
 		Assert.Same(tom, game.boat.slots[1].cat.meta);
@@ -28,19 +33,46 @@ public class BoatTests
 	}
 
 	[Fact]
-	public void TheThirdUpgradeGivesTheBoatsFinalSkinAndIsTheLast()
+	public void WithTooLittleWoodTheButtonOpensTheStoreWhoseCloseRefreshesTheCosts()
+	{
+		Play.Launch();
+		GeneralStats.AddCoins(1000);
+		UIController.instance.ShowUpgradeMenu();
+		Text wood = UpgradePager.instance.woodCost;
+		Assert.Equal(Color.red, wood.color);
+
+		UpgradeController.instance.UpgradeButton();
+		Assert.True(Market.instance != null);
+		Assert.Equal(1000, GeneralStats.coins.content);
+		Assert.Equal(0, GameControl.instance.boat.meta.state.content);
+		GeneralStats.AddWood(800);
+		Play.Wait(1f);
+		Market.instance.Back();
+		Assert.Equal(Color.white, wood.color);
+		Assert.Equal(UIState.EditingBoat, UIController.uiState);
+	}
+
+	[Fact]
+	public void TheThirdUpgradeGivesTheBoatsFinalSkinEndsOnMainAndIsTheLast()
 	{
 		Play.Launch();
 		BoatMeta boat = GameControl.instance.boat.meta;
-		boat.state.SetValue(2);
-
-		UIController.instance.Open();
+		for (int i = 0; i < 3; i++)
+			Play.Upgrade();
 		Assert.Equal(3, boat.state.content);
 		Assert.Equal(-1, boat.finalSkin.state.content);
-		Play.Wait(2f);
+		Play.Wait(0.5f);
 		Assert.Equal(boat.finalSkin.GetName(), Object.FindObjectOfType<SkinPopup>().titleText.text);
-		UIController.instance.Open();
+		Host.KeyDown(KeyCode.Escape);
+		Play.Wait(0.5f);
+		Assert.Equal(UIState.Main, UIController.uiState);
+
+		GeneralStats.AddCoins(50000);
+		GeneralStats.AddWood(50000);
+		UIController.instance.ShowUpgradeMenu();
+		UpgradeController.instance.UpgradeButton();
 		Assert.Equal(3, boat.state.content);
+		Assert.Equal(50000, GeneralStats.coins.content);
 	}
 
 	[Fact]

@@ -38,11 +38,19 @@ public static class Play
 		Host.Step(Scenes.Frame);
 	}
 
-	/// <summary>Buys the boat's next level as a player does and waits until the construction has ended.</summary>
+	/// <summary>
+	/// Buys the boat's next level as a player does: earns its coins and wood, opens the upgrade menu,
+	/// presses its button and waits until the construction has ended (the smoke has cleared, Main).
+	/// </summary>
 	public static void Upgrade()
 	{
-		UIController.instance.UpgradeActive(true, false);
-		UIController.instance.Open();
-		Wait(5f);
+		BoatMeta boat = GameControl.instance.boat.meta;
+		GeneralStats.AddCoins(boat.r_coinCosts[boat.state.content].content);
+		GeneralStats.AddWood(boat.r_woodCosts[boat.state.content].content);
+		UIController.instance.ShowUpgradeMenu();
+		UpgradeController.instance.UpgradeButton();
+		for (int f = 0; f < 600 && UIController.uiState == UIState.AnimationStatic; f++)
+			Host.Step(Scenes.Frame);
+		Assert.Equal(UIState.Main, UIController.uiState);
 	}
 }
