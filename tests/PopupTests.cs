@@ -8,10 +8,10 @@ public class PopupTests
 	// (back key) brings the rate popup when it may show.
 	static RatePopup UpgradeToTheLastLevel()
 	{
-		GameControl.instance.boat.meta.state.SetValue(2);
 		GeneralStats.newCatsAndSkins.SetValue(5);
-		UIController.instance.Open();
-		Play.Wait(2f);
+		for (int i = 0; i < 3; i++)
+			Play.Upgrade();
+		Play.Wait(0.5f);
 		Host.KeyDown(KeyCode.Escape);
 		Play.Wait(0.5f);
 		return RatePopup.instance;
@@ -39,8 +39,14 @@ public class PopupTests
 		Assert.True(popup.gameObject.activeSelf);
 		popup.DontShowAgain();
 
-		// A day later, the next last-level upgrade shows no rate popup.
+		// A day later, the last upgrade of the next zone's boat (bought with shells) shows no rate popup.
 		GeneralStats.lastRateShowed.SetValue(GeneralStats.lastRateShowed.content - 2 * 86400);
+		UIController.instance.MapButton();
+		Play.Wait(0.5f);
+		GeneralStats.AddHard(MapController.r_zonePrices[0].content);
+		Play.Tap(new Vector3(-1f, 2f));
+		MapController.instance.UnlockNowPopup();
+		Play.Wait(4.5f);
 		Assert.False(UpgradeToTheLastLevel().gameObject.activeSelf);
 	}
 }

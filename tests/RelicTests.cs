@@ -11,9 +11,7 @@ public class RelicTests
 	{
 		Play.Launch();
 		((CatMeta)Scenes.Cats.allMetas[1]).AddUnique();
-		UIController.instance.UpgradeActive(true, false);
-		UIController.instance.Open();
-		Play.Wait(2f);
+		Play.Upgrade();
 		BoatSlot[] slots = GameControl.instance.boat.slots;
 		Assert.False(slots[1].meta.hasRelic);
 

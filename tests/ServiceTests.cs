@@ -23,7 +23,7 @@ public class ServiceTests
 
 		// A cat seated for the relics, a bottle in its slot and zone 0 fished out just now.
 		((CatMeta)Scenes.Cats.allMetas[1]).AddUnique();
-		UIController.instance.Open();
+		Play.Upgrade();
 		BottleSystem.instance.TapBottle();
 		PlayerPrefs.SetInt("zoneFished0", 10);
 		PlayerPrefs.SetString("zoneEmptied0", Belnoren.Tools.NowSeconds().ToString(CultureInfo.InvariantCulture));
