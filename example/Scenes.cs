@@ -151,6 +151,8 @@ public static class Scenes
 		Label(store.transform, "store_canvas", 2);
 		Label(ui.mapMenu.transform, "map_canvas", 0);
 		LayOutSeats(game, ui);
+		// The upgrade menu shows the next level's costs.
+		Filler.Fill(Child(ui.upgradeMenu.transform, "UpgradePager").AddComponent<UpgradePager>(), 1);
 
 		// The map: zone z is a square 1.8 units wide, four in a row, wound counterclockwise.
 		MapController map = ui.mapMenu.GetComponent<MapController>();
