@@ -1,6 +1,7 @@
 using System;
 using Belnoren;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// The slots where picked-up bottles wait until they can be opened. Each slot saves the second
@@ -22,15 +23,29 @@ public class BottleSlots : MonoBehaviour {
 	/// The popup of a slot (open now for shells).
 	/// </summary>
 	public GameObject popup;
+	/// <summary>
+	/// The popup's price in shells.
+	/// </summary>
+	public Text popupQty;
 	public GameObject[] bottles;
 	public GameObject[] buyNowButtons;
 	/// <summary>
 	/// Seconds a bottle waits in its slot.
 	/// </summary>
 	public int waitSeconds = 3600;
+	/// <summary>
+	/// Opening now costs a shell for each of these seconds still to wait, begun ones included.
+	/// </summary>
+	public int secondsPerShell = 600;
+	/// <summary>
+	/// A bottle's prizes: coins, then wood.
+	/// </summary>
+	public int coinsPrize = 50;
+	public int woodPrize = 50;
 
 	PrefLong[] readyAt;
 	bool[] parpadeo;
+	int popupSlot;
 
 	void Awake() {
 		instance = this;
@@ -95,6 +110,73 @@ public class BottleSlots : MonoBehaviour {
 
 	public void UpdateBuyNowSlotButtons() {
 		for (int i = 0; i < buyNowButtons.Length; i++) buyNowButtons[i].SetActive(CheckSlotFull(i) && !CheckSlotReady(i));
+	}
+
+	/// <summary>
+	/// The slot's button: a ready bottle opens, one still waiting shows the popup to open it now.
+	/// </summary>
+	public void SlotButton(int _slot) {
+		if (UIController.uiState != UIState.Main || !CheckSlotFull(_slot)) return;
+		MelvovexAudio.WEvent("button");
+		if (CheckSlotReady(_slot)) {
+			OpenBottle(_slot);
+		} else {
+			popupSlot = _slot;
+			popupQty.text = "" + ShellsToOpen(_slot);
+			popup.SetActive(true);
+		}
+	}
+
+	int ShellsToOpen(int _slot) {
+		return Mathf.CeilToInt(TimeLeftSlot(_slot) / (float)secondsPerShell);
+	}
+
+	/// <summary>
+	/// Opens the popup's bottle for shells; without enough of them the store opens.
+	/// </summary>
+	public void OpenNowPopup() {
+		int price = ShellsToOpen(popupSlot);
+		if (price <= GeneralStats.hardCoins.content) {
+			GeneralStats.AddHard(-price);
+			StaticAnalytics.BoughtBottle(0, (int)TimeLeftSlot(popupSlot), price);
+			popup.SetActive(false);
+			OpenBottle(popupSlot);
+		} else {
+			GameControl.instance.OpenStore(0);
+		}
+	}
+
+	public void ClosePopup() {
+		popup.SetActive(false);
+	}
+
+	/// <summary>
+	/// Empties the slot and brings the chest in. The tap on it queues one popup a prize, each
+	/// paying as it shows.
+	/// </summary>
+	void OpenBottle(int _slot) {
+		readyAt[_slot].SetValue(-1L);
+		CheckOldBottles();
+		GeneralStats.openedBottles.Add(1);
+		StaticAnalytics.OpenBottle(0);
+		prizesLeft = 2;
+		actionBottle = () => {
+			UIController.instance.queue.Add(() => {
+				prizesLeft--;
+				GeneralStats.AddCoins(coinsPrize);
+				MelvovexAudio.WEvent("popup");
+				PopupPool.Instance.ReusePopup<FishingPopup>().Money(coinsPrize, FishingPopup.RewardLocation.Bottle);
+			});
+			UIController.instance.queue.Add(() => {
+				prizesLeft--;
+				GeneralStats.AddWood(woodPrize);
+				MelvovexAudio.WEvent("popup");
+				PopupPool.Instance.ReusePopup<FishingPopup>().Wood(woodPrize, FishingPopup.RewardLocation.Bottle);
+			});
+		};
+		UIController.instance.EnterAnim();
+		// Reward type 3 is the bottle (Zone counts the bottle quest for it); chest 0.
+		GameControl.instance.currentZone.StartAnim(3, 0);
 	}
 
 	void Update() {
