@@ -85,26 +85,39 @@ public class BoatTests
 	}
 
 	[Fact]
-	public void TheChestArrivalBringsTheBoatInAndATapRunsTheBottlesAction()
+	public void ABottleOpenedForShellsBringsTheChestInAndATapPaysItsPrizesOneAPopup()
 	{
 		Play.Launch();
-		int opened = 0;
-		BottleSlots.actionBottle = () => opened++;
-		UIController.instance.EnterAnim();
-		Zone zone = GameControl.instance.currentZone;
-		zone.StartAnim(2, 0);
+		BottleSlots slots = BottleSlots.instance;
+		BottleSystem.instance.TapBottle();
+		slots.SlotButton(0);
+		Assert.True(slots.popup.activeSelf);
+		slots.OpenNowPopup();
+		Assert.Equal(UIState.Market, UIController.uiState);
+		Play.Wait(0.5f);
+		Host.KeyDown(KeyCode.Escape);
+		Play.Wait(0.1f);
+		Assert.Equal(UIState.Main, UIController.uiState);
+
+		GeneralStats.AddHard(6);
+		slots.OpenNowPopup();
+		Assert.Equal(0, GeneralStats.hardCoins.content);
+		Assert.False(slots.CheckSlotFull(0));
+		Assert.Equal(1, GeneralStats.openedBottles.content);
 		Transform boat = GameControl.instance.boat.transform;
 		Assert.True(boat.position.x > 5.9f);
-
 		Play.Wait(5.1f);
 		Assert.Equal(1f, boat.position.x, 3);
-		Assert.True(zone.waitingPick);
-		Assert.Equal(0, opened);
-		Host.MouseDown(10f, 10f);
-		Host.Step(Scenes.Frame);
-		Host.MouseUp(10f, 10f);
-		Play.Wait(0.2f);
-		Assert.Equal(1, opened);
+		Assert.True(GameControl.instance.currentZone.waitingPick);
+
+		Play.Tap(Vector3.zero);
+		Assert.Equal(50, GeneralStats.coins.content);
+		Assert.Equal(0, GeneralStats.wood.content);
+		FishingPopup.instance.NiceButton();
+		Play.Wait(0.1f);
+		Assert.Equal(50, GeneralStats.wood.content);
+		FishingPopup.instance.NiceButton();
+		Play.Wait(0.1f);
 		Assert.False(UIController.chestPrize);
 		Assert.Equal(UIState.Main, UIController.uiState);
 	}
