@@ -118,13 +118,15 @@ static class Program
 	}
 
 	const BindingFlags All = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+	/// <summary>What call reaches: a button calls public members only.</summary>
+	const BindingFlags Public = BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static;
 
 	/// <summary>Walks the path; returns the object reached (null with its type for a static class).</summary>
-	static object Resolve(string[] _path, out Type _type)
+	static object Resolve(string[] _path, out Type _type, BindingFlags _flags)
 	{
 		_type = FindType(_path[0]);
 		object o = null;
-		bool isStatic = _path.Length > 1 && (_type.GetField(Name(_path[1]), All)?.IsStatic ?? _type.GetProperty(Name(_path[1]), All)?.GetMethod.IsStatic ?? false);
+		bool isStatic = _path.Length > 1 && (_type.GetField(Name(_path[1]), _flags)?.IsStatic ?? _type.GetProperty(Name(_path[1]), _flags)?.GetMethod.IsStatic ?? false);
 		if (!isStatic)
 			o = Instance(_type);
 		for (int i = 1; i < _path.Length; i++)
@@ -133,7 +135,7 @@ static class Program
 			string name = Name(_path[i]);
 			if (o == null && i > 1 || o == null && !isStatic)
 				throw new ArgumentException((i > 1 ? _path[i - 1] + " is null" : "no active " + _type.Name));
-			o = t.GetField(name, All) is FieldInfo f ? f.GetValue(o) : t.GetProperty(name, All)?.GetValue(o) ?? throw new ArgumentException("no member " + name);
+			o = t.GetField(name, _flags) is FieldInfo f ? f.GetValue(o) : t.GetProperty(name, _flags)?.GetValue(o) ?? throw new ArgumentException("no member " + name);
 			if (_path[i].EndsWith("]"))
 				o = ((IList)o)[int.Parse(_path[i].Substring(name.Length + 1).TrimEnd(']'))];
 			_type = o?.GetType() ?? typeof(object);
@@ -150,16 +152,16 @@ static class Program
 	static void Call(string _path, string[] _args)
 	{
 		string[] parts = _path.Split('.');
-		object target = Resolve(parts.Take(parts.Length - 1).ToArray(), out Type type);
+		object target = Resolve(parts.Take(parts.Length - 1).ToArray(), out Type type, Public);
 		string name = parts[parts.Length - 1];
-		MethodInfo m = type.GetMethods(All).FirstOrDefault(x => x.Name == name && (target != null || x.IsStatic)
+		MethodInfo m = type.GetMethods(Public).FirstOrDefault(x => x.Name == name && (target != null || x.IsStatic)
 			&& _args.Length <= x.GetParameters().Length && _args.Length >= x.GetParameters().Count(p => !p.IsOptional))
-			?? throw new ArgumentException(target == null && Instance(type) == null && type.GetMethod(name, All) != null
+			?? throw new ArgumentException(target == null && Instance(type) == null && type.GetMethod(name, Public) != null
 				? "no active " + type.Name : "no method " + name + " taking " + _args.Length + " arguments");
 		ParameterInfo[] ps = m.GetParameters();
 		object[] values = ps.Select((p, i) => i >= _args.Length ? p.DefaultValue : p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, _args[i], true)
 			: typeof(IConvertible).IsAssignableFrom(p.ParameterType) ? Convert.ChangeType(_args[i], p.ParameterType, CultureInfo.InvariantCulture)
-			: Resolve(_args[i].Split('.'), out _)).ToArray();
+			: Resolve(_args[i].Split('.'), out _, Public)).ToArray();
 		object result = m.Invoke(m.IsStatic ? null : target, values);
 		if (m.ReturnType != typeof(void))
 			Print("  = " + Format(result));
@@ -167,7 +169,7 @@ static class Program
 
 	static void Show(string _path)
 	{
-		object o = Resolve(_path.Split('.'), out Type type);
+		object o = Resolve(_path.Split('.'), out Type type, All);
 		Print("  " + _path + (o == null ? " (static)" : " = " + Format(o)));
 		if (o == null || type.IsClass && !type.IsArray && type != typeof(string))
 			for (Type t = type; t != null && t.Assembly.GetName().Name == "Game"; t = t.BaseType)

@@ -19,8 +19,8 @@ namespace UnityEngine.Purchasing
 		/// <summary>Sets the price and ISO currency a product shows (none by default).</summary>
 		public static void SetPrice(string _id, decimal _price, string _currency) { prices[_id] = (_price, _currency); }
 
-		/// <summary>Lets the next InitiatePurchase be paid.</summary>
-		public static void ApproveNextPurchase() { approved = true; }
+		/// <summary>Lets the next InitiatePurchase be paid; internal, visible to the tests only.</summary>
+		internal static void ApproveNextPurchase() { approved = true; }
 
 		internal static bool TakeApproval() { bool a = approved; approved = false; return a; }
 
