@@ -228,8 +228,8 @@ public static class StaticAnalytics
     {
         StaticAnalytics_DDNA.BoatUpgrade(_zone, _level, _price);
 
-        // Reaching level 1 in the first zone (Sea) also sends a one-off first-upgrade event, besides the normal
-        // upgrade event.
+        // Reaching level 1 in the first zone (Sea) also sends a one-off first-upgrade event, besides
+        // the normal upgrade event.
         if(_zone == RelicMeta.Zone.Sea && _level == 1)
         {
             StaticAnalytics_DDNA.FirstBoatUpgrade();

@@ -242,33 +242,33 @@ public class StoreProduct : MonoBehaviour {
         // Only coin-to-wood, wood-to-coin and shell-to-coin or -wood trades are sent to analytics,
         // once the trade is made; other pairs are not reported.
         succesfullBuyAction.AddListener(() => {
-        switch(currency)
-        {
-            case Currency.Coins:
-                if(product == Currency.Wood)
-                {
-                    StaticAnalytics.TradeCoinToWood(price, qty, extraInfo);
+            switch(currency)
+            {
+                case Currency.Coins:
+                    if(product == Currency.Wood)
+                    {
+                        StaticAnalytics.TradeCoinToWood(price, qty, extraInfo);
                     
-                }
-                break;
-            case Currency.Wood:
-                if(product == Currency.Coins)
-                {
-                    StaticAnalytics.TradeWoodToCoin(price, qty, extraInfo);
+                    }
+                    break;
+                case Currency.Wood:
+                    if(product == Currency.Coins)
+                    {
+                        StaticAnalytics.TradeWoodToCoin(price, qty, extraInfo);
                     
-                }
-                break;
-            case Currency.Shells:
-                if (product == Currency.Coins)
-                {
-                    StaticAnalytics.TradeShellToCoin(price, qty, extraInfo);
-                }
-                else if (product == Currency.Wood)
-                {
-                    StaticAnalytics.TradeShellToWood(price, qty, extraInfo);
-                }
-                break;
-        }
+                    }
+                    break;
+                case Currency.Shells:
+                    if (product == Currency.Coins)
+                    {
+                        StaticAnalytics.TradeShellToCoin(price, qty, extraInfo);
+                    }
+                    else if (product == Currency.Wood)
+                    {
+                        StaticAnalytics.TradeShellToWood(price, qty, extraInfo);
+                    }
+                    break;
+            }
         });
 
     }
