@@ -1,6 +1,7 @@
 // Stands in for the Area730 Android notifications plug-in (Area730.Notifications): no device
 // shows anything; the scheduled notifications are kept (AndroidNotifications.scheduled) with their
-// id, texts, delay and repeating interval, and are cancelled and cleared as the device would.
+// id, body, delay and whether they repeat, and are cancelled and cleared as the device would. No
+// notification is made ahead under a name: GetNotificationBuilderByName finds none.
 using System;
 using System.Collections.Generic;
 
@@ -9,13 +10,11 @@ namespace Area730.Notifications
 	public class Notification
 	{
 		public int id;
-		public string title, body, ticker, smallIcon, largeIcon, sound, group, color;
-		public TimeSpan delay, interval;
-		public bool repeating, autoCancel, alertOnlyOnce;
-		public long[] vibratePattern;
-		public int defaults;
+		public string body;
+		public TimeSpan delay;
+		internal bool repeating;
 		/// <summary>When it was scheduled (UTC); it shows once delay has passed.</summary>
-		public DateTime scheduledAt;
+		internal DateTime scheduledAt;
 
 		internal Notification Copy() { return (Notification)MemberwiseClone(); }
 	}
@@ -24,24 +23,24 @@ namespace Area730.Notifications
 	{
 		readonly Notification n = new Notification();
 
-		public NotificationBuilder(int id, string title, string body) { n.id = id; n.title = title; n.body = body; }
+		public NotificationBuilder(int id, string title, string body) { n.id = id; n.body = body; }
 
 		public NotificationBuilder setId(int id) { n.id = id; return this; }
-		public NotificationBuilder setTitle(string title) { n.title = title; return this; }
+		public NotificationBuilder setTitle(string title) { return this; }
 		public NotificationBuilder setBody(string body) { n.body = body; return this; }
-		public NotificationBuilder setTicker(string ticker) { n.ticker = ticker; return this; }
+		public NotificationBuilder setTicker(string ticker) { return this; }
 		public NotificationBuilder setDelay(TimeSpan delay) { n.delay = delay; return this; }
 		public NotificationBuilder setRepeating(bool repeating) { n.repeating = repeating; return this; }
-		public NotificationBuilder setInterval(TimeSpan interval) { n.interval = interval; return this; }
-		public NotificationBuilder setSmallIcon(string icon) { n.smallIcon = icon; return this; }
-		public NotificationBuilder setLargeIcon(string icon) { n.largeIcon = icon; return this; }
-		public NotificationBuilder setSound(string sound) { n.sound = sound; return this; }
-		public NotificationBuilder setGroup(string group) { n.group = group; return this; }
-		public NotificationBuilder setColor(string color) { n.color = color; return this; }
-		public NotificationBuilder setAutoCancel(bool autoCancel) { n.autoCancel = autoCancel; return this; }
-		public NotificationBuilder setAlertOnlyOnce(bool alertOnlyOnce) { n.alertOnlyOnce = alertOnlyOnce; return this; }
-		public NotificationBuilder setVibrate(long[] pattern) { n.vibratePattern = pattern; return this; }
-		public NotificationBuilder setDefaults(int defaults) { n.defaults = defaults; return this; }
+		public NotificationBuilder setInterval(TimeSpan interval) { return this; }
+		public NotificationBuilder setSmallIcon(string icon) { return this; }
+		public NotificationBuilder setLargeIcon(string icon) { return this; }
+		public NotificationBuilder setSound(string sound) { return this; }
+		public NotificationBuilder setGroup(string group) { return this; }
+		public NotificationBuilder setColor(string color) { return this; }
+		public NotificationBuilder setAutoCancel(bool autoCancel) { return this; }
+		public NotificationBuilder setAlertOnlyOnce(bool alertOnlyOnce) { return this; }
+		public NotificationBuilder setVibrate(long[] pattern) { return this; }
+		public NotificationBuilder setDefaults(int defaults) { return this; }
 
 		public Notification build() { return n.Copy(); }
 	}
@@ -50,15 +49,8 @@ namespace Area730.Notifications
 	{
 		/// <summary>Host side: pending and shown notifications, in the order scheduled.</summary>
 		public static readonly List<Notification> scheduled = new List<Notification>();
-		static readonly Dictionary<string, NotificationBuilder> named = new Dictionary<string, NotificationBuilder>();
 
-		/// <summary>Host side: a notification made ahead under a name, as the plug-in's editor does.</summary>
-		public static void Register(string name, NotificationBuilder builder) { named[name] = builder; }
-
-		public static NotificationBuilder GetNotificationBuilderByName(string name)
-		{
-			return named.TryGetValue(name, out var b) ? b : null;
-		}
+		public static NotificationBuilder GetNotificationBuilderByName(string name) { return null; }
 
 		/// <summary>A notification with the id of a pending one replaces it.</summary>
 		public static void scheduleNotification(Notification notification)

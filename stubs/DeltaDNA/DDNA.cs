@@ -9,7 +9,7 @@ namespace DeltaDNA
 {
 	public class Logger
 	{
-		public enum Level { DEBUG, INFO, WARNING, ERROR }
+		public enum Level { DEBUG }
 	}
 
 	public class Product
@@ -63,21 +63,14 @@ namespace DeltaDNA
 		public static readonly DDNA Instance = new DDNA();
 
 		public string ClientVersion { get; set; }
-		public Logger.Level loggingLevel { get; private set; } = Logger.Level.WARNING;
-		public bool started { get; private set; }
-		public string environmentKey { get; private set; }
-		public string collectURL { get; private set; }
-		public string engageURL { get; private set; }
+		bool started;
 		public string sessionID { get; private set; }
 		public readonly List<GameEvent> events = new List<GameEvent>();
 
-		public void SetLoggingLevel(Logger.Level level) { loggingLevel = level; }
+		public void SetLoggingLevel(Logger.Level level) { }
 
 		public void StartSDK(string envKey, string collectURL, string engageURL)
 		{
-			environmentKey = envKey;
-			this.collectURL = collectURL;
-			this.engageURL = engageURL;
 			started = true;
 			UnityEngine.Debug.Log("[DDNA] started " + envKey + " client " + ClientVersion);
 		}

@@ -22,11 +22,8 @@ namespace GooglePlayGames
 	{
 		public static bool DebugLogEnabled;
 		public static readonly PlayGamesPlatform Instance = new PlayGamesPlatform();
-		public PlayGamesClientConfiguration configuration { get; private set; }
-
 		public static void InitializeInstance(PlayGamesClientConfiguration configuration)
 		{
-			Instance.configuration = configuration;
 		}
 
 		public static PlayGamesPlatform Activate()

@@ -35,14 +35,13 @@ namespace UnityEngine.SocialPlatforms
 		internal void SignOut() { id = string.Empty; }
 	}
 
-	/// <summary>Keeps what was reported and what was asked for (host side: progress, scores, asked).</summary>
+	/// <summary>Keeps the progress reported and what was asked for (host side: progress, asked).</summary>
 	public class Local : ISocialPlatform
 	{
 		protected readonly LocalUser user = new LocalUser();
 		public ILocalUser localUser { get { return user; } }
 
 		public readonly Dictionary<string, double> progress = new Dictionary<string, double>();
-		public readonly List<KeyValuePair<string, long>> scores = new List<KeyValuePair<string, long>>();
 		public readonly List<string> asked = new List<string>();
 
 		/// <summary>A report needs a signed-in player; without one it fails and nothing is kept.</summary>
@@ -55,9 +54,7 @@ namespace UnityEngine.SocialPlatforms
 
 		public void ReportScore(long score, string board, Action<bool> callback)
 		{
-			bool signedIn = user.id.Length > 0;
-			if (signedIn) scores.Add(new KeyValuePair<string, long>(board, score));
-			callback(signedIn);
+			callback(user.id.Length > 0);
 		}
 
 		public void ShowLeaderboardUI() { asked.Add("ShowLeaderboardUI"); }

@@ -16,7 +16,7 @@ namespace UnityEngine
 		/// <summary>The place of the canvas's sorting layer in the layer order.</summary>
 		public int cachedSortingLayerValue
 		{
-			get { return SortingLayers.ValueOf(sortingLayerID); }
+			get { return sortingLayerID; }
 		}
 
 		public int sortingOrder { get; set; }

@@ -416,7 +416,6 @@ namespace UnityEngine
 			exceptions.Clear();
 			Time.Reset();
 			Input.Reset();
-			Screen.Reset();
 			GUI.Reset();
 			Application.internetReachability = NetworkReachability.NotReachable;
 		}

@@ -1,7 +1,7 @@
 // Part of the Unity stand-in, under a stand-in name: Unity has no Host class. The host program
-// (example/) and the tests drive the stand-in through it: frames, time, mouse and keys, screen
-// size, the scenes SceneManager loads, prefabs, application focus and pause, what OnGUI drew, and
-// a reset to a clean state. Leaves out drawing, physics and sound.
+// (example/) and the tests drive the stand-in through it: frames, time, mouse and keys, the
+// scenes SceneManager loads, prefabs, application pause, what OnGUI drew, and a reset to a clean
+// state. Leaves out drawing, physics and sound.
 using System;
 using System.Collections.Generic;
 using UnityEngine.SceneManagement;
@@ -58,12 +58,6 @@ namespace UnityEngine
 			Input.PressKey(key);
 		}
 
-		public static void SetScreen(int width, int height)
-		{
-			Screen.width = width;
-			Screen.height = height;
-		}
-
 		/// <summary>The builder creates the scene's objects; their Awake and OnEnable run once it returns.</summary>
 		public static void RegisterScene(string name, Action builder)
 		{
@@ -101,12 +95,6 @@ namespace UnityEngine
 			get { return Engine.exceptions; }
 		}
 
-		/// <summary>Sends OnApplicationFocus(focus) to every active and enabled MonoBehaviour.</summary>
-		public static void ApplicationFocus(bool focus)
-		{
-			Engine.Broadcast("OnApplicationFocus", focus);
-		}
-
 		/// <summary>Sends OnApplicationPause(pause) to every active and enabled MonoBehaviour.</summary>
 		public static void ApplicationPause(bool pause)
 		{
@@ -115,7 +103,7 @@ namespace UnityEngine
 
 		/// <summary>
 		/// Destroys every GameObject (with OnDisable and OnDestroy) and prefab, forgets the scenes,
-		/// loads, coroutines and exceptions, and resets time (but not frameCount), input, screen size,
+		/// loads, coroutines and exceptions, and resets time (but not frameCount), input,
 		/// GUI and Application.internetReachability (NotReachable).
 		/// </summary>
 		public static void Reset()

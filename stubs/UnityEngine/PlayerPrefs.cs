@@ -1,4 +1,4 @@
-// Stands in for Unity's PlayerPrefs: int, float and string values by key, kept in the file
+// Stands in for Unity's PlayerPrefs: int and string values by key, kept in the file
 // PlayerPrefs.json under Application.persistentDataPath. The file is read on first use and read
 // again whenever that path changes; it is written on every change and on Save. Leaves out the
 // platform stores (registry, plist, shared preferences).
@@ -6,7 +6,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
-using System.Text.Json.Serialization;
 
 namespace UnityEngine
 {
@@ -15,14 +14,9 @@ namespace UnityEngine
 		class Store
 		{
 			public Dictionary<string, int> ints { get; set; } = new Dictionary<string, int>();
-			public Dictionary<string, float> floats { get; set; } = new Dictionary<string, float>();
 			public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
 		}
 
-		static readonly JsonSerializerOptions options = new JsonSerializerOptions
-		{
-			NumberHandling = JsonNumberHandling.AllowNamedFloatingPointLiterals
-		};
 		static readonly object gate = new object();
 		static Store store;
 		static string loadedFrom;
@@ -38,7 +32,7 @@ namespace UnityEngine
 			string file = FilePath;
 			if (store == null || loadedFrom != file)
 			{
-				store = File.Exists(file) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(file), options) : new Store();
+				store = File.Exists(file) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(file)) : new Store();
 				loadedFrom = file;
 			}
 			return store;
@@ -48,7 +42,7 @@ namespace UnityEngine
 		{
 			Directory.CreateDirectory(Path.GetDirectoryName(loadedFrom));
 			string temp = loadedFrom + ".tmp";
-			File.WriteAllText(temp, JsonSerializer.Serialize(store, options));
+			File.WriteAllText(temp, JsonSerializer.Serialize(store));
 			File.Move(temp, loadedFrom, true);
 		}
 
@@ -56,18 +50,12 @@ namespace UnityEngine
 		static void Remove(Store s, string key)
 		{
 			s.ints.Remove(key);
-			s.floats.Remove(key);
 			s.strings.Remove(key);
 		}
 
 		public static void SetInt(string key, int value)
 		{
 			lock (gate) { Store s = Current(); Remove(s, key); s.ints[key] = value; Write(); }
-		}
-
-		public static void SetFloat(string key, float value)
-		{
-			lock (gate) { Store s = Current(); Remove(s, key); s.floats[key] = value; Write(); }
 		}
 
 		public static void SetString(string key, string value)
@@ -80,11 +68,6 @@ namespace UnityEngine
 			lock (gate) { int v; return Current().ints.TryGetValue(key, out v) ? v : defaultValue; }
 		}
 
-		public static float GetFloat(string key, float defaultValue = 0f)
-		{
-			lock (gate) { float v; return Current().floats.TryGetValue(key, out v) ? v : defaultValue; }
-		}
-
 		public static string GetString(string key, string defaultValue = "")
 		{
 			lock (gate) { string v; return Current().strings.TryGetValue(key, out v) ? v : defaultValue; }
@@ -95,18 +78,8 @@ namespace UnityEngine
 			lock (gate)
 			{
 				Store s = Current();
-				return s.ints.ContainsKey(key) || s.floats.ContainsKey(key) || s.strings.ContainsKey(key);
+				return s.ints.ContainsKey(key) || s.strings.ContainsKey(key);
 			}
-		}
-
-		public static void DeleteKey(string key)
-		{
-			lock (gate) { Remove(Current(), key); Write(); }
-		}
-
-		public static void DeleteAll()
-		{
-			lock (gate) { Current(); store = new Store(); Write(); }
 		}
 
 		public static void Save()

@@ -20,10 +20,7 @@ namespace UnityEngine
 
 	public enum FontStyle
 	{
-		Normal,
-		Bold,
-		Italic,
-		BoldAndItalic
+		Normal
 	}
 
 	/// <summary>
@@ -53,12 +50,6 @@ namespace UnityEngine
 		{
 			lock (names)
 				return id >= 0 && id < names.Count ? names[id] : "Default";
-		}
-
-		public static int ValueOf(int id)
-		{
-			lock (names)
-				return id >= 0 && id < names.Count ? id : 0;
 		}
 	}
 
