@@ -1,6 +1,6 @@
-// Stands in for the GameAnalytics SDK (GameAnalyticsSDK): nothing is sent; the started state and
-// every recorded event with its parameters are kept in order (GameAnalytics.events) and written to
-// the log. Events sent before Initialize are dropped, as the SDK does.
+// Stands in for the GameAnalytics SDK (GameAnalyticsSDK): nothing is sent; every recorded event
+// with its parameters is written to the log. Events sent before Initialize are dropped, as the
+// SDK does.
 using System.Collections.Generic;
 using System.Text.Json;
 
@@ -8,8 +8,7 @@ namespace GameAnalyticsSDK
 {
 	public static class GameAnalytics
 	{
-		public static bool initialized { get; private set; }
-		public static readonly List<KeyValuePair<string, Dictionary<string, object>>> events = new List<KeyValuePair<string, Dictionary<string, object>>>();
+		static bool initialized;
 
 		public static void Initialize()
 		{
@@ -28,7 +27,6 @@ namespace GameAnalyticsSDK
 			var p = new Dictionary<string, object> {
 				{ "currency", currency }, { "amount", amount }, { "itemType", itemType }, { "itemId", itemId },
 				{ "cartType", cartType }, { "receipt", receipt }, { "signature", signature } };
-			events.Add(new KeyValuePair<string, Dictionary<string, object>>("business", p));
 			UnityEngine.Debug.Log("[GameAnalytics] business " + JsonSerializer.Serialize(p));
 		}
 	}

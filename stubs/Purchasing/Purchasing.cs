@@ -143,12 +143,11 @@ namespace UnityEngine.Purchasing
 		internal IStoreListener listener;
 		public ProductCollection products { get; internal set; }
 		public bool useMockBillingSystem { get; set; }
-		string publicKey;
-		Action<Product> deferred;
 
-		public void SetPublicKey(string key) { publicKey = key; }
+		public void SetPublicKey(string key) { }
 		public T GetExtension<T>() where T : IStoreExtension { return (T)(object)this; }
-		public void RegisterPurchaseDeferredListener(Action<Product> callback) { deferred = callback; }
+		/// <summary>No purchase is ever deferred.</summary>
+		public void RegisterPurchaseDeferredListener(Action<Product> callback) { }
 
 		public void InitiatePurchase(Product product)
 		{

@@ -6,11 +6,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
 {
-	public class UIBehaviour : MonoBehaviour
-	{
-	}
-
-	public class EventSystem : UIBehaviour
+	public class EventSystem : MonoBehaviour
 	{
 		static readonly List<EventSystem> active = new List<EventSystem>();
 
@@ -44,16 +40,9 @@ namespace UnityEngine.EventSystems
 		}
 	}
 
-	public class BaseEventData
+	public class PointerEventData
 	{
-		public BaseEventData(EventSystem eventSystem)
-		{
-		}
-	}
-
-	public class PointerEventData : BaseEventData
-	{
-		public PointerEventData(EventSystem eventSystem) : base(eventSystem)
+		public PointerEventData(EventSystem eventSystem)
 		{
 		}
 

@@ -1,28 +1,20 @@
-// Stands in for Unity's ParticleSystem: it keeps its play state and the module settings the game
-// sets (emission on/off, simulation speed and space). No particle is made or moved: leaves out
+// Stands in for Unity's ParticleSystem: it keeps the module settings the game sets (emission
+// on/off, simulation speed and space); playing and stopping change nothing. No particle is made or moved: leaves out
 // particles themselves, drawing, physics and sound.
 namespace UnityEngine
 {
 	public class ParticleSystem : Component
 	{
-		bool m_Playing;
 		bool m_EmissionEnabled = true;
 		float m_SimulationSpeed = 1f;
 		Transform m_CustomSimulationSpace;
 
-		public bool isPlaying
-		{
-			get { return m_Playing; }
-		}
-
 		public void Play()
 		{
-			m_Playing = true;
 		}
 
 		public void Stop()
 		{
-			m_Playing = false;
 		}
 
 		/// <summary>Removes the particles; there are none to remove.</summary>
@@ -30,10 +22,9 @@ namespace UnityEngine
 		{
 		}
 
-		/// <summary>Fast-forwards the particles (there are none) and leaves the system paused.</summary>
+		/// <summary>Fast-forwards the particles; there are none.</summary>
 		public void Simulate(float t)
 		{
-			m_Playing = false;
 		}
 
 		public EmissionModule emission

@@ -20,14 +20,14 @@ namespace UnityEngine
 
 		public float progress { get; internal set; }
 
-		public bool isDone { get; private set; }
+		bool m_done;
 
 		/// <summary>Raised once the scene is built; a handler added after that is called at once, as in Unity.</summary>
 		public event Action<AsyncOperation> completed
 		{
 			add
 			{
-				if (isDone)
+				if (m_done)
 					value(this);
 				else
 					m_completed += value;
@@ -37,7 +37,7 @@ namespace UnityEngine
 
 		internal void Complete()
 		{
-			isDone = true;
+			m_done = true;
 			progress = 1f;
 			try
 			{

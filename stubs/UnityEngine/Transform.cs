@@ -23,16 +23,11 @@ namespace UnityEngine
 		public Transform parent
 		{
 			get { return m_parent; }
-			set { SetParent(value, true); }
+			set { SetParent(value); }
 		}
 
+		/// <summary>The world position is kept.</summary>
 		public void SetParent(Transform parent)
-		{
-			SetParent(parent, true);
-		}
-
-		/// <summary>With worldPositionStays the world position is kept, else the local one.</summary>
-		public void SetParent(Transform parent, bool worldPositionStays)
 		{
 			if (ReferenceEquals(parent, m_parent))
 				return;
@@ -42,8 +37,7 @@ namespace UnityEngine
 			m_parent = parent;
 			if (parent != null)
 				parent.m_children.Add(this);
-			if (worldPositionStays)
-				position = world;
+			position = world;
 			Engine.Refresh(m_go);
 		}
 

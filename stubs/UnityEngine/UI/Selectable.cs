@@ -4,11 +4,10 @@
 // Like the rest of the Unity stand-in, it leaves out drawing, physics and sound.
 using System;
 using UnityEngine.Events;
-using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-	public class Selectable : UIBehaviour
+	public class Selectable : MonoBehaviour
 	{
 		public bool interactable { get; set; } = true;
 	}
@@ -30,7 +29,7 @@ namespace UnityEngine.UI
 		public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
 	}
 
-	public class ScrollRect : UIBehaviour
+	public class ScrollRect : MonoBehaviour
 	{
 	}
 }
