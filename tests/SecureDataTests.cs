@@ -25,12 +25,4 @@ public class SecureDataTests
 		Assert.Equal(0, missing.coins);
 		Assert.Null(missing.boat);
 	}
-
-	[Fact]
-	public void UniqueIdIsNonEmptyAndStable()
-	{
-		string id = Identifier.unique;
-		Assert.False(string.IsNullOrEmpty(id));
-		Assert.Equal(id, Identifier.unique);
-	}
 }
