@@ -5,7 +5,7 @@ using DeltaDNA;
 using UnityEngine;
 using Xunit;
 
-// What the game reports to analytics: sessions and trades.
+// What the game reports to analytics: sessions (trades: StoreTests).
 public class AnalyticsTests
 {
 	static GameEvent[] EventsSince(int _from) => DDNA.Instance.events.Skip(_from).ToArray();
@@ -29,22 +29,5 @@ public class AnalyticsTests
 		Assert.Equal(sessions, ended.parameters["sessionCount"]);
 		Assert.Equal(sessions + 1, StaticAnalytics.totalSessions.content);
 		Assert.NotEqual(session, DDNA.Instance.sessionID);
-	}
-
-	[Fact]
-	public void ATradeRecordsItsTradeEvent()
-	{
-		Play.Launch();
-		GeneralStats.AddCoins(100);
-		UIController.instance.coinsController.CoinsButton();
-		Host.Step(Scenes.Frame);
-		int from = DDNA.Instance.events.Count;
-
-		Market.instance.resources[1].BuyButton();
-		Assert.Empty(EventsSince(from));
-		Market.instance.Exchange();
-		GameEvent trade = Assert.Single(EventsSince(from), e => e.name == "tradeCoinToWood");
-		Assert.Equal(100, trade.parameters["coinAmount"]);
-		Assert.Equal(50, trade.parameters["woodAmount"]);
 	}
 }

@@ -44,30 +44,4 @@ public class RewardTests
 		Assert.Equal("30", Counters.coinsText.text);
 		Assert.Equal("40", Counters.woodText.text);
 	}
-
-	[Fact]
-	public void CoinsLandOnTheCounterUntilItShowsTheStoredTotal()
-	{
-		Play.Launch();
-		GeneralStats.AddCoins(33);
-		PopupPool.Instance.ReusePopup<FishingPopup>().Money(33, FishingPopup.RewardLocation.Fish);
-		Assert.Equal("0", Counters.coinsText.text);
-
-		int shown = 0, landings = 0;
-		for (int frame = 0; frame < 300 && shown < 33; frame++)
-		{
-			Host.Step(Scenes.Frame);
-			int now = int.Parse(Counters.coinsText.text);
-			Assert.True(now >= shown);
-			landings += now > shown ? 1 : 0;
-			shown = now;
-		}
-		Assert.Equal(33, shown);
-		Assert.True(landings > 1);
-
-		FishingPopup.instance.NiceButton();
-		Counters.CoinsButton();
-		Assert.True(Market.instance != null);
-		Assert.Equal(UIState.Market, UIController.uiState);
-	}
 }

@@ -1,4 +1,6 @@
+using System.Linq;
 using Belnoren;
+using DeltaDNA;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
@@ -28,12 +30,17 @@ public class StoreTests
 		Assert.False(store.popup.activeSelf);
 
 		GeneralStats.AddCoins(51);
+		int events = DDNA.Instance.events.Count;
 		coinsForWood.BuyButton();
 		Assert.True(store.popup.activeSelf);
 		Assert.Equal("100", store.popupFromQty.text);
 		Assert.Equal("50", store.popupToQty.text);
+		Assert.Equal(events, DDNA.Instance.events.Count);
 
 		store.Exchange();
+		GameEvent trade = Assert.Single(DDNA.Instance.events.Skip(events), e => e.name == "tradeCoinToWood");
+		Assert.Equal(100, trade.parameters["coinAmount"]);
+		Assert.Equal(50, trade.parameters["woodAmount"]);
 		Assert.False(store.popup.activeSelf);
 		Assert.Equal(50, GeneralStats.coins.content);
 		Assert.Equal(50, GeneralStats.wood.content);
