@@ -19,8 +19,8 @@ namespace UnityEngine.Purchasing
 		/// <summary>Sets the price and ISO currency a product shows (none by default).</summary>
 		public static void SetPrice(string _id, decimal _price, string _currency) { prices[_id] = (_price, _currency); }
 
-		/// <summary>Lets the next InitiatePurchase be paid.</summary>
-		public static void ApproveNextPurchase() { approved = true; }
+		/// <summary>Lets the next InitiatePurchase be paid; internal, visible to the tests only.</summary>
+		internal static void ApproveNextPurchase() { approved = true; }
 
 		internal static bool TakeApproval() { bool a = approved; approved = false; return a; }
 
@@ -143,12 +143,11 @@ namespace UnityEngine.Purchasing
 		internal IStoreListener listener;
 		public ProductCollection products { get; internal set; }
 		public bool useMockBillingSystem { get; set; }
-		string publicKey;
-		Action<Product> deferred;
 
-		public void SetPublicKey(string key) { publicKey = key; }
+		public void SetPublicKey(string key) { }
 		public T GetExtension<T>() where T : IStoreExtension { return (T)(object)this; }
-		public void RegisterPurchaseDeferredListener(Action<Product> callback) { deferred = callback; }
+		/// <summary>No purchase is ever deferred.</summary>
+		public void RegisterPurchaseDeferredListener(Action<Product> callback) { }
 
 		public void InitiatePurchase(Product product)
 		{

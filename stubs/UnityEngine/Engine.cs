@@ -423,7 +423,6 @@ namespace UnityEngine
 			exceptions.Clear();
 			Time.Reset();
 			Input.Reset();
-			Screen.Reset();
 			GUI.Reset();
 			Application.internetReachability = NetworkReachability.NotReachable;
 		}
