@@ -332,9 +332,9 @@ public static class RelicSystem
             int relicsLeft = relicsPerZone - TotalRelicsZone(i);
             foreach (PrefInt p in givenRelics)
             {
-                // In C#, -1 % 4 is -1, so empty entries never match a zone. Matches beyond the
-                // relics left are reset to -1.
-                if (p.content % 4 == i)
+                // Empty entries (-1) match no zone. Matches beyond the relics left are reset to
+                // -1.
+                if (p.content >= 0 && p.content / 4 == i)
                 {
                     if (relicsLeft <= 0)
                     {
