@@ -134,6 +134,15 @@ public static class Scenes
 
 		pool.pools = Popups.Select(t => new PopupPool.Pool { tag = t.Name + "Pool", prefab = Filler.Prefab(t).gameObject, size = 1 }).ToList();
 
+		// Boat z * 4 + level seats level + 1 cats in a row, 1.5 units apart.
+		for (int b = 0; b < game.boatPrefabs.Length; b++)
+		{
+			Boat boat = game.boatPrefabs[b];
+			boat.slots = boat.slots.Take(b % 4 + 1).ToArray();
+			for (int s = 0; s < boat.slots.Length; s++)
+				boat.slots[s].transform.localPosition = new Vector3(s * 1.5f - 2.25f, 0f, 0f);
+		}
+
 		Market store = game.storePrefab;
 		for (int i = 0; i < store.shellProducts.Length; i++)
 			Sku(store.shellProducts[i], "sailorcats.shells" + i);
