@@ -11,6 +11,12 @@ public class BoatSlot : MonoBehaviour {
 	[HideInInspector]
 	public SlotMeta meta;
 
+	void Update() {
+		// Zone's share seat holds a cat but no meta.
+		if (cat == null || meta == null) return;
+		if (meta.CheckNextSick()) GameControl.instance.CheckMohinos();
+	}
+
 	/// <summary>
 	/// Sits _cat on this seat, drawn just above the seat's sprite.
 	/// </summary>

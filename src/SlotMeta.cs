@@ -7,6 +7,11 @@ public class SlotMeta
 {
     public enum SlotState { Idle, Bored, Dirty, Hungry }
 
+    /// <summary>
+    /// A next need comes 60 seconds to this long after it is drawn; the server can tune it.
+    /// </summary>
+    private static ServerInt sickDelay = new ServerInt("sickDelay", 12 * 3600, ServerConfigs.ProviderType.Any);
+
     public PrefInt catIdPref;
     public PrefInt state;
     public PrefLong nextSickPref;
@@ -52,6 +57,30 @@ public class SlotMeta
             }
             return false;
         }
+    }
+
+    /// <summary>
+    /// Draws the next need of an occupied seat that has none; once its time has passed, an idle
+    /// seat takes it. True when it did.
+    /// </summary>
+    public bool CheckNextSick()
+    {
+        if (catIdPref.content < 0)
+        {
+            return false;
+        }
+        long now = Belnoren.Tools.NowSeconds();
+        if (nextSickPref.content < 0L)
+        {
+            nextSickPref.SetValue(now + UnityEngine.Random.Range(60, sickDelay.content));
+            nextSickStatePref.SetValue(UnityEngine.Random.Range((int)SlotState.Bored, (int)SlotState.Hungry + 1));
+        }
+        else if (now > nextSickPref.content && getState == SlotState.Idle)
+        {
+            state.SetValue(nextSickStatePref.content);
+            return true;
+        }
+        return false;
     }
 
     public void Refresh()

@@ -1273,6 +1273,7 @@ GeneralStats.newCatsAndSkins.content >= 5 && GeneralStats.idSkins[CatHerder.CatS
             }
 
         }
+        GameControl.instance.CheckMohinos();
     }
 
     // Back Button

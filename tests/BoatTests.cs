@@ -22,6 +22,7 @@ public class BoatTests
 		Assert.Same(tom, game.boat.slots[1].cat.meta);
 		Assert.Equal(tom.id, game.boat.meta.slots[1].catIdPref.content);
 		Assert.NotEqual(SlotMeta.SlotState.Idle, game.boat.meta.slots[game.boat.slots.Length - 1].getState);
+		Assert.Equal(Cat.CatExpressions.Angry, game.boat.slots[game.boat.slots.Length - 1].cat.prevExpression);
 		Assert.Equal(UIState.AnimationStatic, UIController.uiState);
 		Play.Wait(5f);
 		Assert.Equal(UIState.Main, UIController.uiState);
@@ -44,7 +45,7 @@ public class BoatTests
 	}
 
 	[Fact]
-	public void ScratchingAFocusedBoredCatForTheScratchTimeCuresItAndPaysCoins()
+	public void ScratchingAFocusedBoredCatForTheScratchTimeCuresItAndPaysCoinsAndLaterItsNextNeedComes()
 	{
 		Play.Launch();
 		BoatSlot slot = GameControl.instance.boat.slots[0];
@@ -65,6 +66,17 @@ public class BoatTests
 		Host.MouseUp(at.x, at.y);
 		Assert.Equal(SlotMeta.SlotState.Idle, slot.meta.getState);
 		Assert.InRange(GeneralStats.coins.content - coins, 1, 2);
+
+		Play.Wait(2.5f);
+		long now = Belnoren.Tools.NowSeconds();
+		Assert.InRange(slot.meta.nextSickPref.content, now + 59, now + 12 * 3600);
+		Assert.Equal(Cat.CatExpressions.None, slot.cat.prevExpression);
+		// Its time has passed.
+		slot.meta.nextSickPref.SetValue(now - 1);
+		Host.Step(Scenes.Frame);
+		Assert.Equal(slot.meta.nextSickStatePref.content, (int)slot.meta.getState);
+		Assert.NotEqual(SlotMeta.SlotState.Idle, slot.meta.getState);
+		Assert.Equal(Cat.CatExpressions.Angry, slot.cat.prevExpression);
 	}
 
 	[Fact]
