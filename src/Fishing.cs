@@ -70,7 +70,7 @@ public class Fishing : MonoBehaviour
             {
                 HitFishing();
             }
-            else if (UIController.instance.canFish)
+            else if (UIController.instance.canFish && !CatPressed())
             {
                 UIController.instance.StartFishing();
                 StartGame();
@@ -88,6 +88,19 @@ public class Fishing : MonoBehaviour
             baitsQty.prefs[_type].Add(-1);
             bait = _type;
         }
+    }
+
+    /// <summary>
+    /// A tap begun on a seated cat is the seat's (BoatSlot), not the rod's.
+    /// </summary>
+    private static bool CatPressed()
+    {
+        foreach (BoatSlot s in GameControl.instance.boat.slots)
+        {
+            if (s.pressed)
+                return true;
+        }
+        return false;
     }
 
     public void StartGame()

@@ -20,7 +20,7 @@ public class SlotMeta
     /// The seated cat, read from catIdPref by Refresh.
     /// </summary>
     public CatMeta cat;
-    private int number;
+    public int number;
 
     public SlotMeta(int _number, int _catId)
     {

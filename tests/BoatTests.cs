@@ -45,13 +45,14 @@ public class BoatTests
 	}
 
 	[Fact]
-	public void ScratchingAFocusedBoredCatForTheScratchTimeCuresItAndPaysCoinsAndLaterItsNextNeedComes()
+	public void ScratchingATappedBoredCatForTheScratchTimeCuresItAndPaysCoinsAndLaterItsNextNeedComes()
 	{
 		Play.Launch();
 		BoatSlot slot = GameControl.instance.boat.slots[0];
 		slot.meta.state.SetValue((int)SlotMeta.SlotState.Bored);
 		int coins = GeneralStats.coins.content;
-		UIController.instance.FocusToCat(slot.cat, slot);
+		Play.Tap(slot.cat.bodyRend.transform.position);
+		Assert.Equal(UIState.Focused, UIController.uiState);
 		CatUIController.instance.ScratchMiniGame();
 		Play.Wait(4f);
 

@@ -7,13 +7,11 @@ using Xunit;
 public class RelicTests
 {
 	[Fact]
-	public void AfterTheRelicDelayARelicIsGivenToAnOccupiedSlot()
+	public void AfterTheRelicDelayARelicIsGivenToAnOccupiedSlotAndATapOnItsCatHandsItOver()
 	{
 		Play.Launch();
 		((CatMeta)Scenes.Cats.allMetas[1]).AddUnique();
-		UIController.instance.UpgradeActive(true, false);
-		UIController.instance.Open();
-		Play.Wait(2f);
+		Play.Upgrade();
 		BoatSlot[] slots = GameControl.instance.boat.slots;
 		Assert.False(slots[1].meta.hasRelic);
 
@@ -24,6 +22,19 @@ public class RelicTests
 			Host.Step(Scenes.Frame);
 		Assert.True(slots[1].meta.hasRelic);
 		Assert.False(slots[0].meta.hasRelic);
+
+		int shells = GeneralStats.hardCoins.content;
+		Play.Tap(slots[1].cat.bodyRend.transform.position);
+		Play.Wait(0.1f);
+		Assert.False(slots[1].meta.hasRelic);
+		RelicPopup popup = UnityEngine.Object.FindObjectOfType<RelicPopup>();
+		Assert.Equal(UIState.PopUp, UIController.uiState);
+		Assert.Equal(1, RelicSystem.TotalRelics());
+		Assert.Equal(Localization.GetText("relicnames", 0), popup.titleText.text);
+		popup.Share();
+		popup.Share();
+		Play.Wait(0.1f);
+		Assert.Equal(shells + 1, GeneralStats.hardCoins.content);
 	}
 
 	[Fact]
