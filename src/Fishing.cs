@@ -142,6 +142,21 @@ public class Fishing : MonoBehaviour
             ShoalSystem.UseShoal(zone);
         }
 
+        // Queued before AddOne, so the level popup of a zone the relic unlocks follows it.
+        UIController.instance.queue.Add(delegate
+        {
+            MelvovexAudio.WEvent("popup");
+            if (relic != null)
+            {
+                PopupPool.Instance.ReusePopup<RelicPopup>().PrepareForRelic(relic, true, true);
+                return;
+            }
+            FishingPopup popup = PopupPool.Instance.ReusePopup<FishingPopup>();
+            if (type == GeneralStats.RewardType.Wood)
+                popup.Wood(qty, FishingPopup.RewardLocation.Fish);
+            else
+                popup.Money(qty, FishingPopup.RewardLocation.Fish);
+        });
         if (relic != null)
         {
             relic.AddOne();
@@ -152,17 +167,6 @@ public class Fishing : MonoBehaviour
         else
             GeneralStats.AddCoins(qty);
 
-        UIController.instance.queue.Add(delegate
-        {
-            MelvovexAudio.WEvent("popup");
-            FishingPopup popup = PopupPool.Instance.ReusePopup<FishingPopup>();
-            if (relic != null)
-                popup.Relic(relic);
-            else if (type == GeneralStats.RewardType.Wood)
-                popup.Wood(qty, FishingPopup.RewardLocation.Fish);
-            else
-                popup.Money(qty, FishingPopup.RewardLocation.Fish);
-        });
         UIController.instance.StopFishing();
         // The tutorial's first catch leads on to its next step.
         if (GeneralStats.timesFished.content == 1)
