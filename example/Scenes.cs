@@ -136,6 +136,15 @@ public static class Scenes
 
 		pool.pools = Popups.Select(t => new PopupPool.Pool { tag = t.Name + "Pool", prefab = Filler.Prefab(t).gameObject, size = 1 }).ToList();
 
+		// Boat z * 4 + level seats level + 1 cats in a row, 1.5 units apart.
+		for (int b = 0; b < game.boatPrefabs.Length; b++)
+		{
+			Boat boat = game.boatPrefabs[b];
+			boat.slots = boat.slots.Take(b % 4 + 1).ToArray();
+			for (int s = 0; s < boat.slots.Length; s++)
+				boat.slots[s].transform.localPosition = new Vector3(s * 1.5f - 2.25f, 0f, 0f);
+		}
+
 		Market store = game.storePrefab;
 		for (int i = 0; i < store.shellProducts.Length; i++)
 			Sku(store.shellProducts[i], "sailorcats.shells" + i);
@@ -150,7 +159,7 @@ public static class Scenes
 		Filler.Fill(Child(ui.mainMenu.transform, "Options").AddComponent<Options>(), 1);
 		Label(store.transform, "store_canvas", 2);
 		Label(ui.mapMenu.transform, "map_canvas", 0);
-		LayOutSeats(game, ui);
+		LayOutEditors(ui);
 		// The upgrade menu shows the next level's costs.
 		Filler.Fill(Child(ui.upgradeMenu.transform, "UpgradePager").AddComponent<UpgradePager>(), 1);
 
@@ -185,20 +194,17 @@ public static class Scenes
 		label.id = _id;
 	}
 
-	/// <summary>The boats' seats in a row a unit apart; in the editors, each used cell under its seat, the unused cells below, the trash to the right.</summary>
-	static void LayOutSeats(GameControl _game, UIController _ui)
+	/// <summary>In the editors, each used cell under its seat, the unused cells below, the trash to the right.</summary>
+	static void LayOutEditors(UIController _ui)
 	{
-		foreach (Boat boat in _game.boatPrefabs)
-			for (int i = 0; i < boat.slots.Length; i++)
-				boat.slots[i].transform.localPosition = new Vector3(i - 1.5f, 0f, 0f);
 		CatEditorController cats = _ui.editCatsMenu.GetComponent<CatEditorController>();
 		EditorController skins = _ui.editSkinsMenu.GetComponent<EditorController>();
 		foreach (var (pager, trash) in new (EditPager, Image)[] { (cats.editPager, cats.trash), (skins.editPager, skins.trash) })
 		{
 			for (int i = 0; i < 4; i++)
 			{
-				pager.usedPageFillerEdit.itemTransformList[i].transform.localPosition = new Vector3(i - 1.5f, -2f, 0f);
-				pager.unusedPageFillerEdit.itemTransformList[i].transform.localPosition = new Vector3(i - 1.5f, -3.5f, 0f);
+				pager.usedPageFillerEdit.itemTransformList[i].transform.localPosition = new Vector3(i * 1.5f - 2.25f, -2f, 0f);
+				pager.unusedPageFillerEdit.itemTransformList[i].transform.localPosition = new Vector3(i * 1.5f - 2.25f, -3.5f, 0f);
 			}
 			trash.transform.localPosition = new Vector3(2.5f, -1f, 0f);
 		}
