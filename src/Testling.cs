@@ -208,7 +208,8 @@ public class Testling : MonoBehaviour {
 
 
     /// <summary>
-    /// The debug panel is drawn only while this is zero or less.
+    /// The debug panel is drawn only while this is zero or less; each tap on the corner square
+    /// lowers it by one.
     /// </summary>
     public static int active = 10;
     private List<TestlingUnit> testlings;
@@ -292,6 +293,9 @@ public class Testling : MonoBehaviour {
                     }
                 }
             }
+        } else if (GUI.Button(new Rect(0, 0, Screen.height * 0.1f, Screen.height * 0.1f), string.Empty)) {
+            // Until then the same invisible corner square counts down the taps that unlock it.
+            active--;
         }
     }
 

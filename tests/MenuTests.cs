@@ -79,11 +79,11 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void DebugPanelOpensFromTheCornerAndStartAllShowsTheResults()
+	public void TenCornerTapsUnlockTheDebugPanelAndStartAllShowsTheResults()
 	{
 		Play.Launch();
-		Testling.active = 0;
-		Play.Wait(0.1f);
+		for (int i = 0; i < 10; i++)
+			Click(10f, 10f);
 		Assert.DoesNotContain(Host.Gui, g => g.text == "Start All");
 
 		Click(10f, 10f);
