@@ -54,6 +54,11 @@ static class Program
 				Print("  error: " + x.Message + (x is ArgumentException ? "" : " " + x.StackTrace?.Split('\n').FirstOrDefault()?.Trim()));
 			}
 			Report();
+			if (Host.HasQuit)
+			{
+				Print("  the game quit (Application.Quit)");
+				break;
+			}
 		}
 	}
 

@@ -1,3 +1,5 @@
+using UnityEngine;
+
 /// <summary>
 /// Asks whether to leave the game; the back key on the main screen opens it.
 /// </summary>
@@ -13,5 +15,12 @@ public class QuitPopUp : Popup {
 		gameObject.SetActive(false);
 		active = false;
 		base.Back();
+	}
+
+	/// <summary>
+	/// The confirm button: leaves the game.
+	/// </summary>
+	public void Quit() {
+		Application.Quit();
 	}
 }

@@ -107,7 +107,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void EscapeClosesTheTopMenuOrPopupAndOnTheMainScreenOpensTheQuitPopup()
+	public void EscapeClosesTheTopMenuOrPopupAndOnTheMainScreenOpensTheQuitPopupWhoseConfirmQuits()
 	{
 		Play.Launch();
 		UIController.instance.MapButton();
@@ -124,6 +124,11 @@ public class MenuTests
 		Escape();
 		Assert.False(quit.gameObject.activeSelf);
 		Assert.Equal(UIState.Main, UIController.uiState);
+
+		Escape();
+		Assert.False(Host.HasQuit);
+		quit.Quit();
+		Assert.True(Host.HasQuit);
 	}
 
 	static void Escape()

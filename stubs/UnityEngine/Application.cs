@@ -1,7 +1,7 @@
 // Stands in for Unity's Application: the persistent data folder, the frame-rate wish, the game's
 // version, the system language and the network state. Leaves out drawing, physics and sound;
 // OpenURL opens nothing, it keeps the address for the host to read; the network state is what
-// the host sets (NotReachable until it does).
+// the host sets (NotReachable until it does); Quit ends the host's run (Host.HasQuit).
 using System;
 using System.Globalization;
 using System.IO;
@@ -78,6 +78,14 @@ namespace UnityEngine
 		public static void OpenURL(string url)
 		{
 			lastOpenedURL = url;
+		}
+
+		internal static bool m_quit;
+
+		/// <summary>The player leaves the game: the host reads Host.HasQuit and ends its run.</summary>
+		public static void Quit()
+		{
+			m_quit = true;
 		}
 	}
 }

@@ -425,6 +425,7 @@ namespace UnityEngine
 			Input.Reset();
 			GUI.Reset();
 			Application.internetReachability = NetworkReachability.NotReachable;
+			Application.m_quit = false;
 		}
 	}
 }

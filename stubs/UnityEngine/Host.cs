@@ -95,6 +95,12 @@ namespace UnityEngine
 			get { return Engine.exceptions; }
 		}
 
+		/// <summary>Whether the game called Application.Quit: the run is over.</summary>
+		public static bool HasQuit
+		{
+			get { return Application.m_quit; }
+		}
+
 		/// <summary>Sends OnApplicationPause(pause) to every active and enabled MonoBehaviour.</summary>
 		public static void ApplicationPause(bool pause)
 		{
@@ -104,7 +110,7 @@ namespace UnityEngine
 		/// <summary>
 		/// Destroys every GameObject (with OnDisable and OnDestroy) and prefab, forgets the scenes,
 		/// loads, coroutines and exceptions, and resets time (but not frameCount), input,
-		/// GUI and Application.internetReachability (NotReachable).
+		/// GUI, Application.internetReachability (NotReachable) and a quit.
 		/// </summary>
 		public static void Reset()
 		{
