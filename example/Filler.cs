@@ -34,7 +34,7 @@ public static class Filler
 		["UIController.mainMenu"] = typeof(MenuController), ["UIController.editCatsMenu"] = typeof(CatEditorController),
 		["UIController.editSkinsMenu"] = typeof(EditorController), ["UIController.upgradeMenu"] = typeof(UpgradeController),
 		["UIController.mapMenu"] = typeof(MapController), ["RelicPopup.relicMenu"] = typeof(RelicsPager1),
-		["EditorController.editPager"] = typeof(EditPagerSkins),
+		["EditorController.editPager"] = typeof(EditPagerSkins), ["Beacon.consentPrefab"] = typeof(Belnoren.Consent),
 	};
 
 	/// <summary>Fields that hold prefabs: assets outside the scene that the code Instantiates.</summary>

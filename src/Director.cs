@@ -33,7 +33,15 @@ public class Director : MonoBehaviour
     private void Start()
     {
         Director.instance = this;
-        Belnoren.Legal.RefreshConsent(null, null);
+        // Once the server's consent text is read, a player who has not answered is asked, unless
+        // the text hides the consent.
+        Belnoren.Legal.RefreshConsent(delegate
+        {
+            if (!Belnoren.Legal.Initialize() && !Belnoren.Legal.hideConsent)
+            {
+                Belnoren.Beacon.instance.ShowConsent();
+            }
+        }, gameObject);
         // Runs after saves merge, re-syncing each system that reads saved state; each instance is
         // checked because the merge can fire before they exist.
         SaveCentral.onMerge += delegate (SaveCentral.SyncState _syncState)

@@ -60,20 +60,57 @@ public class LegalTests
 		Assert.True(Legal.consented);
 	}
 
-	// Serves one connection on loopback: replies with _body, or holds the request unanswered when null.
-	static (TcpListener, Task) Serve(string _body)
+	// Serves _connections connections on loopback: replies with _body, or holds the request unanswered when null.
+	static (TcpListener, Task) Serve(string _body, int _connections = 1)
 	{
 		TcpListener server = new TcpListener(IPAddress.Loopback, 0);
 		server.Start();
 		Environment.SetEnvironmentVariable("WWW_REDIRECT", "http://127.0.0.1:" + ((IPEndPoint)server.LocalEndpoint).Port);
 		Task serve = _body == null ? Task.CompletedTask : Task.Run(async () =>
 		{
-			using TcpClient client = await server.AcceptTcpClientAsync();
-			NetworkStream stream = client.GetStream();
-			await stream.ReadAtLeastAsync(new byte[4096], 1);
-			await stream.WriteAsync(Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: " + _body.Length + "\r\nConnection: close\r\n\r\n" + _body));
+			for (int i = 0; i < _connections; i++)
+			{
+				using TcpClient client = await server.AcceptTcpClientAsync();
+				NetworkStream stream = client.GetStream();
+				await stream.ReadAtLeastAsync(new byte[4096], 1);
+				await stream.WriteAsync(Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: " + _body.Length + "\r\nConnection: close\r\n\r\n" + _body));
+			}
 		});
 		return (server, serve);
+	}
+
+	// A new save is asked once the server's text says to ask; the answer is kept and not asked
+	// again. A launch asks the server twice (analytics switch, then consent text); frames wait
+	// for the replies as real frames would.
+	[Fact]
+	public void ANewSaveIsAskedForConsentOnceAndTheAnswerIsKept()
+	{
+		(TcpListener server, Task serve) = Serve("Y", 2);
+		Action paced = () => { if (!serve.IsCompleted) Thread.Sleep(5); };
+		try
+		{
+			Play.Launch(paced);
+			Play.Wait(0.5f);
+			Consent consent = UnityEngine.Object.FindObjectOfType<Consent>();
+			Assert.True(consent != null);
+			consent.HitConsent();
+			Host.Step(Scenes.Frame);
+			Assert.True(consent == null);
+			Assert.True(Legal.consented);
+
+			server.Stop();
+			(server, serve) = Serve("Y", 2);
+			Assert.True(Scenes.Launch(paced));
+			Play.Wait(0.5f);
+			Assert.True(serve.IsCompleted);
+			Assert.True(UnityEngine.Object.FindObjectOfType<Consent>() == null);
+			Assert.True(Legal.consented);
+		}
+		finally
+		{
+			server.Stop();
+			Environment.SetEnvironmentVariable("WWW_REDIRECT", null);
+		}
 	}
 
 	static (string, bool?) Read(float _timeOut)

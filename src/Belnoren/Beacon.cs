@@ -32,11 +32,11 @@ namespace Belnoren {
 		}
 
 		/// <summary>
-		/// Creates the analytics object when consent is given, and destroys it when consent is
-		/// absent.
+		/// Creates the analytics object when consent is given and none exists, and destroys it when
+		/// consent is absent.
 		/// </summary>
 		private void ConsiderGameAnalytics() {
-			if (gameAnalyticsPrefab != null && Legal.consented) {
+			if (gameAnalyticsPrefab != null && Legal.consented && gameAnalytics == null) {
 				gameAnalytics = Instantiate(gameAnalyticsPrefab);
 				GameAnalytics.Initialize();
 			}
