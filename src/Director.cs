@@ -130,6 +130,16 @@ public class Director : MonoBehaviour
                 });
             }
         });
+        // This month's seasonal skins are shown once a month, at its first launch.
+        int month = DateTime.Now.Year * 12 + DateTime.Now.Month;
+        if (GeneralStats.lastSeasonShowed.content != month)
+        {
+            UIController.instance.queue.Add(delegate
+            {
+                GeneralStats.lastSeasonShowed.SetValue(month);
+                PopupPool.Instance.ReusePopup<SeasonPopup>().PrepareForSeason();
+            });
+        }
         // Plays the intro only on first launch; the flag is saved at once so a later launch skips
         // it.
         if (!this.firstInit.content)

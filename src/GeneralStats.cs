@@ -35,6 +35,10 @@ public static class GeneralStats
     public static PrefInt lastSkinId;
     public static PrefInt sessionCount;
     public static PrefLong lastRateShowed;
+    /// <summary>
+    /// The month (year * 12 + month) whose seasonal skins the season popup last showed.
+    /// </summary>
+    public static PrefInt lastSeasonShowed;
     public static PrefBool dontShowAgainRate;
     public static PrefBool firstTimeEditSkins;
     public static PrefBool firstCatCared;
@@ -62,6 +66,7 @@ public static class GeneralStats
         lastSkinId = new PrefInt("lastSkinId", Pref.MergeType.Local, -1);
         sessionCount = new PrefInt("sessionCount", Pref.MergeType.Greater, 0);
         lastRateShowed = new PrefLong("lastRateShowed", Pref.MergeType.Greater, 0L);
+        lastSeasonShowed = new PrefInt("lastSeasonShowed", Pref.MergeType.Greater, 0);
         dontShowAgainRate = new PrefBool("dontShowAgainRate", Pref.MergeType.Greater, false);
         firstTimeEditSkins = new PrefBool("firstTimeEditSkins", Pref.MergeType.Greater, false);
         firstCatCared = new PrefBool("firstCatCared", Pref.MergeType.Greater, false);
@@ -72,7 +77,7 @@ public static class GeneralStats
         firstQuestsCompleted = new PrefBoolArray("firstQuestsCompleted", Pref.MergeType.Greater, false, 3);
         tutorialBaitsGiven = new PrefBoolArray("tutorialBaitsGiven", Pref.MergeType.Greater, false, 3);
         Save(coins, hardCoins, wood, currentZone, tutorialPhase, timesFished, openedBottles, newCycleBottlesFished, wheelSpinCount,
-            newCatsAndSkins, lastSkinId, sessionCount, lastRateShowed, dontShowAgainRate, firstTimeEditSkins, firstCatCared,
+            newCatsAndSkins, lastSkinId, sessionCount, lastRateShowed, lastSeasonShowed, dontShowAgainRate, firstTimeEditSkins, firstCatCared,
             firstFixDone, sharedCoin, wasHopInstalled, dontShowAgainHop);
         Save(firstQuestsCompleted.prefs);
         Save(tutorialBaitsGiven.prefs);

@@ -6,11 +6,18 @@ using Xunit;
 /// <summary>Starts the game as a player's launch does, on saved state of its own.</summary>
 public static class Play
 {
-	/// <summary>A first launch on a new device: empty saves, loading screen, intro, then Main (_onFrame after each frame).</summary>
+	/// <summary>
+	/// A first launch on a new device: empty saves, loading screen, intro, then Main (_onFrame after
+	/// each frame), where the back key closes the month's season popup.
+	/// </summary>
 	public static void Launch(Action _onFrame = null)
 	{
 		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N")));
 		Assert.True(Scenes.Launch(_onFrame));
+		Wait(0.1f);
+		Assert.True(SeasonPopup.instance.active);
+		Host.KeyDown(KeyCode.Escape);
+		Wait(0.1f);
 	}
 
 	/// <summary>Steps frames for the given game seconds.</summary>

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
@@ -16,18 +17,39 @@ public class SkinTests
 		return null;
 	}
 
+	// The first launch of a month shows its two seasonal skins; a later launch that month does not.
 	[Fact]
-	public void TheSeasonPopupShowsThisMonthsTwoSeasonalSkins()
+	public void TheSeasonPopupShowsThisMonthsTwoSeasonalSkinsOnceAMonth()
 	{
-		Play.Launch();
-		SeasonPopup popup = PopupPool.Instance.ReusePopup<SeasonPopup>();
-		popup.PrepareForSeason();
-
+		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N")));
+		Assert.True(Scenes.Launch());
+		Play.Wait(0.1f);
+		SeasonPopup popup = SeasonPopup.instance;
+		Assert.True(popup.active);
 		SkinMeta first = Worn(popup.catContainer1), second = Worn(popup.catContainer2);
 		Assert.Equal(DateTime.Now.Month, first.month);
 		Assert.Equal(DateTime.Now.Month, second.month);
 		Assert.NotSame(first, second);
 		Assert.Equal(Localization.GetText("season_popup", DateTime.Now.Month + 2), popup.titleText.text);
+		popup.Close();
+
+		// Later launches show the social-cat popup first (second session on); the back key closes it.
+		void Relaunch()
+		{
+			Assert.True(Scenes.Launch());
+			Play.Wait(0.1f);
+			Assert.True(SocialCatPopup.instance.active);
+			Host.KeyDown(KeyCode.Escape);
+			Play.Wait(0.1f);
+		}
+		Relaunch();
+		Assert.False(SeasonPopup.instance.active);
+		Assert.Equal(UIState.Main, UIController.uiState);
+
+		// Saved last month: the next launch shows this month's.
+		GeneralStats.lastSeasonShowed.SetValue(GeneralStats.lastSeasonShowed.content - 1);
+		Relaunch();
+		Assert.True(SeasonPopup.instance.active);
 	}
 
 	[Fact]
