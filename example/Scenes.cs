@@ -132,6 +132,7 @@ public static class Scenes
 		Filler.Root<Veil>();
 		Filler.Root<HShare>();
 		Filler.Root<Testling>();
+		Filler.Root<BoxCatsHUD>();
 		Filler.FillRoots();
 
 		pool.pools = Popups.Select(t => new PopupPool.Pool { tag = t.Name + "Pool", prefab = Filler.Prefab(t).gameObject, size = 1 }).ToList();

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// The rate popup, which follows the final skin of a boat's last upgrade.
+// The rate popup, which follows the final skin of a boat's last upgrade; the box popup of the HUD's cats box.
 public class PopupTests
 {
 	// With five new cats or skins, the last upgrade of the boat shows its final skin; closing that
@@ -48,5 +48,19 @@ public class PopupTests
 		MapController.instance.UnlockNowPopup();
 		Play.Wait(4.5f);
 		Assert.False(UpgradeToTheLastLevel().gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void TheCatsBoxOpensTheBoxPopupAndTheBackKeyClosesIt()
+	{
+		Play.Launch();
+		Object.FindObjectOfType<BoxCatsHUD>().BoxButton();
+		BoxPopup box = Object.FindObjectOfType<BoxPopup>();
+		Assert.True(box != null && box.active);
+
+		Host.KeyDown(KeyCode.Escape);
+		Play.Wait(0.1f);
+		Assert.False(box.gameObject.activeSelf);
+		Assert.Equal(UIState.Main, UIController.uiState);
 	}
 }
