@@ -126,7 +126,7 @@ public class MenuTests
 		Assert.Equal(UIState.Main, UIController.uiState);
 
 		Escape();
-		Assert.False(Host.HasQuit);
+		Assert.True(quit.active);
 		quit.Quit();
 		Assert.True(Host.HasQuit);
 	}
