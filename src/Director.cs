@@ -33,7 +33,15 @@ public class Director : MonoBehaviour
     private void Start()
     {
         Director.instance = this;
-        Belnoren.Legal.RefreshConsent(null, null);
+        // Once the server's consent text is read, a player who has not answered is asked, unless
+        // the text hides the consent.
+        Belnoren.Legal.RefreshConsent(delegate
+        {
+            if (!Belnoren.Legal.Initialize() && !Belnoren.Legal.hideConsent)
+            {
+                Belnoren.Beacon.instance.ShowConsent();
+            }
+        }, gameObject);
         // Runs after saves merge, re-syncing each system that reads saved state; each instance is
         // checked because the merge can fire before they exist.
         SaveCentral.onMerge += delegate (SaveCentral.SyncState _syncState)
@@ -122,6 +130,16 @@ public class Director : MonoBehaviour
                 });
             }
         });
+        // This month's seasonal skins are shown once a month, at its first launch.
+        int month = DateTime.Now.Year * 12 + DateTime.Now.Month;
+        if (GeneralStats.lastSeasonShowed.content != month)
+        {
+            UIController.instance.queue.Add(delegate
+            {
+                GeneralStats.lastSeasonShowed.SetValue(month);
+                PopupPool.Instance.ReusePopup<SeasonPopup>().PrepareForSeason();
+            });
+        }
         // Plays the intro only on first launch; the flag is saved at once so a later launch skips
         // it.
         if (!this.firstInit.content)

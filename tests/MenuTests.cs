@@ -79,11 +79,11 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void DebugPanelOpensFromTheCornerAndStartAllShowsTheResults()
+	public void TenCornerTapsUnlockTheDebugPanelAndStartAllShowsTheResults()
 	{
 		Play.Launch();
-		Testling.active = 0;
-		Play.Wait(0.1f);
+		for (int i = 0; i < 10; i++)
+			Click(10f, 10f);
 		Assert.DoesNotContain(Host.Gui, g => g.text == "Start All");
 
 		Click(10f, 10f);
@@ -107,7 +107,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void EscapeClosesTheTopMenuOrPopupAndOnTheMainScreenOpensTheQuitPopup()
+	public void EscapeClosesTheTopMenuOrPopupAndOnTheMainScreenOpensTheQuitPopupWhoseConfirmQuits()
 	{
 		Play.Launch();
 		UIController.instance.MapButton();
@@ -124,6 +124,11 @@ public class MenuTests
 		Escape();
 		Assert.False(quit.gameObject.activeSelf);
 		Assert.Equal(UIState.Main, UIController.uiState);
+
+		Escape();
+		Assert.True(quit.active);
+		quit.Quit();
+		Assert.True(Host.HasQuit);
 	}
 
 	static void Escape()
