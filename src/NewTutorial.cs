@@ -654,7 +654,7 @@ public class NewTutorial : MonoBehaviour
 		}
 		// Only in zone 0 with the boat at state 0, when coins and wood cover the next boat upgrade
 		// and no menu or queued UI is showing.
-		if (GeneralStats.currentZone.content == 0 && GameControl.instance.boat.meta.state.content == 0 && GeneralStats.zoneMetas[0].boat.r_coinCosts[GeneralStats.zoneMetas[0].boat.state.content].content <= GeneralStats.coins.content && GeneralStats.zoneMetas[0].boat.r_woodCosts[GeneralStats.zoneMetas[0].boat.state.content].content <= GeneralStats.wood.content && MenuController.menuState == MenuState.Hidden && UIController.instance.queue.Count <= 0)
+		if (GeneralStats.currentZone.content == 0 && GameControl.instance.boat.meta.state.content == 0 && GeneralStats.zoneMetas[0].boat.r_coinCosts[GeneralStats.zoneMetas[0].boat.state.content].content <= GeneralStats.coins.content && GeneralStats.zoneMetas[0].boat.r_woodCosts[GeneralStats.zoneMetas[0].boat.state.content].content <= GeneralStats.wood.content && UIController.uiState == UIState.Main && UIController.instance.queue.Count <= 0)
 		{
 			// Starts step 22 once; the arrow being active marks it as done, and a showing veil or
 			// bubble postpones it.
