@@ -82,6 +82,9 @@ public class BottleSlots : MonoBehaviour {
 			if (!CheckSlotFull(i)) {
 				readyAt[i].SetValue(Tools.NowSeconds() + waitSeconds);
 				CheckOldBottles();
+				// The first bottle kept, after the first catch: the tutorial says it waits (step 6).
+				if (i == 0 && GeneralStats.openedBottles.content <= 0 && GeneralStats.timesFished.content > 0)
+					NewTutorial.instance.PrepareFor(6);
 				return true;
 			}
 		}
@@ -166,12 +169,17 @@ public class BottleSlots : MonoBehaviour {
 				GeneralStats.AddCoins(coinsPrize);
 				MelvovexAudio.WEvent("popup");
 				PopupPool.Instance.ReusePopup<FishingPopup>().Money(coinsPrize, FishingPopup.RewardLocation.Bottle);
+				// The first bottle's prizes, after the first catch, show the coin and wood steps.
+				if (GeneralStats.openedBottles.content == 1 && GeneralStats.timesFished.content > 0)
+					NewTutorial.instance.PrepareFor(18);
 			});
 			UIController.instance.queue.Add(() => {
 				prizesLeft--;
 				GeneralStats.AddWood(woodPrize);
 				MelvovexAudio.WEvent("popup");
 				PopupPool.Instance.ReusePopup<FishingPopup>().Wood(woodPrize, FishingPopup.RewardLocation.Bottle);
+				if (GeneralStats.openedBottles.content == 1 && GeneralStats.timesFished.content > 0)
+					NewTutorial.instance.PrepareFor(19);
 			});
 		};
 		UIController.instance.EnterAnim();

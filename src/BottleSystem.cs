@@ -29,6 +29,15 @@ public class BottleSystem : MonoBehaviour {
 		return bottle.gameObject.activeSelf && Mathf.Abs(bottle.position.x - cam.x) <= halfWidth && Mathf.Abs(bottle.position.y - cam.y) <= halfHeight;
 	}
 
+	/// <summary>
+	/// The first bottle met, once the first catch is made and no other step shows: the tutorial's
+	/// bubble asks for a tap on it (step 5) until it is picked up.
+	/// </summary>
+	void Update() {
+		if (GeneralStats.timesFished.content > 0 && GeneralStats.openedBottles.content <= 0 && !BottleSlots.instance.CheckSlotFull(0) && UIController.uiState == UIState.Main && OnScreen() && !NewTutorial.instance.tutorialBubblePanel.activeSelf && !NewTutorial.instance.tutorialVeil.activeSelf)
+			NewTutorial.instance.PrepareFor(5);
+	}
+
 	public void TapBottle() {
 		if (BottleSlots.instance.AddBottle()) bottle.gameObject.SetActive(false);
 	}

@@ -631,6 +631,11 @@ public class NewTutorial : MonoBehaviour
 		// full and ready.
 		if (GeneralStats.openedBottles.content <= 0 && BottleSlots.instance.CheckSlotFull(0) && BottleSlots.instance.CheckSlotReady(0))
 		{
+			// The arrow coming on means the first bottle just got ready: step 7 says so.
+			if (!bottleSlotArrow.activeSelf)
+			{
+				PrepareFor(7);
+			}
 			bottleSlotArrow.SetActive(true);
 			bottleSlotArrow.transform.localPosition = new Vector3(0f, (0f - Mathf.PingPong(Time.timeSinceLevelLoad * 2f, 1f)) * 75f, 0f);
 		}
