@@ -120,6 +120,14 @@ public class Fishing : MonoBehaviour
 
         GeneralStats.RewardType type = (GeneralStats.RewardType)GetProbArray(new float[] { WoodProbMultiplier(), CoinProbMultiplier() });
         int qty = r_fishQty.content * GeneralStats.NPCsMultiplier() * (bait == 2 ? 2 : 1);
+        // The tutorial's baits: the first catch after its fishing steps starts them (step 14), and
+        // a catch with one of its baits shows the next (steps 16 and 17).
+        if (GeneralStats.timesFished.content == 2)
+            NewTutorial.instance.PrepareFor(14);
+        else if (bait == 0 && !GeneralStats.tutorialBaitsGiven.prefs[1].content)
+            NewTutorial.instance.PrepareFor(16);
+        else if (bait == 1 && !GeneralStats.tutorialBaitsGiven.prefs[2].content)
+            NewTutorial.instance.PrepareFor(17);
         bait = -1;
         RelicMeta relic = null;
         if (ShoalSystem.UsesShoal(zone) > 0)
