@@ -121,6 +121,7 @@ public static class Scenes
 		Filler.Root<CatUIController>();
 		Filler.Root<CatExpressionsCentral>();
 		Filler.Root<NewTutorial>();
+		Filler.Root<FishLimitCatUI>();
 		Filler.Root<Tutorial>();
 		Filler.Root<BottleSlots>();
 		Filler.Root<BottleSystem>();

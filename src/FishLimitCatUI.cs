@@ -12,10 +12,17 @@ public class FishLimitCatUI : MonoBehaviour {
 
 	public GameObject panel;
 
+	/// <summary>
+	/// Until the rod's first fix, the cat showing up leads the tutorial to the rod and the map
+	/// (step 24).
+	/// </summary>
 	void Update() {
-		bool show = !tutorialWait && Fishing.GetCurrentZoneProg() <= 0f;
+		// Step 12 is first asked for (prepareTutorial), then shown (tutorialWait): the cat waits for both.
+		bool show = !tutorialWait && !Fishing.prepareTutorial && Fishing.GetCurrentZoneProg() <= 0f;
 		if (panel.activeSelf != show) {
 			panel.SetActive(show);
+			if (show && !GeneralStats.firstFixDone.content)
+				NewTutorial.instance.PrepareFor(24);
 		}
 	}
 }

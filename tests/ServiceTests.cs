@@ -27,6 +27,12 @@ public class ServiceTests
 		BottleSystem.instance.TapBottle();
 		PlayerPrefs.SetInt("zoneFished0", 10);
 		PlayerPrefs.SetString("zoneEmptied0", Belnoren.Tools.NowSeconds().ToString(CultureInfo.InvariantCulture));
+		// Before the rod's first fix, a zone fished out brings the tutorial's rod and map steps, which hold the game until tapped.
+		for (int tap = 0; tap < 2; tap++)
+		{
+			Play.Wait(0.6f);
+			NewTutorial.instance.TutorialTap();
+		}
 		Play.Wait(2f);
 		Assert.InRange(Pending(50).delay.TotalSeconds, 3590, 3600);
 		Assert.InRange(Pending(90).delay.TotalSeconds, 3590, 3600);
