@@ -137,6 +137,9 @@ public class CatUIController : MonoBehaviour {
             actualSlot.meta.nextSickPref.SetValue(-1L);
             actualSlot.meta.nextSickStatePref.SetValue(-1);
             actualSlot.meta.SetIdle();
+            // The first cat cared for: the tutorial's bubble follows it up (step 10).
+            if(!GeneralStats.firstCatCared.content)
+                NewTutorial.instance.PrepareFor(10);
             GeneralStats.firstCatCared.SetValue(true);
         }
 

@@ -980,6 +980,9 @@ public class UIController : Interface
             bottlesTransform.position =
                 ifcHidden;
         
+        // The skin editor's first opening shows the cat veils (step 20).
+        if (!GeneralStats.firstTimeEditSkins.content)
+            NewTutorial.instance.PrepareFor(20);
         GeneralStats.firstTimeEditSkins.SetValue(true);
     }
 
