@@ -657,13 +657,12 @@ public class NewTutorial : MonoBehaviour
 		{
 			speedUpSlotArrow.SetActive(false);
 		}
-		// Only in zone 0 with the boat at state 0, when coins and wood cover the next boat upgrade
-		// and no menu or queued UI is showing.
-		if (GeneralStats.currentZone.content == 0 && GameControl.instance.boat.meta.state.content == 0 && GeneralStats.zoneMetas[0].boat.r_coinCosts[GeneralStats.zoneMetas[0].boat.state.content].content <= GeneralStats.coins.content && GeneralStats.zoneMetas[0].boat.r_woodCosts[GeneralStats.zoneMetas[0].boat.state.content].content <= GeneralStats.wood.content && UIController.uiState == UIState.Main && UIController.instance.queue.Count <= 0)
+		// Only in zone 0 with the boat at state 0, when coins and wood cover the next boat upgrade.
+		if (GeneralStats.currentZone.content == 0 && GameControl.instance.boat.meta.state.content == 0 && GeneralStats.zoneMetas[0].boat.r_coinCosts[GeneralStats.zoneMetas[0].boat.state.content].content <= GeneralStats.coins.content && GeneralStats.zoneMetas[0].boat.r_woodCosts[GeneralStats.zoneMetas[0].boat.state.content].content <= GeneralStats.wood.content)
 		{
 			// Starts step 22 once; the arrow being active marks it as done, and a showing veil or
-			// bubble postpones it.
-			if (!upgradeMenuArrow.activeSelf && !tutorialVeil.activeSelf && !tutorialBubblePanel.activeSelf)
+			// bubble, a menu or queued UI postpones it.
+			if (!upgradeMenuArrow.activeSelf && !tutorialVeil.activeSelf && !tutorialBubblePanel.activeSelf && UIController.uiState == UIState.Main && UIController.instance.queue.Count <= 0)
 			{
 				instance.PrepareFor(22);
 				upgradeMenuArrow.SetActive(true);

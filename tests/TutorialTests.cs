@@ -117,5 +117,12 @@ public class TutorialTests
 		Taps(2);
 		Assert.False(Tutorial.tutorialVeil.activeSelf);
 		Assert.Equal(1f, Time.timeScale);
+
+		// Shown once: the store opened and closed again brings no second hint.
+		UIController.instance.QuestButton();
+		Play.Wait(0.5f);
+		Host.KeyDown(KeyCode.Escape);
+		Play.Wait(0.1f);
+		Assert.False(Tutorial.tutorialVeil.activeSelf);
 	}
 }
