@@ -130,7 +130,7 @@ public class BoatTests
 	}
 
 	[Fact]
-	public void ABottleOpenedForShellsBringsTheChestInAndATapPaysItsPrizesOneAPopup()
+	public void ABottleOpenedForShellsBringsTheChestInAndATapPaysItsPrizesOneAPopupTheCoinsDoubledOnceByAVideo()
 	{
 		Play.Launch();
 		BottleSlots slots = BottleSlots.instance;
@@ -155,9 +155,16 @@ public class BoatTests
 		Assert.Equal(1f, boat.position.x, 3);
 		Assert.True(GameControl.instance.currentZone.waitingPick);
 
+		IronSourceHost.MakeRewardedVideoAvailable();
 		Play.Tap(Vector3.zero);
 		Assert.Equal(50, GeneralStats.coins.content);
 		Assert.Equal(0, GeneralStats.wood.content);
+		// The coins' video pays double once: the doubled popup offers no second video.
+		FishingPopup.instance.PubliButton();
+		Assert.Equal(150, GeneralStats.coins.content);
+		Play.Wait(0.5f);
+		Assert.Equal("100", FishingPopup.instance.numberText.text);
+		Assert.False(FishingPopup.instance.getMoreButton.activeSelf);
 		FishingPopup.instance.NiceButton();
 		Play.Wait(0.1f);
 		Assert.Equal(50, GeneralStats.wood.content);
