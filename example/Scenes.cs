@@ -162,6 +162,8 @@ public static class Scenes
 		Label(store.transform, "store_canvas", 2);
 		Label(ui.mapMenu.transform, "map_canvas", 0);
 		LayOutEditors(ui);
+		// The arrow over the first needy cat sits in a holder of its own, which the game moves.
+		ui.tutorialArrow.transform.SetParent(Child(ui.transform, "tutorialArrowHolder").transform);
 		// The upgrade menu shows the next level's costs.
 		Filler.Fill(Child(ui.upgradeMenu.transform, "UpgradePager").AddComponent<UpgradePager>(), 1);
 
