@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// The lead cat's fishing. StartGame casts, a fish bites biteDelay seconds later and HitFishing
 /// then lands it. Each zone gives fishLimit catches; then its fish are gone for rechargeTime
-/// seconds. A catch is wood or coins (a relic from a relic shoal), times the seated cats.
+/// seconds, or until the tired cat (FishLimitCatUI) fixes the rod. A catch is wood or coins (a relic from a relic shoal), times the seated cats.
 /// </summary>
 public class Fishing : MonoBehaviour
 {
@@ -27,7 +27,7 @@ public class Fishing : MonoBehaviour
     public static bool rodHiden;
 
     private static PrefIntArray zoneFished = new PrefIntArray("zoneFished", Pref.MergeType.Local, 0, 8);
-    private static ServerInt r_fishLimit = new ServerInt("fishLimit", 10);
+    public static ServerInt r_fishLimit = new ServerInt("fishLimit", 10);
     private static ServerInt r_rechargeTime = new ServerInt("fishRechargeTime", 3600);
     private static ServerInt r_fishQty = new ServerInt("fishQty", 10);
 
@@ -36,6 +36,10 @@ public class Fishing : MonoBehaviour
     public float baitPanelSpeed;
     public float baitPanelAnimScale;
     public float biteDelay = 2f;
+    /// <summary>
+    /// Seconds a refill of the zone takes; taps wait meanwhile (UIController.enabledActions).
+    /// </summary>
+    public float refillDelay = 1f;
 
     private float biteTimer;
     private bool bitten;
@@ -64,7 +68,7 @@ public class Fishing : MonoBehaviour
         }
 
         // After the first catch, a tap that is not a swipe casts, or hits while casting.
-        if (GeneralStats.timesFished.content > 0 && Input.GetMouseButtonUp(0) && !UIController.swipeLocked)
+        if (GeneralStats.timesFished.content > 0 && Input.GetMouseButtonUp(0) && !UIController.swipeLocked && UIController.enabledActions)
         {
             if (ingame)
             {
@@ -228,11 +232,27 @@ public class Fishing : MonoBehaviour
     public static float GetZoneProg(int _zone)
     {
         if (zoneFished.prefs[_zone].content >= r_fishLimit.content && GetZoneTimeLeft(_zone) <= 0)
-        {
-            zoneFished.prefs[_zone].SetValue(0);
-            GeneralStats.firstFixDone.SetValue(true);
-        }
+            Refill(_zone);
         return 1f - (float)zoneFished.prefs[_zone].content / r_fishLimit.content;
+    }
+
+    /// <summary>
+    /// The rod fixed at once (FishLimitCatUI): the current zone has all its fish again.
+    /// </summary>
+    internal void RefillZone()
+    {
+        Refill(GeneralStats.currentZone.content);
+        rechargeLimitCooldown = refillDelay;
+    }
+
+    private static void Refill(int _zone)
+    {
+        zoneFished.prefs[_zone].SetValue(0);
+        if (!GeneralStats.firstFixDone.content)
+        {
+            GeneralStats.firstFixDone.SetValue(true);
+            GCenter.CalcPercents(2);
+        }
     }
 
     /// <summary>

@@ -1,14 +1,14 @@
 using UnityEngine;
 using Xunit;
 
-// Fishing as the player fishes: a cast, a bite, the hit that lands the fish, its reward popup, and
-// the zone's fish limit.
+// Fishing as the player fishes: a cast, a bite, the hit that lands the fish, its reward popup, the
+// zone's fish limit and the tired cat's fixes for it.
 public class FishingTests
 {
 	static readonly Vector3 Water = new Vector3(0f, -3f, 0f);
 
 	[Fact]
-	public void TapsCastAndLandFishUntilTheZoneIsFishedOut()
+	public void TapsCastAndLandFishUntilTheZoneIsFishedOutThenShellsFixTheRod()
 	{
 		Play.Launch();
 		int qty = 10 * GeneralStats.NPCsMultiplier(), caught = 0;
@@ -53,5 +53,90 @@ public class FishingTests
 		Assert.Equal(Localization.GetText("tutorial", 24), NewTutorial.instance.bubbleText.text);
 		Play.Tap(Water);
 		Assert.Equal(UIState.Main, UIController.uiState);
+
+		// The tired cat's shell fix: with too few shells the store opens; paid, the zone is full
+		// again once the refill's moment has passed.
+		FishLimitCatUI fix = TiredCat();
+		fix.HardButton();
+		Assert.Equal(UIState.Market, UIController.uiState);
+		Host.KeyDown(KeyCode.Escape);
+		Play.Wait(2f);
+		GeneralStats.AddHard(5);
+		fix.HardButton();
+		Assert.Equal(0, GeneralStats.hardCoins.content);
+		Assert.Equal(1, Fishing.fishLimitRefills.content);
+		Assert.True(GeneralStats.firstFixDone.content);
+		Play.Tap(Water);
+		Assert.False(fix.panel.activeSelf);
+		Assert.Equal(UIState.Main, UIController.uiState);
+		Play.Wait(1f);
+		Play.Tap(Water);
+		Assert.Equal(UIState.Playing, UIController.uiState);
+	}
+
+	[Fact]
+	public void AVideoFixesTheRodOnceAHalfDay()
+	{
+		Play.Launch();
+		for (int tap = 0; tap < 3; tap++)
+		{
+			Play.Wait(tap < 2 ? 0.6f : 2.5f);
+			NewTutorial.instance.TutorialTap();
+		}
+		Play.Wait(3f);
+		FishOut();
+		FishLimitCatUI fix = TiredCat();
+		Assert.False(fix.videoButton.activeSelf);
+		IronSourceHost.MakeRewardedVideoAvailable();
+		Play.Wait(0.1f);
+		Assert.True(fix.videoButton.activeSelf);
+		fix.VideoButton();
+		Play.Wait(6f);
+		Assert.Equal(1f, Fishing.GetCurrentZoneProg());
+		Assert.True(Fishing.fishLimitVideo.content);
+
+		// The second video fix of the half day is neither offered nor taken; the next half day's is.
+		FishOut();
+		IronSourceHost.MakeRewardedVideoAvailable();
+		Play.Wait(0.1f);
+		Assert.False(fix.videoButton.activeSelf);
+		fix.VideoButton();
+		Play.Wait(6f);
+		Assert.Equal(0f, Fishing.GetCurrentZoneProg());
+		DailySystem.startTime.SetValue(DailySystem.startTime.content - 12 * 3600);
+		Play.Wait(1.5f);
+		Assert.True(fix.videoButton.activeSelf);
+		fix.VideoButton();
+		Play.Wait(6f);
+		Assert.Equal(1f, Fishing.GetCurrentZoneProg());
+	}
+
+	/// <summary>Casts and lands fish until the zone has none left.</summary>
+	static void FishOut()
+	{
+		while (Fishing.GetCurrentZoneProg() > 0f)
+		{
+			FishingPopup.instance.NiceButton();
+			Play.Wait(0.2f);
+			Play.Tap(Water);
+			Play.Wait(2.5f);
+			Play.Tap(Water);
+			Play.Wait(3f);
+		}
+		FishingPopup.instance.NiceButton();
+		Play.Wait(0.2f);
+	}
+
+	/// <summary>The tired cat, the first time: the tutorial's steps 12, 24 and 25 tapped through.</summary>
+	static FishLimitCatUI TiredCat()
+	{
+		FishLimitCatUI cat = Object.FindObjectOfType<FishLimitCatUI>();
+		for (int tap = 0; tap < 4; tap++)
+		{
+			NewTutorial.instance.TutorialTap();
+			Play.Wait(1f);
+		}
+		Assert.True(cat.panel.activeSelf);
+		return cat;
 	}
 }
