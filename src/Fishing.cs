@@ -4,7 +4,8 @@ using UnityEngine;
 /// <summary>
 /// The lead cat's fishing. StartGame casts, a fish bites biteDelay seconds later and HitFishing
 /// then lands it. Each zone gives fishLimit catches; then its fish are gone for rechargeTime
-/// seconds, or until the tired cat (FishLimitCatUI) fixes the rod. A catch is wood or coins (a relic from a relic shoal), times the seated cats.
+/// seconds, or until the tired cat (FishLimitCatUI) fixes the rod. A catch is wood or coins (a
+/// relic from a relic shoal), times the seated cats.
 /// </summary>
 public class Fishing : MonoBehaviour
 {
