@@ -81,12 +81,12 @@ public class LegalTests
 
 	// A new save is asked once the server's text says to ask; the answer is kept and not asked
 	// again. A launch asks the server twice (analytics switch, then consent text); frames wait
-	// for the replies as real frames would.
+	// for the game to read the reply as real frames would.
 	[Fact]
 	public void ANewSaveIsAskedForConsentOnceAndTheAnswerIsKept()
 	{
 		(TcpListener server, Task serve) = Serve("Y", 2);
-		Action paced = () => { if (!serve.IsCompleted) Thread.Sleep(5); };
+		Action paced = () => { if (!Legal.read) Thread.Sleep(5); };
 		try
 		{
 			Play.Launch(paced);
@@ -101,8 +101,7 @@ public class LegalTests
 			server.Stop();
 			(server, serve) = Serve("Y", 2);
 			Assert.True(Scenes.Launch(paced));
-			Play.Wait(0.5f);
-			Assert.True(serve.IsCompleted);
+			Assert.True(serve.Wait(10000));
 			Assert.True(UnityEngine.Object.FindObjectOfType<Consent>() == null);
 			Assert.True(Legal.consented);
 		}
