@@ -50,6 +50,7 @@ public static class Filler
 	public static readonly HashSet<string> Inactive = new()
 	{
 		"Market.popup", "MapController.popup", "BottleSlots.popup", "QuestNotification.panel", "Veil.veil", "NewTutorial.tutorialVeil",
+		"NewTutorial.bottleSlotArrow", "NewTutorial.upgradeMenuArrow",
 	};
 
 	/// <summary>Fields the game fills at run time, ones the scene builder sets itself, and ones the scene leaves empty (no boat has an arrival of its own: Zone sails them in).</summary>

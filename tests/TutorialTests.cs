@@ -74,6 +74,20 @@ public class TutorialTests
 	}
 
 	[Fact]
+	public void ARelaunchWithTheFirstBottleReadyPointsItOut()
+	{
+		Play.Launch();
+		FirstCatch();
+		BottleSystem.instance.TapBottle();
+		Taps(1);
+		PlayerPrefs.SetString("bottleSlot0", Belnoren.Tools.NowSeconds().ToString());
+		Assert.True(Scenes.Launch());
+		Play.Wait(0.1f);
+		Assert.True(Tutorial.bottleSlotArrow.activeSelf);
+		Assert.Equal(Localization.GetText("tutorial", 19), Tutorial.bubbleText.text);
+	}
+
+	[Fact]
 	public void TheBaitStepsComeWithTheCatchesThatUseTheirBaits()
 	{
 		Play.Launch();
