@@ -23,8 +23,10 @@ public class EditPagerCats : EditPager {
 
 	/// <summary>
 	/// The cat leaves its seat, if it has one, and sits in _seat; the cat seated there goes to the bench.
+	/// Seat 0 is never left empty: its cat is the lead cat, who fishes.
 	/// </summary>
 	protected override void Drop(ScrollerCell _cell, int _seat) {
+		if (Seat(_cell) == 0 && _seat != 0) return;
 		CatMeta cat = _cell.itemCat.meta;
 		Unseat(Seat(_cell));
 		Unseat(_seat);
@@ -33,6 +35,7 @@ public class EditPagerCats : EditPager {
 	}
 
 	protected override void Trash(ScrollerCell _cell) {
+		if (Seat(_cell) == 0) return;
 		Unseat(Seat(_cell));
 		GeneralStats.RefreshSkinUsage();
 	}

@@ -49,7 +49,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void TheTrashUnseatsACatToTheBenchAndTheSeatStaysEmptyAfterARelaunch()
+	public void TheTrashUnseatsACatToTheBenchAndTheSeatStaysEmptyAfterARelaunchButTheLeadCatStays()
 	{
 		Play.Launch();
 		CatMeta milo = (CatMeta)Scenes.Cats.allMetas[8];
@@ -62,10 +62,13 @@ public class MenuTests
 		Play.Tap(editor.editPager.usedPageFillerEdit.itemTransformList[1].transform.position);
 		Play.Tap(editor.trash.transform.position);
 		Assert.Same(milo, editor.editPager.unusedPageFillerEdit.itemTransformList[0].itemCat.meta);
+		Play.Tap(editor.editPager.usedPageFillerEdit.itemTransformList[0].transform.position);
+		Play.Tap(editor.trash.transform.position);
 		editor.Close();
 		Play.Wait(0.5f);
 
 		Scenes.Launch();
+		Assert.True(GameControl.instance.leadCat != null);
 		Assert.Null(GameControl.instance.boat.slots[1].cat);
 		Assert.Equal(-1, GameControl.instance.boat.meta.slots[1].catIdPref.content);
 	}
