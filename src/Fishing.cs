@@ -63,12 +63,14 @@ public class Fishing : MonoBehaviour
             }
         }
 
-        // After the first catch, a tap that is not a swipe casts, or hits while casting.
+        // After the first catch, a tap that is not a swipe casts, or hits while casting. A tap on a
+        // popup or menu opened over the cast is theirs; once they are closed (Main) a tap hits again.
         if (GeneralStats.timesFished.content > 0 && Input.GetMouseButtonUp(0) && !UIController.swipeLocked)
         {
             if (ingame)
             {
-                HitFishing();
+                if (UIController.uiState == UIState.Playing || UIController.uiState == UIState.Main)
+                    HitFishing();
             }
             else if (UIController.instance.canFish && !CatPressed())
             {

@@ -54,4 +54,24 @@ public class FishingTests
 		Play.Tap(Water);
 		Assert.Equal(UIState.Main, UIController.uiState);
 	}
+
+	[Fact]
+	public void ATapOnAPopupOpenedDuringACastLandsNothingUntilItIsClosed()
+	{
+		Play.Launch();
+		GeneralStats.timesFished.SetValue(1);
+		Play.Wait(2f);
+		Play.Tap(Water);
+		Play.Wait(2.5f);
+		Host.KeyDown(KeyCode.Escape);
+		Play.Wait(0.1f);
+		Assert.True(Object.FindObjectOfType<QuitPopUp>().active);
+		Play.Tap(Water);
+		Assert.Equal(1, GeneralStats.timesFished.content);
+
+		Host.KeyDown(KeyCode.Escape);
+		Play.Wait(0.1f);
+		Play.Tap(Water);
+		Assert.Equal(2, GeneralStats.timesFished.content);
+	}
 }
