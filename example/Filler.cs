@@ -35,6 +35,7 @@ public static class Filler
 		["UIController.editSkinsMenu"] = typeof(EditorController), ["UIController.upgradeMenu"] = typeof(UpgradeController),
 		["UIController.mapMenu"] = typeof(MapController), ["RelicPopup.relicMenu"] = typeof(RelicsPager1),
 		["EditorController.editPager"] = typeof(EditPagerSkins), ["Beacon.consentPrefab"] = typeof(Belnoren.Consent),
+		["Beacon.gameAnalyticsPrefab"] = typeof(GameAnalyticsSDK.GameAnalytics),
 	};
 
 	/// <summary>Fields that hold prefabs: assets outside the scene that the code Instantiates.</summary>

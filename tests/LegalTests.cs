@@ -112,6 +112,27 @@ public class LegalTests
 		}
 	}
 
+	// The server's text asks where the default hid the question: the analytics that started stop,
+	// and stay stopped on "No".
+	[Fact]
+	public void NoOnANewSaveWithAServerThatAsksStopsGameAnalytics()
+	{
+		(TcpListener server, Task serve) = Serve("Y", 2);
+		try
+		{
+			Play.Launch(() => { if (!Legal.read) Thread.Sleep(5); });
+			Play.Wait(0.5f);
+			UnityEngine.Object.FindObjectOfType<Consent>().HitNoConsent();
+			Host.Step(Scenes.Frame);
+			Assert.True(UnityEngine.Object.FindObjectOfType<GameAnalyticsSDK.GameAnalytics>() == null);
+		}
+		finally
+		{
+			server.Stop();
+			Environment.SetEnvironmentVariable("WWW_REDIRECT", null);
+		}
+	}
+
 	static (string, bool?) Read(float _timeOut)
 	{
 		string got = null;

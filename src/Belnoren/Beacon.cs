@@ -213,7 +213,12 @@ namespace Belnoren {
                 reading1 = true;
 				Beacon.ReadFirebaseWS(checkConsent, text => {
 					read = true;
+					// The text can turn consented on or off, so listeners hear of it as of an answer.
+					bool c0 = consented;
 					consentText.SetValue(text);
+					if (onChangedConsent != null && consented != c0) {
+						onChangedConsent();
+					}
 				}, success => {
 					reading1 = false;
                     if(_caller != null && _callback != null) {

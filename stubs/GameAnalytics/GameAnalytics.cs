@@ -1,12 +1,12 @@
 // Stands in for the GameAnalytics SDK (GameAnalyticsSDK): nothing is sent; every recorded event
 // with its parameters is written to the log. Events sent before Initialize are dropped, as the
-// SDK does.
+// SDK does. As in the SDK, its component is what the GameAnalytics prefab carries.
 using System.Collections.Generic;
 using System.Text.Json;
 
 namespace GameAnalyticsSDK
 {
-	public static class GameAnalytics
+	public class GameAnalytics : UnityEngine.MonoBehaviour
 	{
 		static bool initialized;
 
