@@ -9,10 +9,10 @@ public class DailyMeta : ScriptableObject
     public int targetQuantityFinal;
 
     /// <summary>
-    /// The quest's text with {0} replaced by the target, e.g. "Care for 3 cats".
+    /// The quest's text with {0} replaced by the target, in the singular for one, e.g. "Care for 3 cats".
     /// </summary>
     public string GetDescription()
     {
-        return Localization.GetText("quests", (int)quest).Replace("{0}", targetQuantityFinal.ToString());
+        return Localization.GetText("quests", (int)quest, targetQuantityFinal != 1).Replace("{0}", targetQuantityFinal.ToString());
     }
 }
