@@ -35,6 +35,7 @@ public static class Filler
 		["UIController.editSkinsMenu"] = typeof(EditorController), ["UIController.upgradeMenu"] = typeof(UpgradeController),
 		["UIController.mapMenu"] = typeof(MapController), ["RelicPopup.relicMenu"] = typeof(RelicsPager1),
 		["EditorController.editPager"] = typeof(EditPagerSkins), ["Beacon.consentPrefab"] = typeof(Belnoren.Consent),
+		["Beacon.gameAnalyticsPrefab"] = typeof(GameAnalyticsSDK.GameAnalytics),
 	};
 
 	/// <summary>Fields that hold prefabs: assets outside the scene that the code Instantiates.</summary>
@@ -50,6 +51,7 @@ public static class Filler
 	public static readonly HashSet<string> Inactive = new()
 	{
 		"Market.popup", "MapController.popup", "BottleSlots.popup", "QuestNotification.panel", "Veil.veil", "NewTutorial.tutorialVeil",
+		"NewTutorial.bottleSlotArrow", "NewTutorial.upgradeMenuArrow",
 	};
 
 	/// <summary>Fields the game fills at run time, ones the scene builder sets itself, and ones the scene leaves empty (no boat has an arrival of its own: Zone sails them in).</summary>

@@ -81,12 +81,12 @@ public class LegalTests
 
 	// A new save is asked once the server's text says to ask; the answer is kept and not asked
 	// again. A launch asks the server twice (analytics switch, then consent text); frames wait
-	// for the replies as real frames would.
+	// for the game to read the reply as real frames would.
 	[Fact]
 	public void ANewSaveIsAskedForConsentOnceAndTheAnswerIsKept()
 	{
 		(TcpListener server, Task serve) = Serve("Y", 2);
-		Action paced = () => { if (!serve.IsCompleted) Thread.Sleep(5); };
+		Action paced = () => { if (!Legal.read) Thread.Sleep(5); };
 		try
 		{
 			Play.Launch(paced);
@@ -101,10 +101,30 @@ public class LegalTests
 			server.Stop();
 			(server, serve) = Serve("Y", 2);
 			Assert.True(Scenes.Launch(paced));
-			Play.Wait(0.5f);
-			Assert.True(serve.IsCompleted);
+			Assert.True(serve.Wait(10000));
 			Assert.True(UnityEngine.Object.FindObjectOfType<Consent>() == null);
 			Assert.True(Legal.consented);
+		}
+		finally
+		{
+			server.Stop();
+			Environment.SetEnvironmentVariable("WWW_REDIRECT", null);
+		}
+	}
+
+	// The server's text asks where the default hid the question: the analytics that started stop,
+	// and stay stopped on "No".
+	[Fact]
+	public void NoOnANewSaveWithAServerThatAsksStopsGameAnalytics()
+	{
+		(TcpListener server, Task serve) = Serve("Y", 2);
+		try
+		{
+			Play.Launch(() => { if (!Legal.read) Thread.Sleep(5); });
+			Play.Wait(0.5f);
+			UnityEngine.Object.FindObjectOfType<Consent>().HitNoConsent();
+			Host.Step(Scenes.Frame);
+			Assert.True(UnityEngine.Object.FindObjectOfType<GameAnalyticsSDK.GameAnalytics>() == null);
 		}
 		finally
 		{
