@@ -111,6 +111,14 @@ public class Fishing : MonoBehaviour
     }
 
     /// <summary>
+    /// While a shell quest is active, every r_shellEvery-th catch brings r_shellQty shells instead.
+    /// </summary>
+    private static ServerInt r_shellEvery = new ServerInt("fishShellEvery", 3);
+    private static ServerInt r_shellQty = new ServerInt("fishShellQty", 2);
+    private static PrefBool shellFished = new PrefBool("shellFished", Pref.MergeType.Greater, false);
+    private static PrefBool relicFished = new PrefBool("relicFished", Pref.MergeType.Greater, false);
+
+    /// <summary>
     /// Lands the fish once it has bitten; a hit before the bite loses it.
     /// </summary>
     public void HitFishing()
@@ -149,6 +157,9 @@ public class Fishing : MonoBehaviour
                 relic = RelicSystem.GetRelicFromZone(zone);
             ShoalSystem.UseShoal(zone);
         }
+        bool shells = relic == null && DailySystem.ShellQuestActive() && GeneralStats.timesFished.content % r_shellEvery.content == 0;
+        if (shells)
+            qty = r_shellQty.content;
 
         // Queued before AddOne, so the level popup of a zone the relic unlocks follows it.
         UIController.instance.queue.Add(delegate
@@ -160,7 +171,9 @@ public class Fishing : MonoBehaviour
                 return;
             }
             FishingPopup popup = PopupPool.Instance.ReusePopup<FishingPopup>();
-            if (type == GeneralStats.RewardType.Wood)
+            if (shells)
+                popup.HardMoney(qty, true);
+            else if (type == GeneralStats.RewardType.Wood)
                 popup.Wood(qty, FishingPopup.RewardLocation.Fish);
             else
                 popup.Money(qty, FishingPopup.RewardLocation.Fish);
@@ -169,6 +182,21 @@ public class Fishing : MonoBehaviour
         {
             relic.AddOne();
             DailySystem.QuestEvent(QuestType.FindReliq, 1);
+            if (!relicFished.content)
+            {
+                relicFished.SetValue(true);
+                StaticAnalytics.FirstRelicFished();
+            }
+        }
+        else if (shells)
+        {
+            GeneralStats.AddHard(qty);
+            DailySystem.QuestEvent(QuestType.FishShells, qty);
+            if (!shellFished.content)
+            {
+                shellFished.SetValue(true);
+                StaticAnalytics.FirstShellFished();
+            }
         }
         else if (type == GeneralStats.RewardType.Wood)
             GeneralStats.AddWood(qty);
