@@ -38,8 +38,22 @@ public class BottleSystem : MonoBehaviour {
 			NewTutorial.instance.PrepareFor(5);
 	}
 
+	/// <summary>
+	/// Picks up the bottle, if one floats; each counts for the half day's bottles.
+	/// </summary>
 	public void TapBottle() {
-		if (BottleSlots.instance.AddBottle()) bottle.gameObject.SetActive(false);
+		if (bottle.gameObject.activeSelf && BottleSlots.instance.AddBottle()) {
+			bottle.gameObject.SetActive(false);
+			GeneralStats.newCycleBottlesFished.Add(1);
+		}
+	}
+
+	/// <summary>
+	/// After a catch the bottle floats in again, unless no slot is left empty to hold it.
+	/// </summary>
+	public void FloatIn() {
+		bottle.gameObject.SetActive(true);
+		RefreshState();
 	}
 
 	/// <summary>

@@ -204,6 +204,7 @@ public class Fishing : MonoBehaviour
             GeneralStats.AddCoins(qty);
 
         UIController.instance.StopFishing();
+        BottleSystem.instance.FloatIn();
         // The tutorial's first catch leads on to its next step.
         if (GeneralStats.timesFished.content == 1)
             NewTutorial.instance.PrepareFor(3);
