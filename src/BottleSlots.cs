@@ -161,6 +161,7 @@ public class BottleSlots : MonoBehaviour {
 		readyAt[_slot].SetValue(-1L);
 		CheckOldBottles();
 		GeneralStats.openedBottles.Add(1);
+		GCenter.CalcPercents(0);
 		StaticAnalytics.OpenBottle(0);
 		prizesLeft = 2;
 		actionBottle = () => {

@@ -131,6 +131,7 @@ public class Fishing : MonoBehaviour
         ingame = false;
         int zone = GeneralStats.currentZone.content;
         GeneralStats.timesFished.Add(1);
+        GCenter.CalcPercents(6);
         zoneFished.prefs[zone].Add(1);
         if (zoneFished.prefs[zone].content >= r_fishLimit.content)
         {
