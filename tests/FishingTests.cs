@@ -1,8 +1,10 @@
+using DeltaDNA;
+using GooglePlayGames;
 using UnityEngine;
 using Xunit;
 
 // Fishing as the player fishes: a cast, a bite, the hit that lands the fish, its reward popup, and
-// the zone's fish limit.
+// the zone's fish limit, the shells fished for a shell quest and the bottle that floats in again.
 public class FishingTests
 {
 	static readonly Vector3 Water = new Vector3(0f, -3f, 0f);
@@ -53,5 +55,67 @@ public class FishingTests
 		Assert.Equal(Localization.GetText("tutorial", 24), NewTutorial.instance.bubbleText.text);
 		Play.Tap(Water);
 		Assert.Equal(UIState.Main, UIController.uiState);
+	}
+
+	[Fact]
+	public void CatchesBringShellsUntilTheShellQuestIsDoneAndTheBottleBackOnceItIsPickedUp()
+	{
+		// A save past the tutorial's two catches, signed in, its first quest to fish shells (each
+		// tier's quest 2) and a relic shoal of one catch at zone 0.
+		Play.Launch();
+		GeneralStats.timesFished.SetValue(2);
+		DailySystem.quests[0].SetValue(2);
+		PlayerPrefs.SetInt("shoalType0", 2);
+		PlayerPrefs.SetInt("shoalUses0", 1);
+		GCenter.Initialize();
+		Host.Step(Scenes.Frame);
+		var progress = PlayGamesPlatform.Instance.progress;
+
+		// The bottle is picked up, once, and opened for shells; the quests count from then on.
+		BottleSystem.instance.TapBottle();
+		BottleSystem.instance.TapBottle();
+		Assert.False(BottleSlots.instance.CheckSlotFull(1));
+		GeneralStats.AddHard(6);
+		BottleSlots.instance.SlotButton(0);
+		BottleSlots.instance.OpenNowPopup();
+		Assert.Equal(100, progress["YOUR_ACHIEVEMENT_ID_1"]);
+		Play.Wait(5f);
+		// A tap on the chest, then its prizes, each with the tutorial's veil.
+		Play.Tap(Vector3.zero);
+		for (int prize = 0; prize < 2; prize++)
+		{
+			Play.Wait(0.6f);
+			NewTutorial.instance.TutorialTap();
+			Play.Wait(0.1f);
+			FishingPopup.instance.NiceButton();
+		}
+
+		// Every third catch brings two shells, shown as fished, until the quest is done; the first
+		// catch is the shoal's relic. Each catch moves the fishing achievements.
+		for (int c = 0; c < 10 && !DailySystem.QuestFinished(0); c++)
+		{
+			Play.Wait(1f);
+			int shells = GeneralStats.hardCoins.content;
+			Play.Tap(Water);
+			Play.Wait(2.5f);
+			Play.Tap(Water);
+			Play.Wait(1f);
+			Assert.Equal(GeneralStats.timesFished.content * 2, progress["YOUR_ACHIEVEMENT_ID_5"]);
+			if (GeneralStats.hardCoins.content > shells)
+				Assert.Equal(Localization.GetText("fished_popup", 1), FishingPopup.instance.topText.text);
+			for (int popup = 0; popup < 3 && UIController.uiState == UIState.PopUp; popup++)
+			{
+				Host.KeyDown(KeyCode.Escape);
+				Play.Wait(0.2f);
+			}
+		}
+		Assert.True(DailySystem.QuestFinished(0));
+		Assert.Single(DDNA.Instance.events, e => e.name == "firstShellFished");
+		Assert.Contains(DDNA.Instance.events, e => e.name == "fishedFirstRelic");
+
+		// A catch brought the bottle back: picked up, it waits in the slot left empty.
+		BottleSystem.instance.TapBottle();
+		Assert.True(BottleSlots.instance.CheckSlotFull(0));
+		Assert.Equal(2, GeneralStats.newCycleBottlesFished.content);
 	}
 }
