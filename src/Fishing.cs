@@ -5,7 +5,7 @@ using UnityEngine;
 /// The lead cat's fishing. StartGame casts, a fish bites biteDelay seconds later and HitFishing
 /// then lands it. Each zone gives fishLimit catches; then its fish are gone for rechargeTime
 /// seconds, or until the tired cat (FishLimitCatUI) fixes the rod. A catch is wood or coins (a
-/// relic from a relic shoal), times the seated cats.
+/// relic from a relic shoal, now and then shells for a shell quest), times the seated cats.
 /// </summary>
 public class Fishing : MonoBehaviour
 {
@@ -118,6 +118,14 @@ public class Fishing : MonoBehaviour
     }
 
     /// <summary>
+    /// While a shell quest is active, every r_shellEvery-th catch brings r_shellQty shells instead.
+    /// </summary>
+    private static ServerInt r_shellEvery = new ServerInt("fishShellEvery", 3);
+    private static ServerInt r_shellQty = new ServerInt("fishShellQty", 2);
+    private static PrefBool shellFished = new PrefBool("shellFished", Pref.MergeType.Greater, false);
+    private static PrefBool relicFished = new PrefBool("relicFished", Pref.MergeType.Greater, false);
+
+    /// <summary>
     /// Lands the fish once it has bitten; a hit before the bite loses it.
     /// </summary>
     public void HitFishing()
@@ -130,6 +138,7 @@ public class Fishing : MonoBehaviour
         ingame = false;
         int zone = GeneralStats.currentZone.content;
         GeneralStats.timesFished.Add(1);
+        GCenter.CalcPercents(6);
         zoneFished.prefs[zone].Add(1);
         if (zoneFished.prefs[zone].content >= r_fishLimit.content)
         {
@@ -156,6 +165,9 @@ public class Fishing : MonoBehaviour
                 relic = RelicSystem.GetRelicFromZone(zone);
             ShoalSystem.UseShoal(zone);
         }
+        bool shells = relic == null && DailySystem.ShellQuestActive() && GeneralStats.timesFished.content % r_shellEvery.content == 0;
+        if (shells)
+            qty = r_shellQty.content;
 
         // Queued before AddOne, so the level popup of a zone the relic unlocks follows it.
         UIController.instance.queue.Add(delegate
@@ -167,7 +179,9 @@ public class Fishing : MonoBehaviour
                 return;
             }
             FishingPopup popup = PopupPool.Instance.ReusePopup<FishingPopup>();
-            if (type == GeneralStats.RewardType.Wood)
+            if (shells)
+                popup.HardMoney(qty, true);
+            else if (type == GeneralStats.RewardType.Wood)
                 popup.Wood(qty, FishingPopup.RewardLocation.Fish);
             else
                 popup.Money(qty, FishingPopup.RewardLocation.Fish);
@@ -176,6 +190,21 @@ public class Fishing : MonoBehaviour
         {
             relic.AddOne();
             DailySystem.QuestEvent(QuestType.FindReliq, 1);
+            if (!relicFished.content)
+            {
+                relicFished.SetValue(true);
+                StaticAnalytics.FirstRelicFished();
+            }
+        }
+        else if (shells)
+        {
+            GeneralStats.AddHard(qty);
+            DailySystem.QuestEvent(QuestType.FishShells, qty);
+            if (!shellFished.content)
+            {
+                shellFished.SetValue(true);
+                StaticAnalytics.FirstShellFished();
+            }
         }
         else if (type == GeneralStats.RewardType.Wood)
             GeneralStats.AddWood(qty);
@@ -183,6 +212,7 @@ public class Fishing : MonoBehaviour
             GeneralStats.AddCoins(qty);
 
         UIController.instance.StopFishing();
+        BottleSystem.instance.FloatIn();
         // The tutorial's first catch leads on to its next step.
         if (GeneralStats.timesFished.content == 1)
             NewTutorial.instance.PrepareFor(3);
