@@ -31,6 +31,13 @@ public class Fishing : MonoBehaviour
     public static ServerInt r_fishLimit = new ServerInt("fishLimit", 10);
     private static ServerInt r_rechargeTime = new ServerInt("fishRechargeTime", 3600);
     private static ServerInt r_fishQty = new ServerInt("fishQty", 10);
+    /// <summary>
+    /// While a shell quest is active, every r_shellEvery-th catch brings r_shellQty shells instead.
+    /// </summary>
+    private static ServerInt r_shellEvery = new ServerInt("fishShellEvery", 3);
+    private static ServerInt r_shellQty = new ServerInt("fishShellQty", 2);
+    private static PrefBool shellFished = new PrefBool("shellFished", Pref.MergeType.Greater, false);
+    private static PrefBool relicFished = new PrefBool("relicFished", Pref.MergeType.Greater, false);
 
     public AnimationCurve baitPanelAnimUp;
     public AnimationCurve baitPanelAnimDown;
@@ -116,14 +123,6 @@ public class Fishing : MonoBehaviour
         bitten = false;
         biteTimer = biteDelay;
     }
-
-    /// <summary>
-    /// While a shell quest is active, every r_shellEvery-th catch brings r_shellQty shells instead.
-    /// </summary>
-    private static ServerInt r_shellEvery = new ServerInt("fishShellEvery", 3);
-    private static ServerInt r_shellQty = new ServerInt("fishShellQty", 2);
-    private static PrefBool shellFished = new PrefBool("shellFished", Pref.MergeType.Greater, false);
-    private static PrefBool relicFished = new PrefBool("relicFished", Pref.MergeType.Greater, false);
 
     /// <summary>
     /// Lands the fish once it has bitten; a hit before the bite loses it.
