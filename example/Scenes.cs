@@ -117,7 +117,7 @@ public static class Scenes
 		UIController ui = Filler.Root<UIController>();
 		GameControl game = Filler.Root<GameControl>();
 		PopupPool pool = Filler.Root<PopupPool>();
-		Filler.Root<SailorPool>();
+		SailorPool sailors = Filler.Root<SailorPool>();
 		Filler.Root<CatUIController>();
 		Filler.Root<CatExpressionsCentral>();
 		Filler.Root<NewTutorial>();
@@ -145,6 +145,14 @@ public static class Scenes
 			boat.slots = boat.slots.Take(b % 4 + 1).ToArray();
 			for (int s = 0; s < boat.slots.Length; s++)
 				boat.slots[s].transform.localPosition = new Vector3(s * 1.5f - 2.25f, 0f, 0f);
+		}
+
+		// A cat's arms sit either side of its body, the right one mirrored.
+		foreach (Cat cat in sailors.cats.Append(sailors.maniqui))
+		{
+			cat.armLRend.transform.localPosition = new Vector3(-0.4f, 0f, 0f);
+			cat.armRRend.transform.localPosition = new Vector3(0.4f, 0f, 0f);
+			cat.armRRend.transform.localScale = new Vector3(-1f, 1f, 1f);
 		}
 
 		Market store = game.storePrefab;

@@ -174,10 +174,9 @@ internal class MinihappyAnimExpression : CatExpression
         this.superExcited = true;
         _cat.armLRend.transform.localRotation = Quaternion.Euler(0f, 0f, -60f);
         _cat.armRRend.transform.localRotation = Quaternion.Euler(0f, 0f, 60f);
-        // Scale is built from the arm's stored original vector plus an offset, with x negated on
-        // the left arm to mirror it.
-        _cat.armLRend.transform.localScale = _cat.originalLArm + new Vector3(-1f, 1f, 1f);
-        _cat.armRRend.transform.localScale = _cat.originalRArm + new Vector3(1f, 1f, 1f);
+        // Each arm's scale is its default with x negated, mirroring it.
+        _cat.armLRend.transform.localScale = new Vector3(-1f, 1f, 1f);
+        _cat.armRRend.transform.localScale = new Vector3(1f, 1f, 1f);
         // Positions are shifted relatively, so Finish restores them from the stored originals
         // rather than undoing the shift.
         _cat.armLRend.transform.localPosition += new Vector3(-0.2f, 0.15f, 0f);
@@ -229,7 +228,7 @@ internal class Minihappy2AnimExpression : CatExpression
         this.mouthReplacement = CatExpressionsCentral.instance.openMouth;
         this.superExcited = true;
         _cat.armLRend.transform.localRotation = Quaternion.Euler(0f, 0f, -60f);
-        _cat.armLRend.transform.localScale = _cat.originalLArm + new Vector3(-1f, 1f, 1f);
+        _cat.armLRend.transform.localScale = new Vector3(-1f, 1f, 1f);
         _cat.armLRend.transform.localPosition += new Vector3(-0.2f, 0.15f, 0f);
         _cat.overrideScale = true;
     }

@@ -29,8 +29,12 @@ public class BoatTests
 		Assert.NotEqual(SlotMeta.SlotState.Idle, game.boat.meta.slots[game.boat.slots.Length - 1].getState);
 		Assert.Equal(Cat.CatExpressions.Angry, game.boat.slots[game.boat.slots.Length - 1].cat.prevExpression);
 		Assert.Equal(UIState.AnimationStatic, UIController.uiState);
-		Play.Wait(5f);
+		// Back on Main, the seated cat bounces with the left arm up, mirrored.
+		Cat cat = game.boat.slots[1].cat;
+		for (int f = 0; f < 300 && cat.prevExpression != Cat.CatExpressions.Minihappy2; f++)
+			Host.Step(Scenes.Frame);
 		Assert.Equal(UIState.Main, UIController.uiState);
+		Assert.Equal(new Vector3(-1f, 1f, 1f), cat.armLRend.transform.localScale);
 	}
 
 	[Fact]
@@ -99,6 +103,10 @@ public class BoatTests
 		Host.MouseUp(at.x, at.y);
 		Assert.Equal(SlotMeta.SlotState.Idle, slot.meta.getState);
 		Assert.InRange(GeneralStats.coins.content - coins, 1, 2);
+		// Its happy bounce raises both arms, each mirrored.
+		Assert.Equal(Cat.CatExpressions.Minihappy, slot.cat.prevExpression);
+		Assert.Equal(new Vector3(-1f, 1f, 1f), slot.cat.armLRend.transform.localScale);
+		Assert.Equal(new Vector3(1f, 1f, 1f), slot.cat.armRRend.transform.localScale);
 
 		Play.Wait(2.5f);
 		long now = Belnoren.Tools.NowSeconds();
