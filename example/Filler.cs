@@ -20,7 +20,7 @@ public static class Filler
 	{
 		["Market.shells"] = 6, ["Market.shellProducts"] = 6, ["Market.dailyProducts"] = 8, ["Market.questIconsSprites"] = 5,
 		["Market.wheelTitles"] = 2, ["Market.prizeQtys"] = 10, ["StoreProduct.extraImages"] = 2,
-		["GameControl.boatPrefabs"] = 32, ["Boat.slots"] = 4, ["Skin.rends"] = 1, ["Zone.chestSprites"] = 8,
+		["GameControl.boatPrefabs"] = 32, ["Boat.slots"] = 4, ["Skin.rends"] = 1, ["Zone.chestSprites"] = 8, ["Zone.sea"] = 2,
 		["UIController.zoneSprites"] = 8, ["UIController.startingPosAvatar"] = 2, ["UIController.avatar"] = 2,
 		["MapController.zones"] = 8, ["MapController.zoneUIs"] = 8, ["Director.disableAnim"] = 0, ["Director.disableAnimObjects"] = 0,
 		["MapController.zone0"] = 4, ["MapController.zone1"] = 4, ["MapController.zone2"] = 4, ["MapController.zone3"] = 4,

@@ -154,6 +154,8 @@ public static class Scenes
 			cat.armRRend.transform.localPosition = new Vector3(0.4f, 0f, 0f);
 			cat.armRRend.transform.localScale = new Vector3(-1f, 1f, 1f);
 		}
+		// The sea is two tiles, 10 units wide, side by side.
+		game.currentZone.sea[1].localPosition = new Vector3(-10f, 0f, 0f);
 
 		Market store = game.storePrefab;
 		for (int i = 0; i < store.shellProducts.Length; i++)

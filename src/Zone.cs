@@ -89,7 +89,7 @@ public class Zone : MonoBehaviour {
 			GameControl.instance.boat.transform.localScale = Vector3.one;
 			GameControl.instance.boat.transform.position = Vector3.zero;
 		}
-        if (sea!=null && sea.Length > 2) {
+        if (sea!=null && sea.Length >= 2) {
             float dist = Mathf.Abs(sea[0].position.x - sea[1].position.x);
             sea[0].position = new Vector3(0, sea[0].position.y, 0);
             sea[1].position = new Vector3(-dist, sea[0].position.y, 0);
@@ -150,7 +150,7 @@ public class Zone : MonoBehaviour {
 			revealStone.transform.position = new Vector3(Mathf.LerpUnclamped(-5.3f, 0, prog), revealStone.transform.position.y, 0);
 			// The sea scrolls at 4 units/s and slows to 0 as the stone arrives.
 			float movement = 4 * Time.deltaTime * (1 - prog);
-            if (sea!=null && sea.Length>2) {
+            if (sea!=null && sea.Length>=2) {
                 float dist = Mathf.Abs(sea[0].position.x - sea[1].position.x);
                 foreach (Transform t in sea) {
                     t.position += Vector3.right * movement;

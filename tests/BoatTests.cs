@@ -159,7 +159,12 @@ public class BoatTests
 		Assert.Equal(1, GeneralStats.openedBottles.content);
 		Transform boat = GameControl.instance.boat.transform;
 		Assert.True(boat.position.x > 5.9f);
-		Play.Wait(5.1f);
+		// The sea scrolls under the arriving boat.
+		Transform sea = GameControl.instance.currentZone.sea[0];
+		float seaX = sea.position.x;
+		Play.Wait(1f);
+		Assert.NotEqual(seaX, sea.position.x);
+		Play.Wait(4.1f);
 		Assert.Equal(1f, boat.position.x, 3);
 		Assert.True(GameControl.instance.currentZone.waitingPick);
 
