@@ -203,8 +203,9 @@ public class CoinsController : MonoBehaviour {
 				coinAnimations[i].cadenceTimer -= Time.deltaTime;
 				// Releases one more coin every cadence seconds until coinsLeft is 0.
 				if(coinAnimations[i].cadenceTimer < 0f && coinAnimations[i].coinsLeft > 0) {
+					// Landed coins are out of flight too, but only a coin still to leave has no time.
 					foreach(Coin c in coinAnimations[i].animCoins) {
-						if(!c.aux) {
+						if(!c.aux && c.time == 0f) {
 							c.aux = true;
 							break;
 						}
