@@ -199,9 +199,9 @@ public static class RelicSystem
                     }
                 }
                 
-                // The zone's boat must be owned, and it must not already hold more given relics
-                // than occupied slots.
-                if (givenInZone <= slotsAvailable && (GeneralStats.allBoats[zone].state.content > 0) && !avoidBecauseOfRelicShoal)
+                // The zone's boat must be owned, and it must have an occupied slot without a given
+                // relic.
+                if (givenInZone < slotsAvailable && (GeneralStats.allBoats[zone].state.content > 0) && !avoidBecauseOfRelicShoal)
                 {
                     possibleZones.Add(zone);
                 }

@@ -38,6 +38,37 @@ public class RelicTests
 	}
 
 	[Fact]
+	public void GrantsGoToEachZonesFreeSeatAndAZoneWithNoRelicLeftLosesItsGrant()
+	{
+		Play.Launch();
+		((CatMeta)Scenes.Cats.allMetas[8]).AddUnique();
+		((CatMeta)Scenes.Cats.allMetas[9]).AddUnique();
+		Play.Upgrade();
+		GeneralStats.zoneMetas[1].state.SetValue(1);
+		UIController.instance.MapButton();
+		Play.Wait(0.5f);
+		Play.Tap(new Vector3(-1.5f, 2.5f));
+		Play.Wait(4.5f);
+		Play.Upgrade();
+		SlotMeta seat0 = GeneralStats.allBoats[0].slots[1], seat1 = GeneralStats.allBoats[1].slots[1];
+
+		// Three relic delays: the first found no seat picked yet, the other two go one to each zone.
+		RelicSystem.initialPoint.SetValue(Belnoren.Tools.NowSeconds() - 3 * 12 * 3600);
+		for (DateTime end = DateTime.Now.AddSeconds(3); !(seat0.hasRelic && seat1.hasRelic) && DateTime.Now < end;)
+			Host.Step(Scenes.Frame);
+		Assert.True(seat0.hasRelic);
+		Assert.True(seat1.hasRelic);
+
+		// Every relic of zone 1 found: its grant goes, zone 0's stays.
+		for (int i = 24; i < 48; i++)
+			((RelicMeta)Scenes.Relics.allMetas[i]).AddOne();
+		for (DateTime end = DateTime.Now.AddSeconds(2); seat1.hasRelic && DateTime.Now < end;)
+			Host.Step(Scenes.Frame);
+		Assert.False(seat1.hasRelic);
+		Assert.True(seat0.hasRelic);
+	}
+
+	[Fact]
 	public void FoundRelicsUnlockEachZoneAtItsThresholdAndShowItsLevelPopup()
 	{
 		Play.Launch();
