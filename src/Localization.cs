@@ -121,7 +121,7 @@ public static class Localization {
 
         for (int j = 0; j < baseStr.Length; j++) {
             string string0 = string.Empty;
-            if (baseStr[j].ToString().ToUpper() == baseStr[j].ToString() && !extras.Contains(baseStr[j])) {
+            if ((char.IsUpper(baseStr[j]) || capitals.Contains(baseStr[j])) && !extras.Contains(baseStr[j])) {
                 string0 = tag + baseStr[j].ToString() +"</size>";
             } else {
                 string0 = baseStr[j].ToString();

@@ -88,7 +88,7 @@ public class LocalizedText : MonoBehaviour
 
                 if (capitalized)
                 {
-                    t = Localization.GetCapitalized(id, capitalizedSize, capitalizedSP, string.Empty);
+                    t = Localization.GetCapitalized(id, capitalizedSize, capitalizedSP, index);
                 }
                 else
                 {

@@ -37,7 +37,7 @@ public class LocalizationTests
 	public void CapitalizedWrapsCapitalsInSizeTags()
 	{
 		Language(0);
-		Assert.Equal("<size=40>Z</size>one <size=40>2</size>", Localization.GetCapitalized(2, 40, false, "zones"));
+		Assert.Equal("<size=40>Z</size>one 2", Localization.GetCapitalized(2, 40, false, "zones"));
 	}
 
 	[Fact]
@@ -68,5 +68,9 @@ public class LocalizationTests
 		Localization.Initialize();
 		LocalizedText.RefreshAll();
 		Assert.Equal("Zona 5", text.text);
+
+		label.capitalized = true;
+		label.Refresh();
+		Assert.Equal("<size=130>Z</size>ona 5", text.text);
 	}
 }
