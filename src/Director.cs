@@ -65,7 +65,7 @@ public class Director : MonoBehaviour
                 }
             }
             Options.RefreshOptionsStatic();
-            if (_syncState == SaveCentral.SyncState.IN && UIController.uiState == UIState.Main)
+            if (_syncState == SaveCentral.SyncState.IN)
             {
                 if (UIController.uiState == UIState.Main)
                 {

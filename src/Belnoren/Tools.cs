@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 namespace Belnoren {
     public static class Tools {
-        private static int nowSeconds_tick = 0;
+        private static int nowSeconds_tick = -1;
         private static long nowSeconds_cache = 0;
 
         /// <summary>
