@@ -72,7 +72,7 @@ public class DailySystem : ScriptableObject
     /// </summary>
     public static float MarketTimeLeftProg()
     {
-        return Mathf.Clamp01(((float)Tools.NowSeconds() - (float)startTime.content) / (float)MarketTimeCooldown());
+        return Mathf.Clamp01((float)(Tools.NowSeconds() - startTime.content) / (float)MarketTimeCooldown());
     }
 
 

@@ -239,6 +239,7 @@ public class FishingPopup : Popup
                 if (shareButton.activeSelf) shareButton.SetActive(false);
                 if (Belnoren.Publi.ready)
                 {
+                    videoLocation = StaticAnalytics.VideoLocation.WoodBottle;
                     getMoreButton.SetActive(true);
                     niceButton.SetActive(false);
                 }

@@ -83,6 +83,7 @@ public static class GCenter
         {
             Options.connected.SetValue(true);
             delayedCharacterLeaderborad = _characer;
+            logAction -= ShowLeaderboard;
             logAction += ShowLeaderboard;
             Initialize();
             return;
@@ -280,7 +281,7 @@ public static class GCenter
             // value changes only in the callback, after the report.
             if (prog > 0 && prePercents[ii] < 1)
             {
-                Social.ReportProgress(_achievements[ii], prog * 100f, (success) => { prePercents[ii] = prog; });
+                Social.ReportProgress(_achievements[ii], prog * 100f, (success) => { if (success) prePercents[ii] = prog; });
             }
         }
     }

@@ -291,7 +291,7 @@ public class Market : Interface {
 		}
 		// Quests run on a 12 hour window, which is 43200 seconds from startTime. The fill is
 		// clamped to the range 0 to 1.
-		timerFillBackgroundImage.fillAmount = Mathf.Clamp01(((float)Tools.NowSeconds() - DailySystem.startTime.content) / (12 * 60 * 60));
+		timerFillBackgroundImage.fillAmount = Mathf.Clamp01((float)(Tools.NowSeconds() - DailySystem.startTime.content) / (12 * 60 * 60));
 		timerTimeLeftText.text = GeneralStats.TimeLeftToString((long)Mathf.Ceil(DailySystem.startTime.content + (12 * 60 * 60) - Tools.NowSeconds()));
 	}
 
@@ -315,7 +315,7 @@ public class Market : Interface {
 		}
 		if (updateUITimer > 1) {
 			updateUITimer = 0;
-			timerFillBackgroundImage.fillAmount = Mathf.Clamp01(((float)Tools.NowSeconds() - DailySystem.startTime.content) / (12 * 60 * 60));
+			timerFillBackgroundImage.fillAmount = Mathf.Clamp01((float)(Tools.NowSeconds() - DailySystem.startTime.content) / (12 * 60 * 60));
 			timerTimeLeftText.text = GeneralStats.TimeLeftToString((long)Mathf.Ceil(DailySystem.startTime.content + (12 * 60 * 60) - Tools.NowSeconds()));
 		}
 		// The wheel animates while wheelInterpolation is within wheelRotationDuration. The curve
@@ -422,7 +422,7 @@ public class Market : Interface {
 	int lastClick = -1;
 	Action wheelStop;
 	public Transform wheel;
-	float targetAngle, wheelInterpolation, wheelInitialRotation;
+	float targetAngle, wheelInterpolation = float.MaxValue, wheelInitialRotation;
 	[HideInInspector]
 	public bool spinning;
 	public TextMesh[] prizeQtys;

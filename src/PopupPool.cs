@@ -157,8 +157,8 @@ public class PopupInstance
 		{
 			hasPopupComponent = true;
 			popup = popupGO.GetComponent<Popup>();
+			popup.active = false;
 		}
-		popup.active = false;
 	}
 
 	// Triggers the reuse function on each component that needs it

@@ -72,8 +72,8 @@ public static class StaticAnalytics_DDNA
             yield return null;
         }
 
-        // When the fetch times out, the request is disposed and the stored switch is left as it
-        // was.
+        // The request is disposed on every path; when the fetch times out, the stored switch is
+        // left as it was.
         if (failed)
         {
             www.Dispose();
@@ -89,6 +89,7 @@ public static class StaticAnalytics_DDNA
                 // "n" and "0" all enable it; only "N" disables it.
                 activeDDNA.SetValue(www.text != "N", false);
             }
+            www.Dispose();
         }
 
         // This cleanup runs on every path: timeout, error and success. Clearing go lets

@@ -80,6 +80,7 @@ namespace Belnoren {
                         _onSuccess(www.text);
                     }
                 }
+                www.Dispose();
             }
             if (_onEnd != null) {
                 _onEnd(!failed);

@@ -45,6 +45,7 @@ namespace Belnoren {
                 }
             }
             GameObject newGO = GameObject.Instantiate(mPrefab);
+            pool.Add(new PoolItem<GameObject>(newGO));
             return newGO;
         }
     }
