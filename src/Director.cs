@@ -179,15 +179,13 @@ public class Director : MonoBehaviour
 
     public void SetupAnim(bool _mode)
     {
-        MonoBehaviour[] array = this.disableAnim;
-        foreach (MonoBehaviour monoBehaviour in array)
+        foreach (MonoBehaviour behaviour in this.disableAnim)
         {
-            monoBehaviour.enabled = _mode;
+            behaviour.enabled = _mode;
         }
-        GameObject[] array2 = this.disableAnimObjects;
-        foreach (GameObject gameObject in array2)
+        foreach (GameObject animObject in this.disableAnimObjects)
         {
-            gameObject.SetActive(_mode);
+            animObject.SetActive(_mode);
         }
         GameControl.instance.currentZone.gameObject.SetActive(_mode);
         GameControl.instance.boat.gameObject.SetActive(_mode);

@@ -6,10 +6,9 @@ public static class Helper {
     /// matches or the match has no T.
     /// </summary>
     public static T FindComponentInChildWithTag<T>(this GameObject parent, string tag) where T : Component {
-        Transform t = parent.transform;
-        foreach (Transform tr in t) {
-            if (tr.tag == tag) {
-                return tr.GetComponent<T>();
+        foreach (Transform child in parent.transform) {
+            if (child.tag == tag) {
+                return child.GetComponent<T>();
             }
         }
         return null;

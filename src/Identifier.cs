@@ -15,9 +15,7 @@ public static class Identifier
             AndroidJavaObject objResolver = objActivity.Call<AndroidJavaObject>("getContentResolver");
 
             AndroidJavaClass clsSecure = new AndroidJavaClass("android.provider.Settings$Secure");
-            string ANDROID_ID = clsSecure.CallStatic<string>("getString", objResolver, "android_id");
-
-            return ANDROID_ID;
+            return clsSecure.CallStatic<string>("getString", objResolver, "android_id");
         }
     }
 }

@@ -100,10 +100,10 @@ public class NewTutorial : MonoBehaviour
 			break;
 		case 5:
 		{
-			float num2 = BottleSystem.instance.Distance();
+			float bottleDistance = BottleSystem.instance.Distance();
 			// Only taps a bottle that is both on screen and closer than 1 unit; otherwise the tap
 			// does nothing and the step stays.
-			if (num2 < 1f && BottleSystem.instance.OnScreen())
+			if (bottleDistance < 1f && BottleSystem.instance.OnScreen())
 			{
 				BottleSystem.instance.TapBottle();
 			}
@@ -197,12 +197,11 @@ public class NewTutorial : MonoBehaviour
 	/// </summary>
 	public void BaitButton()
 	{
-		int num = actualTutorialIndex;
-		if (num != 15)
+		if (actualTutorialIndex != 15)
 		{
-			if (num != 16)
+			if (actualTutorialIndex != 16)
 			{
-				if (num == 17)
+				if (actualTutorialIndex == 17)
 				{
 					Fishing.instance.AddBait(2);
 					StaticAnalytics.FinishBaitsTuto();
@@ -338,9 +337,9 @@ public class NewTutorial : MonoBehaviour
 			tutorialVeil.SetActive(true);
 			StaticAnalytics.StartedBaitsTuto();
 			{
-				foreach (GameObject gameObject in baits)
+				foreach (GameObject bait in baits)
 				{
-					gameObject.SetActive(false);
+					bait.SetActive(false);
 				}
 				coin.SetActive(false);
 				wood.SetActive(false);
@@ -367,8 +366,7 @@ public class NewTutorial : MonoBehaviour
 			// stays visible.
 			for (int j = 0; j < 3; j++)
 			{
-				GameObject gameObject3 = baits[j];
-				gameObject3.SetActive(j == 0);
+				baits[j].SetActive(j == 0);
 			}
 			coin.SetActive(false);
 			wood.SetActive(false);
@@ -393,8 +391,7 @@ public class NewTutorial : MonoBehaviour
 			baitsQty[1].text = Fishing.baitsQty.prefs[1].content.ToString();
 			for (int k = 0; k < 3; k++)
 			{
-				GameObject gameObject4 = baits[k];
-				gameObject4.SetActive(k == 1);
+				baits[k].SetActive(k == 1);
 			}
 			coin.SetActive(false);
 			wood.SetActive(false);
@@ -417,8 +414,7 @@ public class NewTutorial : MonoBehaviour
 			baitsQty[2].text = Fishing.baitsQty.prefs[2].content.ToString();
 			for (int i = 0; i < 3; i++)
 			{
-				GameObject gameObject2 = baits[i];
-				gameObject2.SetActive(i == 2);
+				baits[i].SetActive(i == 2);
 			}
 			coin.SetActive(false);
 			wood.SetActive(false);
@@ -434,11 +430,9 @@ public class NewTutorial : MonoBehaviour
 		case 18:
 		{
 			tutorialVeil.SetActive(true);
-			GameObject[] array = baits;
-			for (int j = 0; j < array.Length; j++)
+			for (int j = 0; j < baits.Length; j++)
 			{
-				GameObject gameObject5 = array[j];
-				gameObject5.SetActive(false);
+				baits[j].SetActive(false);
 			}
 			coin.SetActive(true);
 			wood.SetActive(false);
@@ -457,11 +451,9 @@ public class NewTutorial : MonoBehaviour
 		case 19:
 		{
 			tutorialVeil.SetActive(true);
-			GameObject[] array = baits;
-			for (int j = 0; j < array.Length; j++)
+			for (int j = 0; j < baits.Length; j++)
 			{
-				GameObject gameObject6 = array[j];
-				gameObject6.SetActive(false);
+				baits[j].SetActive(false);
 			}
 			coin.SetActive(false);
 			wood.SetActive(true);
@@ -478,11 +470,9 @@ public class NewTutorial : MonoBehaviour
 		case 20:
 		{
 			tutorialVeil.SetActive(true);
-			GameObject[] array = baits;
-			for (int j = 0; j < array.Length; j++)
+			for (int j = 0; j < baits.Length; j++)
 			{
-				GameObject gameObject7 = array[j];
-				gameObject7.SetActive(false);
+				baits[j].SetActive(false);
 			}
 			coin.SetActive(false);
 			wood.SetActive(false);
@@ -498,11 +488,9 @@ public class NewTutorial : MonoBehaviour
 		case 21:
 		{
 			tutorialVeil.SetActive(true);
-			GameObject[] array = baits;
-			for (int j = 0; j < array.Length; j++)
+			for (int j = 0; j < baits.Length; j++)
 			{
-				GameObject gameObject8 = array[j];
-				gameObject8.SetActive(false);
+				baits[j].SetActive(false);
 			}
 			coin.SetActive(false);
 			wood.SetActive(false);
@@ -518,11 +506,9 @@ public class NewTutorial : MonoBehaviour
 		case 22:
 		{
 			tutorialVeil.SetActive(true);
-			GameObject[] array = baits;
-			for (int j = 0; j < array.Length; j++)
+			for (int j = 0; j < baits.Length; j++)
 			{
-				GameObject gameObject9 = array[j];
-				gameObject9.SetActive(false);
+				baits[j].SetActive(false);
 			}
 			Time.timeScale = 0f;
 			coin.SetActive(false);
@@ -539,11 +525,9 @@ public class NewTutorial : MonoBehaviour
 		case 23:
 		{
 			tutorialVeil.SetActive(true);
-			GameObject[] array = baits;
-			for (int j = 0; j < array.Length; j++)
+			for (int j = 0; j < baits.Length; j++)
 			{
-				GameObject gameObject10 = array[j];
-				gameObject10.SetActive(false);
+				baits[j].SetActive(false);
 			}
 			Time.timeScale = 0f;
 			coin.SetActive(false);
@@ -560,11 +544,9 @@ public class NewTutorial : MonoBehaviour
 		case 24:
 		{
 			tutorialVeil.SetActive(true);
-			GameObject[] array = baits;
-			for (int j = 0; j < array.Length; j++)
+			for (int j = 0; j < baits.Length; j++)
 			{
-				GameObject gameObject11 = array[j];
-				gameObject11.SetActive(false);
+				baits[j].SetActive(false);
 			}
 			Time.timeScale = 0f;
 			coin.SetActive(false);
@@ -581,11 +563,9 @@ public class NewTutorial : MonoBehaviour
 		case 25:
 		{
 			tutorialVeil.SetActive(true);
-			GameObject[] array = baits;
-			for (int j = 0; j < array.Length; j++)
+			for (int j = 0; j < baits.Length; j++)
 			{
-				GameObject gameObject12 = array[j];
-				gameObject12.SetActive(false);
+				baits[j].SetActive(false);
 			}
 			Time.timeScale = 0f;
 			coin.SetActive(false);
@@ -615,11 +595,10 @@ public class NewTutorial : MonoBehaviour
 			// Bounces between 0 and -75 local units once per second.
 			patusa.transform.localPosition = new Vector3(patusa.transform.localPosition.x, (0f - Mathf.PingPong(Time.timeSinceLevelLoad * 2f, 1f)) * 75f, patusa.transform.localPosition.z);
 		}
-		GameObject[] array = baits;
-		foreach (GameObject gameObject in array)
+		foreach (GameObject bait in baits)
 		{
 			// Pulses scale between 0.9 and 1.1 with the same one-second cycle.
-			gameObject.transform.localScale = Vector3.one * Mathf.Lerp(0.9f, 1.1f, Mathf.PingPong(Time.timeSinceLevelLoad * 2f, 1f));
+			bait.transform.localScale = Vector3.one * Mathf.Lerp(0.9f, 1.1f, Mathf.PingPong(Time.timeSinceLevelLoad * 2f, 1f));
 		}
 		timer -= Time.deltaTime;
 		if (timer < 0f && panelActive)

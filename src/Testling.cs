@@ -26,7 +26,7 @@ public class Testling : MonoBehaviour {
     /// <summary>
     /// Whether the debug panel is open; toggled by the invisible square in the top-left corner.
     /// </summary>
-    public static bool active2 = false;
+    public static bool panelOpen = false;
 
     private class TestlingUnit {
         public enum State {
@@ -211,7 +211,7 @@ public class Testling : MonoBehaviour {
     /// The debug panel is drawn only while this is zero or less; each tap on the corner square
     /// lowers it by one.
     /// </summary>
-    public static int active = 10;
+    public static int unlockTapsLeft = 10;
     private List<TestlingUnit> testlings;
     public UnityEngine.EventSystems.EventSystem system;
 
@@ -230,16 +230,16 @@ public class Testling : MonoBehaviour {
     }
 
     public void OnGUI() {
-        // The event system is turned off only while the panel is open and active is zero or less,
-        // so taps on the panel do not reach the game UI.
-        bool newActive = active > 0 || !active2;
-        if(system.enabled != newActive) {
-            system.enabled = newActive;
+        // The event system is turned off only while the panel is open and unlockTapsLeft is zero or
+        // less, so taps on the panel do not reach the game UI.
+        bool eventSystemEnabled = unlockTapsLeft > 0 || !panelOpen;
+        if(system.enabled != eventSystemEnabled) {
+            system.enabled = eventSystemEnabled;
         }
-        if(active <= 0) {
+        if(unlockTapsLeft <= 0) {
             float height = Screen.height * 0.05f;
-            if (GUI.Button(new Rect(0, 0, height * 2f, height * 2f), string.Empty)) { active2 = !active2; }
-            if (active2) {
+            if (GUI.Button(new Rect(0, 0, height * 2f, height * 2f), string.Empty)) { panelOpen = !panelOpen; }
+            if (panelOpen) {
                 string forceAdsName = "Normal";
                 switch (noAdsDebug)
                 {
@@ -295,7 +295,7 @@ public class Testling : MonoBehaviour {
             }
         } else if (GUI.Button(new Rect(0, 0, Screen.height * 0.1f, Screen.height * 0.1f), string.Empty)) {
             // Until then the same invisible corner square counts down the taps that unlock it.
-            active--;
+            unlockTapsLeft--;
         }
     }
 

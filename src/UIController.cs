@@ -39,7 +39,7 @@ public class UIController : Interface
     public GameObject upgradeMenu;
     public GameObject mapMenu;
     public GameObject questMenu;
-    GameObject auxMainMenu;
+    GameObject mainMenuInstance;
 
     // | Public
     public Canvas canvas;
@@ -116,7 +116,7 @@ public class UIController : Interface
     {
         get
         {
-            return uiState == UIState.Main && fishCooldown <= 0f && Fishing.GetCurrentZoneProg() > 0f && GeneralStats.tutorialPhase.content != 21 && GeneralStats.tutorialPhase.content != 12 && GameControl.instance.leadCat != null && GameControl.instance.leadCat.prevExpression != Cat.CatExpressions.Minihappy && !Fishing.rodHiden;
+            return uiState == UIState.Main && fishCooldown <= 0f && Fishing.GetCurrentZoneProg() > 0f && GeneralStats.tutorialPhase.content != 21 && GeneralStats.tutorialPhase.content != TutorialStep.TIRE_CAT && GameControl.instance.leadCat != null && GameControl.instance.leadCat.prevExpression != Cat.CatExpressions.Minihappy && !Fishing.rodHiden;
         }
     }
 
@@ -271,13 +271,13 @@ public class UIController : Interface
         {
             if (moneyCanvas.position.y < 10f)
                 moneyCanvas.position =
-                    new Vector3(20f, 20f, 0f);
+                    ifcHidden;
         }
         else
         {
             if (moneyCanvas.position.y > 10f)
                 moneyCanvas.position =
-                    new Vector3(0f, 0f, 0f);
+                    Vector3.zero;
         }
 
 
@@ -291,7 +291,7 @@ public class UIController : Interface
         {
             if (canvasTransform.position.y < 10f)
                 canvasTransform.position =
-                    new Vector3(20f, 20f, 0f);
+                    ifcHidden;
 
             if (menuButton.activeSelf)
                 menuButton.SetActive(false);
@@ -307,7 +307,7 @@ public class UIController : Interface
         {
             if (canvasTransform.position.y > 10f)
                 canvasTransform.position =
-                    new Vector3(0f, 0f, 0f);
+                    Vector3.zero;
 
             if (uiState == UIState.EditingBoat || uiState == UIState.Editing)
             {
@@ -323,7 +323,7 @@ public class UIController : Interface
             {
                 if (bottlesTransform.position.y < 10f)
                     bottlesTransform.position =
-                        new Vector3(20f, 20f, 0f);
+                        ifcHidden;
             }else
             {
                 // These two popups sit where the bottles are shown, so the bottles are parked
@@ -332,7 +332,7 @@ public class UIController : Interface
                 {
                     if (bottlesTransform.position.y < 10f)
                         bottlesTransform.position =
-                            new Vector3(20f, 20f, 0f);
+                            ifcHidden;
                 }else
                 {
                     if (bottlesTransform.position.y > 10f)
@@ -355,22 +355,22 @@ public class UIController : Interface
         {
             if (questButtonHUD.transform.position.y < 10f)
                 questButtonHUD.transform.position =
-                    new Vector3(20f, 20f, 0f);
+                    ifcHidden;
 
             if (lowerHUD.transform.position.y < 10f)
                 lowerHUD.transform.position =
-                    new Vector3(20f, 20f, 0f);
+                    ifcHidden;
         }
         else
         {
 
             if (questButtonHUD.transform.position.y > 10f)
                 questButtonHUD.transform.localPosition =
-                    new Vector3(0f, 0f, 0f);
+                    Vector3.zero;
 
             if (lowerHUD.transform.position.y > 10f)
                 lowerHUD.transform.localPosition =
-                    new Vector3(0f, 0f, 0f);
+                    Vector3.zero;
         }
 
         // Right lateral Menu
@@ -425,11 +425,11 @@ public class UIController : Interface
         }
 
         // [M] Notifications
-        refreshNotifications += Time.deltaTime;
-        if (refreshNotifications > 1f
+        refreshNotificationsTimer += Time.deltaTime;
+        if (refreshNotificationsTimer > 1f
             && uiState == UIState.Main)
         {
-            refreshNotifications = 0f;
+            refreshNotificationsTimer = 0f;
             RefreshMenuNotifications();
         }
 
@@ -498,10 +498,10 @@ public class UIController : Interface
         // lasts at most until the next Update.
         for (int i = 0; i < GameControl.instance.boat.slots.Length; i++)
         {
-            var cat = GameControl.instance.boat.slots[i];
-            if (cat.cat != null && cat.cat.freezeAnims)
+            var slot = GameControl.instance.boat.slots[i];
+            if (slot.cat != null && slot.cat.freezeAnims)
             {
-                cat.cat.freezeAnims = false;
+                slot.cat.freezeAnims = false;
             }
         }
 
@@ -803,8 +803,8 @@ public class UIController : Interface
         bool needEditor = false;
         for (int i = 0; i < GeneralStats.skinMetaList.allMetas.Length && !needEditor; i++)
         {
-            var metaCat = (GeneralStats.skinMetaList.allMetas[i] as SkinMeta);
-            if (metaCat.state.content < 0)
+            var skinMeta = (GeneralStats.skinMetaList.allMetas[i] as SkinMeta);
+            if (skinMeta.state.content < 0)
             {
                 needEditor = true;
             }
@@ -897,20 +897,20 @@ public class UIController : Interface
     public void ShowMenu()
     {
         if (uiState != UIState.Main
-        || GeneralStats.tutorialPhase.content == 8
-        || GeneralStats.tutorialPhase.content == 16)
+        || GeneralStats.tutorialPhase.content == TutorialStep.UPGRADE
+        || GeneralStats.tutorialPhase.content == TutorialStep.EDITOR)
             return;
 
         MelvovexAudio.WEvent("button", 0f, 1f, 1f);
         MelvovexAudio.WEvent("popup", 0f, 1f, 1f);
-        auxMainMenu = Instantiate(mainMenu, gameObject.transform);
+        mainMenuInstance = Instantiate(mainMenu, gameObject.transform);
         instance.ChangeState(UIState.Menu);
     }
 
     public void ShowUpgradeMenu()
     {
         if (uiState != UIState.Main
-        || GeneralStats.tutorialPhase.content == 8)
+        || GeneralStats.tutorialPhase.content == TutorialStep.UPGRADE)
             return;
 
         MelvovexAudio.WEvent("button", 0f, 1f, 1f);
@@ -929,13 +929,13 @@ public class UIController : Interface
 
     public void CloseMenu()
     {
-        Destroy(auxMainMenu);
+        Destroy(mainMenuInstance);
     }
 
     public void ShowEditCatsMenu()
     {
         if (uiState != UIState.Main
-        || GeneralStats.tutorialPhase.content == 16)
+        || GeneralStats.tutorialPhase.content == TutorialStep.EDITOR)
             return;
 
         MelvovexAudio.WEvent("button", 0f, 1f, 1f);
@@ -960,7 +960,7 @@ public class UIController : Interface
     public void ShowEditSkinsMenu()
     {
         if (uiState != UIState.Main
-        || GeneralStats.tutorialPhase.content == 16)
+        || GeneralStats.tutorialPhase.content == TutorialStep.EDITOR)
             return;
 
         MelvovexAudio.WEvent("button", 0f, 1f, 1f);
@@ -992,8 +992,6 @@ public class UIController : Interface
     /// </summary>
     public void SetHomeButtonsVisible(bool _mode)
     {
-        bool mode = _mode;
-
         if (_mode)
         {
             lowerHUD.localPosition =
@@ -1072,7 +1070,7 @@ public class UIController : Interface
         RefreshTopHUD();
         instance.coinsController.Initialize();
     }
-    float refreshNotifications = 0f;
+    float refreshNotificationsTimer = 0f;
 
     public void HideEditMenu()
     {
@@ -1118,7 +1116,7 @@ public class UIController : Interface
                 if (uiState == UIState.Menu)
                 {
                     if (MenuController.instance == null)
-                        auxMainMenu = Instantiate(mainMenu, gameObject.transform);
+                        mainMenuInstance = Instantiate(mainMenu, gameObject.transform);
                 }
             }
         }
@@ -1320,7 +1318,7 @@ GeneralStats.newCatsAndSkins.content >= 5 && GeneralStats.idSkins[CatHerder.CatS
             MelvovexAudio.WEvent("popup", 0f, 1f, 1f);
             // Opening the store hides the current zone object. The store is expected to show it
             // again on close.
-            Market store = GameControl.instance.OpenStore(pos);
+            GameControl.instance.OpenStore(pos);
             GameControl.instance.currentZone.gameObject.SetActive(false);
         }
     }
@@ -1361,10 +1359,10 @@ GeneralStats.newCatsAndSkins.content >= 5 && GeneralStats.idSkins[CatHerder.CatS
 
         // The spin shows while the free spin is unused, or the video spin is unused and an ad is
         // ready. It stays hidden before two bottles have been opened.
-        bool spinChecked = !DailySystem.spinDone.content || (!DailySystem.videoSpinDone.content && Publi.ready);
-        if (spinObject.activeSelf != spinChecked)
+        bool showSpin = !DailySystem.spinDone.content || (!DailySystem.videoSpinDone.content && Publi.ready);
+        if (spinObject.activeSelf != showSpin)
         {
-            spinObject.SetActive(spinChecked);
+            spinObject.SetActive(showSpin);
         }
 
         if(GeneralStats.openedBottles.content < 2)
