@@ -124,7 +124,7 @@ public class Market : Interface {
 		base.Suscribe();
 		// This sets a short grace period so that the tap which opened the menu does not
 		// immediately close it through CloseOutside.
-		closeCooldown = 0.5f;
+		closeCooldown = UIController.outsideCooldownTime;
 	}
 
 	private void Start() {
@@ -152,9 +152,9 @@ public class Market : Interface {
 	}
 
 	public static void SkinProductPurchased() {
-		var e = GeneralStats.GetRandomLockedSkin(false, true);
+		var lockedSkin = GeneralStats.GetRandomLockedSkin(false, true);
 		// -1 is stored when no locked skin remains.
-		DailySystem.dailySkinID.SetValue(e == null ? -1 : e.id, false);
+		DailySystem.dailySkinID.SetValue(lockedSkin == null ? -1 : lockedSkin.id, false);
 		DailySystem.SkinProductPlacement();
 		if (instance != null)
 			instance.Refresh();
@@ -174,52 +174,52 @@ public class Market : Interface {
 		for (int i = 0; i < dailyDeals.Length; i++) {
 			// The stored daily product id is clamped to the prefab range, so an out-of-range saved
 			// value still shows a valid product.
-			var refe = Instantiate(dailyProducts[Mathf.Clamp(DailySystem.dailyProductsID.prefs[i].content, 0, dailyProducts.Length - 1)]);
-			instanciatedStoreProducts.Add(refe);
-			refe.PrepareDaily();
+			var dailyProduct = Instantiate(dailyProducts[Mathf.Clamp(DailySystem.dailyProductsID.prefs[i].content, 0, dailyProducts.Length - 1)]);
+			instanciatedStoreProducts.Add(dailyProduct);
+			dailyProduct.PrepareDaily();
 			// The second argument is true only for the first slot, and only when that product's
 			// sku is "sailorcats.daily0".
-			dailyDeals[i].ApplyProduct(refe, i == 0 && refe.sku == "sailorcats.daily0");
+			dailyDeals[i].ApplyProduct(dailyProduct, i == 0 && dailyProduct.sku == "sailorcats.daily0");
 		}
 		float[] multiplier = { .1f, .1f, .1f };
 		float[] sellMultiplier = { .5f, .5f, .5f };
-		var resourceProduct = Instantiate(resourcesProduct);
-		instanciatedStoreProducts.Add(resourceProduct);
-		int exchange = DailySystem.normalExchange1.content;
-		// A stored value of 0 selects currency 0; any other value selects currency 3. The offer
-		// pays in the opposite one.
-		StoreProduct.Currency currency = (StoreProduct.Currency)(DailySystem.normalExchangeProduct1.content == 0 ? 0 : 3);
+		var resourceProduct1 = Instantiate(resourcesProduct);
+		instanciatedStoreProducts.Add(resourceProduct1);
+		int exchange1 = DailySystem.normalExchange1.content;
+		// A stored value of 0 selects coins; any other value selects wood. The offer pays in the
+		// opposite one.
+		StoreProduct.Currency product1 = DailySystem.normalExchangeProduct1.content == 0 ? StoreProduct.Currency.Coins : StoreProduct.Currency.Wood;
 		// The price is 10% of the current boat's cost in the other resource, and the buyer
 		// receives half of that. For example, a cost of 2000 gives a price of 200 and a return of
 		// 100. The casts truncate toward zero.
-		int currencyQty = (int)((DailySystem.normalExchangeProduct1.content == 0 ? GeneralStats.zoneMetas[DailySystem.lastZone.content].boat.r_woodCosts : GeneralStats.zoneMetas[DailySystem.lastZone.content].boat.r_coinCosts)[DailySystem.lastBoat.content].content * multiplier[exchange]);
-		int productQty = (int)(currencyQty * sellMultiplier[exchange]);
+		int price1 = (int)((DailySystem.normalExchangeProduct1.content == 0 ? GeneralStats.zoneMetas[DailySystem.lastZone.content].boat.r_woodCosts : GeneralStats.zoneMetas[DailySystem.lastZone.content].boat.r_coinCosts)[DailySystem.lastBoat.content].content * multiplier[exchange1]);
+		int productQty1 = (int)(price1 * sellMultiplier[exchange1]);
 
-		resourceProduct.PrepareResource((StoreProduct.Currency)(currency == 0 ? 3 : 0), currency, currencyQty, productQty, exchange);
-		resources[1].ApplyProduct(resourceProduct);
+		resourceProduct1.PrepareResource(product1 == StoreProduct.Currency.Coins ? StoreProduct.Currency.Wood : StoreProduct.Currency.Coins, product1, price1, productQty1, exchange1);
+		resources[1].ApplyProduct(resourceProduct1);
 
-		var resourceProduct2 = Instantiate(resourcesProduct);
-		instanciatedStoreProducts.Add(resourceProduct2);
-		int exchange2 = DailySystem.normalExchange0.content;
-		StoreProduct.Currency currency2 = (StoreProduct.Currency)(DailySystem.normalExchangeProduct0.content == 0 ? 0 : 3);
-		int currencyQty2 = (int)((DailySystem.normalExchangeProduct0.content == 0 ? GeneralStats.zoneMetas[DailySystem.lastZone.content].boat.r_woodCosts : GeneralStats.zoneMetas[DailySystem.lastZone.content].boat.r_coinCosts)[DailySystem.lastBoat.content].content * multiplier[exchange2]);
-		int productQty2 = (int)(currencyQty2 * sellMultiplier[exchange2]);
+		var resourceProduct0 = Instantiate(resourcesProduct);
+		instanciatedStoreProducts.Add(resourceProduct0);
+		int exchange0 = DailySystem.normalExchange0.content;
+		StoreProduct.Currency product0 = DailySystem.normalExchangeProduct0.content == 0 ? StoreProduct.Currency.Coins : StoreProduct.Currency.Wood;
+		int price0 = (int)((DailySystem.normalExchangeProduct0.content == 0 ? GeneralStats.zoneMetas[DailySystem.lastZone.content].boat.r_woodCosts : GeneralStats.zoneMetas[DailySystem.lastZone.content].boat.r_coinCosts)[DailySystem.lastBoat.content].content * multiplier[exchange0]);
+		int productQty0 = (int)(price0 * sellMultiplier[exchange0]);
 
-		resourceProduct2.PrepareResource((StoreProduct.Currency)(currency2 == 0 ? 3 : 0), currency2, currencyQty2, productQty2, exchange2);
-		resources[0].ApplyProduct(resourceProduct2);
+		resourceProduct0.PrepareResource(product0 == StoreProduct.Currency.Coins ? StoreProduct.Currency.Wood : StoreProduct.Currency.Coins, product0, price0, productQty0, exchange0);
+		resources[0].ApplyProduct(resourceProduct0);
 
-		var resourceProduct3 = Instantiate(resourcesProduct);
-		instanciatedStoreProducts.Add(resourceProduct3);
-		int exchange1 = 0;
-		float[] multiplier1 = { .1f, .1f, .1f };
-		int[] sellMultiplier1 = { 10, 10, 10 };
-		StoreProduct.Currency currency1 = (StoreProduct.Currency)(DailySystem.shellsExchangeProduct.content == 0 ? 0 : 3);
-		int currencyQty1 = (int)((DailySystem.shellsExchangeProduct.content == 0 ? GeneralStats.zoneMetas[DailySystem.lastZone.content].boat.r_coinCosts : GeneralStats.zoneMetas[DailySystem.lastZone.content].boat.r_woodCosts)[DailySystem.lastBoat.content].content * multiplier1[exchange1]);
+		var shellsResourceProduct = Instantiate(resourcesProduct);
+		instanciatedStoreProducts.Add(shellsResourceProduct);
+		int shellsExchange = 0;
+		float[] shellsMultiplier = { .1f, .1f, .1f };
+		int[] shellsPrice = { 10, 10, 10 };
+		StoreProduct.Currency shellsProduct = DailySystem.shellsExchangeProduct.content == 0 ? StoreProduct.Currency.Coins : StoreProduct.Currency.Wood;
+		int shellsProductQty = (int)((DailySystem.shellsExchangeProduct.content == 0 ? GeneralStats.zoneMetas[DailySystem.lastZone.content].boat.r_coinCosts : GeneralStats.zoneMetas[DailySystem.lastZone.content].boat.r_woodCosts)[DailySystem.lastBoat.content].content * shellsMultiplier[shellsExchange]);
 
 		// The shell swap costs 10 shells and gives at least 100 of the chosen resource, or 10% of
 		// the boat cost if that is higher.
-		resourceProduct3.PrepareResource(StoreProduct.Currency.Shells, currency1, sellMultiplier1[exchange1], Mathf.Max(currencyQty1, 100), exchange1);
-		resources[2].ApplyProduct(resourceProduct3);
+		shellsResourceProduct.PrepareResource(StoreProduct.Currency.Shells, shellsProduct, shellsPrice[shellsExchange], Mathf.Max(shellsProductQty, 100), shellsExchange);
+		resources[2].ApplyProduct(shellsResourceProduct);
 
 		for (int i = 0; i < questDescriptions.Length; i++) {
 			// Only the first space in each description is replaced with a line break.
@@ -397,8 +397,8 @@ public class Market : Interface {
 				popup.SetActive(false);
 			else {
 				MelvovexAudio.WEvent("button", 0, 1, 1);
-				foreach (UnityEvent obj in callbackList) {
-					obj.Invoke();
+				foreach (UnityEvent callback in callbackList) {
+					callback.Invoke();
 				}
 				// The callbacks fire once and are then cleared, so a repeated Back cannot
 				// re-invoke them.
@@ -430,27 +430,25 @@ public class Market : Interface {
 	public void SpinWheel() {
 		if (!spinning) {
 			if (DailySystem.spinDone.content == false) {
-				int spinsUntilNextWolfCat = 0;
-
-				spinsUntilNextWolfCat = UnityEngine.Random.Range(0, 10);
+				int prizeOffset = UnityEngine.Random.Range(0, 10);
 
 				if (GeneralStats.wheelSpinCount.content == 0)
-					spinsUntilNextWolfCat = -targetPrize;
+					prizeOffset = -targetPrize;
 				else if (GeneralStats.wheelSpinCount.content == 1)
-					spinsUntilNextWolfCat = 2 - targetPrize;
+					prizeOffset = 2 - targetPrize;
 
 				// The prize index advances by the offset from the previous prize, modulo 10. On
 				// the first spin the offset is -targetPrize, so the result is always slot 0; on
 				// the second it is 2 - targetPrize, so the result is always slot 2. Later spins
 				// pick a random offset from 0 to 9.
-				targetPrize = (targetPrize + spinsUntilNextWolfCat) % 10;
+				targetPrize = (targetPrize + prizeOffset) % 10;
 
 				// Each slot is 36 degrees, and the wheel turns in the negative direction. For
 				// example, an offset of 3 gives -108 degrees, plus extraSpins full turns (10 turns
 				// is -3600), added to the current angle. The integer division happens before the
 				// conversion to float, so offsets that are not whole tenths of a turn would be
 				// truncated; 360 / 10 divides evenly.
-				targetAngle = spinsUntilNextWolfCat * (-360) / 10;
+				targetAngle = prizeOffset * (-360) / 10;
 				targetAngle += extraSpins * (-360) + wheel.localRotation.eulerAngles.z;
 				wheelInterpolation = 0;
 				wheelInitialRotation = wheel.localRotation.eulerAngles.z;
@@ -476,18 +474,16 @@ public class Market : Interface {
 				// Everything in this callback runs only after the rewarded ad completes. The
 				// second and third callbacks show a veil with a 5 second timer and then remove it.
 				Belnoren.Publi.ShowRewardedAd(() => {
-					int spinsUntilNextWolfCat = 0;
-
-					spinsUntilNextWolfCat = UnityEngine.Random.Range(0, 10);
+					int prizeOffset = UnityEngine.Random.Range(0, 10);
 
 					if (GeneralStats.wheelSpinCount.content == 0)
-						spinsUntilNextWolfCat = -targetPrize;
+						prizeOffset = -targetPrize;
 					else if (GeneralStats.wheelSpinCount.content == 1)
-						spinsUntilNextWolfCat = 2 - targetPrize;
+						prizeOffset = 2 - targetPrize;
 
-					targetPrize = (targetPrize + spinsUntilNextWolfCat) % 10;
+					targetPrize = (targetPrize + prizeOffset) % 10;
 
-					targetAngle = spinsUntilNextWolfCat * (-360) / 10;
+					targetAngle = prizeOffset * (-360) / 10;
 					targetAngle += extraSpins * (-360) + wheel.localRotation.eulerAngles.z;
 					wheelInterpolation = 0;
 					wheelInitialRotation = wheel.localRotation.eulerAngles.z;
@@ -521,9 +517,9 @@ public class Market : Interface {
 			UIController.instance.coinsController.BlockCoinRefresh(2);
 			wheelStop = () => {
 				MelvovexAudio.WEvent("popup", 0, 1, 1);
-				var popup = PopupPool.Instance.ReusePopup<FishingPopup>();
-				popup.Wood(r_wood1.content * GeneralStats.NPCsMultiplier(), FishingPopup.RewardLocation.Spin);
-				popup.ForceOrder(canvas.sortingOrder, canvas.sortingLayerName);
+				var fishingPopup = PopupPool.Instance.ReusePopup<FishingPopup>();
+				fishingPopup.Wood(r_wood1.content * GeneralStats.NPCsMultiplier(), FishingPopup.RewardLocation.Spin);
+				fishingPopup.ForceOrder(canvas.sortingOrder, canvas.sortingLayerName);
 				UIController.instance.coinsController.ResumeCoinRefresh(2);
 			};
 			break;
@@ -532,9 +528,9 @@ public class Market : Interface {
 			UIController.instance.coinsController.BlockCoinRefresh(0);
 			wheelStop = () => {
 				MelvovexAudio.WEvent("popup", 0, 1, 1);
-				var popup = PopupPool.Instance.ReusePopup<FishingPopup>();
-				popup.HardMoney(r_shells.content, false);
-				popup.ForceOrder(canvas.sortingOrder, canvas.sortingLayerName);
+				var fishingPopup = PopupPool.Instance.ReusePopup<FishingPopup>();
+				fishingPopup.HardMoney(r_shells.content, false);
+				fishingPopup.ForceOrder(canvas.sortingOrder, canvas.sortingLayerName);
 				UIController.instance.coinsController.ResumeCoinRefresh(0);
 			};
 			break;
@@ -543,9 +539,9 @@ public class Market : Interface {
 			UIController.instance.coinsController.BlockCoinRefresh(1);
 			wheelStop = () => {
 				MelvovexAudio.WEvent("popup", 0, 1, 1);
-				var popup = PopupPool.Instance.ReusePopup<FishingPopup>();
-				popup.ForceOrder(canvas.sortingOrder, canvas.sortingLayerName);
-				popup.Money(r_coins1.content * GeneralStats.NPCsMultiplier(), FishingPopup.RewardLocation.Spin);
+				var fishingPopup = PopupPool.Instance.ReusePopup<FishingPopup>();
+				fishingPopup.ForceOrder(canvas.sortingOrder, canvas.sortingLayerName);
+				fishingPopup.Money(r_coins1.content * GeneralStats.NPCsMultiplier(), FishingPopup.RewardLocation.Spin);
 				UIController.instance.coinsController.ResumeCoinRefresh(1);
 			};
 			break;
@@ -555,9 +551,9 @@ public class Market : Interface {
 			Fishing.baitsQty.prefs[1].SetValue(Fishing.baitsQty.prefs[1].content + r_bait1.content, false);
 			wheelStop = () => {
 				MelvovexAudio.WEvent("popup", 0, 1, 1);
-				var popup = PopupPool.Instance.ReusePopup<FishingPopup>();
-				popup.ForceOrder(canvas.sortingOrder, canvas.sortingLayerName);
-				popup.Bait(r_bait1.content, 1);
+				var fishingPopup = PopupPool.Instance.ReusePopup<FishingPopup>();
+				fishingPopup.ForceOrder(canvas.sortingOrder, canvas.sortingLayerName);
+				fishingPopup.Bait(r_bait1.content, 1);
 			};
 			break;
 		case 4:
@@ -565,9 +561,9 @@ public class Market : Interface {
 			UIController.instance.coinsController.BlockCoinRefresh(2);
 			wheelStop = () => {
 				MelvovexAudio.WEvent("popup", 0, 1, 1);
-				var popup = PopupPool.Instance.ReusePopup<FishingPopup>();
-				popup.ForceOrder(canvas.sortingOrder, canvas.sortingLayerName);
-				popup.Wood(r_wood2.content * GeneralStats.NPCsMultiplier(), FishingPopup.RewardLocation.Spin);
+				var fishingPopup = PopupPool.Instance.ReusePopup<FishingPopup>();
+				fishingPopup.ForceOrder(canvas.sortingOrder, canvas.sortingLayerName);
+				fishingPopup.Wood(r_wood2.content * GeneralStats.NPCsMultiplier(), FishingPopup.RewardLocation.Spin);
 				UIController.instance.coinsController.ResumeCoinRefresh(2);
 			};
 			break;
@@ -576,9 +572,9 @@ public class Market : Interface {
 			UIController.instance.coinsController.BlockCoinRefresh(1);
 			wheelStop = () => {
 				MelvovexAudio.WEvent("popup", 0, 1, 1);
-				var popup = PopupPool.Instance.ReusePopup<FishingPopup>();
-				popup.ForceOrder(canvas.sortingOrder, canvas.sortingLayerName);
-				popup.Money(r_coins2.content * GeneralStats.NPCsMultiplier(), FishingPopup.RewardLocation.Spin);
+				var fishingPopup = PopupPool.Instance.ReusePopup<FishingPopup>();
+				fishingPopup.ForceOrder(canvas.sortingOrder, canvas.sortingLayerName);
+				fishingPopup.Money(r_coins2.content * GeneralStats.NPCsMultiplier(), FishingPopup.RewardLocation.Spin);
 				UIController.instance.coinsController.ResumeCoinRefresh(1);
 			};
 			break;
@@ -586,9 +582,9 @@ public class Market : Interface {
 			Fishing.baitsQty.prefs[0].SetValue(Fishing.baitsQty.prefs[0].content + r_bait2.content, false);
 			wheelStop = () => {
 				MelvovexAudio.WEvent("popup", 0, 1, 1);
-				var popup = PopupPool.Instance.ReusePopup<FishingPopup>();
-				popup.ForceOrder(canvas.sortingOrder, canvas.sortingLayerName);
-				popup.Bait(r_bait2.content, 0);
+				var fishingPopup = PopupPool.Instance.ReusePopup<FishingPopup>();
+				fishingPopup.ForceOrder(canvas.sortingOrder, canvas.sortingLayerName);
+				fishingPopup.Bait(r_bait2.content, 0);
 			};
 			break;
 		case 7:
@@ -596,9 +592,9 @@ public class Market : Interface {
 			UIController.instance.coinsController.BlockCoinRefresh(2);
 			wheelStop = () => {
 				MelvovexAudio.WEvent("popup", 0, 1, 1);
-				var popup = PopupPool.Instance.ReusePopup<FishingPopup>();
-				popup.ForceOrder(canvas.sortingOrder, canvas.sortingLayerName);
-				popup.Wood(r_wood3.content * GeneralStats.NPCsMultiplier(), FishingPopup.RewardLocation.Spin);
+				var fishingPopup = PopupPool.Instance.ReusePopup<FishingPopup>();
+				fishingPopup.ForceOrder(canvas.sortingOrder, canvas.sortingLayerName);
+				fishingPopup.Wood(r_wood3.content * GeneralStats.NPCsMultiplier(), FishingPopup.RewardLocation.Spin);
 				UIController.instance.coinsController.ResumeCoinRefresh(2);
 			};
 			break;
@@ -607,9 +603,9 @@ public class Market : Interface {
 			UIController.instance.coinsController.BlockCoinRefresh(1);
 			wheelStop = () => {
 				MelvovexAudio.WEvent("popup", 0, 1, 1);
-				var popup = PopupPool.Instance.ReusePopup<FishingPopup>();
-				popup.ForceOrder(canvas.sortingOrder, canvas.sortingLayerName);
-				popup.Money(r_coins3.content * GeneralStats.NPCsMultiplier(), FishingPopup.RewardLocation.Spin);
+				var fishingPopup = PopupPool.Instance.ReusePopup<FishingPopup>();
+				fishingPopup.ForceOrder(canvas.sortingOrder, canvas.sortingLayerName);
+				fishingPopup.Money(r_coins3.content * GeneralStats.NPCsMultiplier(), FishingPopup.RewardLocation.Spin);
 				UIController.instance.coinsController.ResumeCoinRefresh(1);
 			};
 			break;
@@ -617,9 +613,9 @@ public class Market : Interface {
 			Fishing.baitsQty.prefs[2].SetValue(Fishing.baitsQty.prefs[2].content + r_bait3.content, false);
 			wheelStop = () => {
 				MelvovexAudio.WEvent("popup", 0, 1, 1);
-				var popup = PopupPool.Instance.ReusePopup<FishingPopup>();
-				popup.ForceOrder(canvas.sortingOrder, canvas.sortingLayerName);
-				popup.Bait(r_bait3.content, 2);
+				var fishingPopup = PopupPool.Instance.ReusePopup<FishingPopup>();
+				fishingPopup.ForceOrder(canvas.sortingOrder, canvas.sortingLayerName);
+				fishingPopup.Bait(r_bait3.content, 2);
 			};
 			break;
 		default:

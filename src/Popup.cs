@@ -17,7 +17,7 @@ public class Popup : Interface {
 	protected float closeCooldown;
 
 	public virtual void OnPopupReuse() {
-		closeCooldown = 0.5f;
+		closeCooldown = UIController.outsideCooldownTime;
 		Suscribe();
 	}
 

@@ -37,12 +37,12 @@ public class PopupPool : MonoBehaviour
 
 	//RETURNS -1 IF  NOT FOUND
 	public int GetPoolIndex(string tag) {
-		int id = 0;
+		int index = 0;
 		foreach (Pool p in pools) {
 			if (p.tag == tag) {
-				return id;
+				return index;
 			}
-			id++;
+			index++;
 		}
 		return -1;
 
@@ -55,69 +55,66 @@ public class PopupPool : MonoBehaviour
 
 		//tag is -1 means it was no tag on editor
 
-		string _poolTag = poolTag == "-1"?popupPrefab.GetInstanceID().ToString():poolTag;
+		string key = poolTag == "-1"?popupPrefab.GetInstanceID().ToString():poolTag;
 
 		pool.parent = new GameObject(popupPrefab.name + "Pool");
 		pool.parent.transform.parent = gameObject.transform;
-		if (!popupPoolDictionary.ContainsKey (_poolTag)) {
-			popupPoolDictionary.Add(_poolTag, new Queue<PopupInstance>());
+		if (!popupPoolDictionary.ContainsKey (key)) {
+			popupPoolDictionary.Add(key, new Queue<PopupInstance>());
 			for (int i = 0; i < popupPoolSize; i++)
 			{
 				PopupInstance pi = new PopupInstance(Instantiate(popupPrefab));
-				popupPoolDictionary[_poolTag].Enqueue(pi);
+				popupPoolDictionary[key].Enqueue(pi);
 				pi.SetParent(pool.parent.transform);
 			}
 		}
 	}
 
 	public PopupInstance ReusePopup(string tag) {
-		string _tag = tag + "PopupPool";
-		if (popupPoolDictionary.ContainsKey (_tag)) {
+		string key = tag + "PopupPool";
+		if (popupPoolDictionary.ContainsKey (key)) {
 			UIController.instance.ChangeState(UIState.PopUp);
-			PopupInstance g = popupPoolDictionary[_tag].Dequeue();
-			popupPoolDictionary [_tag].Enqueue (g);
+			PopupInstance popupInstance = popupPoolDictionary[key].Dequeue();
+			popupPoolDictionary [key].Enqueue (popupInstance);
 
-			g.Reuse();//The object is Set Active on False 1st, so you have to Reuse It to Set it On Again
-			return g;
+			popupInstance.Reuse();//The object is Set Active on False 1st, so you have to Reuse It to Set it On Again
+			return popupInstance;
 		}
 		return null;
 	}
 
 	public T ReusePopup<T>() where T : Popup {
-		Type tt = typeof(T);
-		string tag = tt.ToString();
-		string _tag = tag + "Pool";
-		if (popupPoolDictionary.ContainsKey (_tag)) {
+		string key = typeof(T).ToString() + "Pool";
+		if (popupPoolDictionary.ContainsKey (key)) {
 
 			UIController.instance.ChangeState(UIState.PopUp);
-			PopupInstance g = null;
+			PopupInstance popupInstance = null;
 
 			//Searching an unused popup, if all of them are in use, create a new one 
-			foreach (PopupInstance pin in popupPoolDictionary[_tag]) {
+			foreach (PopupInstance pin in popupPoolDictionary[key]) {
 				if (pin.popup.active == false) {
-					g = pin;
+					popupInstance = pin;
 					break;
 				}
 			}
-			if (g == null) {//Popup not finded
-				Pool ppp = null;
+			if (popupInstance == null) {//Popup not finded
+				Pool pool = null;
 				// check if we have enough popups on the pull
 				foreach (Pool p in pools) {
-					if (p.tag == _tag) {
-						ppp = p;
+					if (p.tag == key) {
+						pool = p;
 						break;
 					}
 				}
 
-				PopupInstance pinn = new PopupInstance (Instantiate (ppp.prefab));
-				popupPoolDictionary [_tag].Enqueue (pinn);
-				pinn.SetParent (ppp.parent.transform);
-				g = pinn;
+				popupInstance = new PopupInstance (Instantiate (pool.prefab));
+				popupPoolDictionary [key].Enqueue (popupInstance);
+				popupInstance.SetParent (pool.parent.transform);
 
 			}
-			g.Reuse (); //The object is Set Active on False 1st, so you have to Reuse It to Set it On Again
+			popupInstance.Reuse (); //The object is Set Active on False 1st, so you have to Reuse It to Set it On Again
 
-			return g.popupGO.GetComponent (typeof(T)) as T;
+			return popupInstance.popupGO.GetComponent (typeof(T)) as T;
 		}
 		return null;
 	}

@@ -84,9 +84,9 @@ public class Purchases : MonoBehaviour, IStoreListener
 		}
 
 		//Bait Options
-		int money1 = 0;
-		int mater1 = 0;
-		int hard1 = 0;
+		int coins = 0;
+		int wood = 0;
+		int hard = 0;
 		int baits = 0;
 		switch(_sku){
 		case("sailorcats.baits0"):
@@ -157,14 +157,14 @@ public class Purchases : MonoBehaviour, IStoreListener
 
 		//Daily Systems
 		case("sailorcats.daily0"):
-			mater1 = 20000; money1 = 20000; hard1 = 40;
-			GeneralStats.AddWood (mater1);
-			GeneralStats.AddCoins (money1);
-			GeneralStats.AddHard (hard1);
+			wood = 20000; coins = 20000; hard = 40;
+			GeneralStats.AddWood (wood);
+			GeneralStats.AddCoins (coins);
+			GeneralStats.AddHard (hard);
 
 			ret = true;
 
-			StaticAnalytics.PurchasedStarterPack (money1, mater1, hard1, e);
+			StaticAnalytics.PurchasedStarterPack (coins, wood, hard, e);
 
 			UIController.instance.queue.Add (() => {
 				MelvovexAudio.WEvent ("popup");
@@ -192,14 +192,14 @@ public class Purchases : MonoBehaviour, IStoreListener
 			ProcessPurchaseReceipt (lastPurchase, "Daily", "Store");
 			break;
 		case("sailorcats.daily1"):
-			int bait30x1 = 3; int bait30x0 = 3; int bait30x2 = 3;
-			Fishing.baitsQty.prefs[1].Add(bait30x1);
-			Fishing.baitsQty.prefs[0].Add(bait30x0);
-			Fishing.baitsQty.prefs[2].Add(bait30x2);
+			int bait1Qty = 3; int bait0Qty = 3; int bait2Qty = 3;
+			Fishing.baitsQty.prefs[1].Add(bait1Qty);
+			Fishing.baitsQty.prefs[0].Add(bait0Qty);
+			Fishing.baitsQty.prefs[2].Add(bait2Qty);
 
 			ret = true;
 
-			StaticAnalytics.PurchasedMultiBaitPack (bait30x0,bait30x1,bait30x2, e);
+			StaticAnalytics.PurchasedMultiBaitPack (bait0Qty,bait1Qty,bait2Qty, e);
 
 			UIController.instance.queue.Add (() => {
 				MelvovexAudio.WEvent ("popup");
@@ -226,14 +226,14 @@ public class Purchases : MonoBehaviour, IStoreListener
 			break;
 
 		case("sailorcats.daily2"):
-			mater1 = 1000000; money1 = 1000000; hard1 = 500;
-			GeneralStats.AddWood (mater1);
-			GeneralStats.AddCoins (money1);
-			GeneralStats.AddHard (hard1);
+			wood = 1000000; coins = 1000000; hard = 500;
+			GeneralStats.AddWood (wood);
+			GeneralStats.AddCoins (coins);
+			GeneralStats.AddHard (hard);
 
 			ret = true;
 
-			StaticAnalytics.PurchasedMegaPack (money1, mater1, hard1, e);
+			StaticAnalytics.PurchasedMegaPack (coins, wood, hard, e);
 
 			UIController.instance.queue.Add (() => {
 				MelvovexAudio.WEvent ("popup");
@@ -280,11 +280,11 @@ public class Purchases : MonoBehaviour, IStoreListener
 			break;
 
 		case("sailorcats.daily4"):
-			money1 = GeneralStats.zoneMetas [DailySystem.lastZone.content].boat.r_coinCosts [DailySystem.lastBoat.content].content * 2;
-			GeneralStats.AddCoins (money1);
+			coins = GeneralStats.zoneMetas [DailySystem.lastZone.content].boat.r_coinCosts [DailySystem.lastBoat.content].content * 2;
+			GeneralStats.AddCoins (coins);
 
 			ret = true;
-			StaticAnalytics.PurchasedCoinPack (money1, e);
+			StaticAnalytics.PurchasedCoinPack (coins, e);
 
 			UIController.instance.queue.Add (() => {
 				MelvovexAudio.WEvent ("popup");
@@ -297,11 +297,11 @@ public class Purchases : MonoBehaviour, IStoreListener
 			break;
 
 		case("sailorcats.daily5"):
-			mater1 = GeneralStats.zoneMetas [DailySystem.lastZone.content].boat.r_woodCosts [DailySystem.lastBoat.content].content * 2;
-			GeneralStats.AddWood (mater1);
+			wood = GeneralStats.zoneMetas [DailySystem.lastZone.content].boat.r_woodCosts [DailySystem.lastBoat.content].content * 2;
+			GeneralStats.AddWood (wood);
 
 			ret = true;
-			StaticAnalytics.PurchasedWoodPack (mater1, e);
+			StaticAnalytics.PurchasedWoodPack (wood, e);
 
 			UIController.instance.queue.Add (() => {
 				MelvovexAudio.WEvent ("popup");
@@ -314,13 +314,13 @@ public class Purchases : MonoBehaviour, IStoreListener
 			break;
 
 		case("sailorcats.daily6"):
-			money1 = GeneralStats.zoneMetas [DailySystem.lastZone.content].boat.r_coinCosts [DailySystem.lastBoat.content].content;
-			mater1 = GeneralStats.zoneMetas [DailySystem.lastZone.content].boat.r_woodCosts [DailySystem.lastBoat.content].content;
-			GeneralStats.AddCoins (money1);
-			GeneralStats.AddWood (mater1);
+			coins = GeneralStats.zoneMetas [DailySystem.lastZone.content].boat.r_coinCosts [DailySystem.lastBoat.content].content;
+			wood = GeneralStats.zoneMetas [DailySystem.lastZone.content].boat.r_woodCosts [DailySystem.lastBoat.content].content;
+			GeneralStats.AddCoins (coins);
+			GeneralStats.AddWood (wood);
 
 			ret = true;
-			StaticAnalytics.PurchasedMultiResourcesPack (money1,mater1, e);
+			StaticAnalytics.PurchasedMultiResourcesPack (coins,wood, e);
 
 			UIController.instance.queue.Add (() => {
 				MelvovexAudio.WEvent ("popup");
@@ -338,13 +338,13 @@ public class Purchases : MonoBehaviour, IStoreListener
 			ProcessPurchaseReceipt (lastPurchase, "Daily", "Store");
 			break;
 		case("sailorcats.daily7"):
-			int bait100x2 = 5;
-			hard1 = 50;
-			GeneralStats.AddHard (hard1);
-			Fishing.baitsQty.prefs[2].Add(bait100x2);
+			int gemBait2Qty = 5;
+			hard = 50;
+			GeneralStats.AddHard (hard);
+			Fishing.baitsQty.prefs[2].Add(gemBait2Qty);
 
 			ret = true;
-			StaticAnalytics.PurchasedGemBaitPack (hard1, bait100x2, e);
+			StaticAnalytics.PurchasedGemBaitPack (hard, gemBait2Qty, e);
 
 			UIController.instance.queue.Add (() => {
 				MelvovexAudio.WEvent ("popup");
@@ -355,9 +355,9 @@ public class Purchases : MonoBehaviour, IStoreListener
 
 			UIController.instance.queue.Add (() => {
 				MelvovexAudio.WEvent ("popup");
-				var sp = PopupPool.Instance.ReusePopup<FishingPopup> ();
-				sp.Bait (5, 2);
-				sp.ForceOrder (Market.instance.canvas.sortingOrder + 100, Market.instance.canvas.sortingLayerName);
+				var fpp = PopupPool.Instance.ReusePopup<FishingPopup> ();
+				fpp.Bait (5, 2);
+				fpp.ForceOrder (Market.instance.canvas.sortingOrder + 100, Market.instance.canvas.sortingLayerName);
 			});
 			ProcessPurchaseReceipt (lastPurchase, "Daily", "Store");
 			break;
@@ -541,7 +541,7 @@ public class Purchases : MonoBehaviour, IStoreListener
 
 	public string GetShellPackPrice(int _pack)
 	{
-		string _r = null;
+		string price = null;
 			
 		string sku = shellsPrefix + _pack;
 
@@ -549,26 +549,26 @@ public class Purchases : MonoBehaviour, IStoreListener
 		{
 			if(products.ContainsKey(sku))
 			{
-				_r = products[sku].metadata.localizedPriceString;
+				price = products[sku].metadata.localizedPriceString;
 			}
 		}
 
-		return _r;
+		return price;
 	}
 
 	public string GetPrice(string _sku)
 	{
-		string _r = null;
+		string price = null;
 
 		if(products != null)
 		{
 			if(products.ContainsKey(_sku))
 			{
-				_r = products[_sku].metadata.localizedPriceString;
+				price = products[_sku].metadata.localizedPriceString;
 			}
 		}
 
-		return _r;
+		return price;
 	}
 
 	private void OnTransactionsRestored(bool success)
