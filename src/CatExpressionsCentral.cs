@@ -190,7 +190,7 @@ internal class MinihappyAnimExpression : CatExpression
         this.time += Time.deltaTime;
         // Dividing by maxTime maps 2 seconds to 1; past that the curve's own wrap mode decides the
         // value.
-        float t = this.time / 2f;
+        float t = this.time / maxTime;
         float value = CatExpressionsCentral.instance.minihappyAnimCurve.Evaluate(t);
         // X and Y sum to 2, so a curve value of 1.2 gives 0.8 by 1.2, squashing one axis as the
         // other stretches.
@@ -236,7 +236,7 @@ internal class Minihappy2AnimExpression : CatExpression
     public override void Update(Cat _cat)
     {
         this.time += Time.deltaTime;
-        float t = this.time / 2f;
+        float t = this.time / maxTime;
         float value = CatExpressionsCentral.instance.minihappyAnimCurve.Evaluate(t);
         _cat.reScaleX = 2f - value;
         _cat.reScaleY = value;

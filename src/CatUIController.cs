@@ -49,9 +49,9 @@ public class CatUIController : MonoBehaviour {
         nameField.text = actualCat.meta.GetName();
         SetHUDEnabled(true);
         status = CatHUDStatus.main;
-        // The work button is shown and usable only when the slot state is 1.
-        work.interactable = ((int)actualSlot.meta.getState == 1);
-        work.gameObject.SetActive((int)actualSlot.meta.getState == 1);
+        // The work button is shown and usable only when the slot state is Bored.
+        work.interactable = (actualSlot.meta.getState == SlotMeta.SlotState.Bored);
+        work.gameObject.SetActive(actualSlot.meta.getState == SlotMeta.SlotState.Bored);
         handCursor.enabled = false;
         spongeCursor.enabled = false;
         foodCursor.enabled = false;
@@ -123,7 +123,7 @@ public class CatUIController : MonoBehaviour {
         minigameCompletition = 0;
         // The HUD is hidden during a minigame so drags over the cat don't hit its buttons.
         SetHUDEnabled(false);
-        timeScratched = 0;
+        minigameTime = 0;
     }
 
     void FinishMinigame(SlotMeta.SlotState typeFinished) {
@@ -131,9 +131,9 @@ public class CatUIController : MonoBehaviour {
         minigameCompletition = 0;
         SetHUDEnabled(true);
         MelvovexAudio.WEvent("cat_ronron_stop");
-        // Cure only when the finished minigame matches the slot's current need, compared as int
+        // Cure only when the finished minigame matches the slot's current need, compared
         // against getState. Otherwise the reward below is still paid.
-        if((int)typeFinished == (int)actualSlot.meta.getState) {
+        if(typeFinished == actualSlot.meta.getState) {
             actualSlot.meta.nextSickPref.SetValue(-1L);
             actualSlot.meta.nextSickStatePref.SetValue(-1);
             actualSlot.meta.SetIdle();
@@ -143,8 +143,8 @@ public class CatUIController : MonoBehaviour {
             GeneralStats.firstCatCared.SetValue(true);
         }
 
-        work.interactable = ((int)actualSlot.meta.getState == 1);
-        work.gameObject.SetActive((int)actualSlot.meta.getState == 1);
+        work.interactable = (actualSlot.meta.getState == SlotMeta.SlotState.Bored);
+        work.gameObject.SetActive(actualSlot.meta.getState == SlotMeta.SlotState.Bored);
         // This resets status to main, re-shows the HUD and hides all cursors, so the work button
         // lines above get set again with the same values.
         PrepareForCat(actualCat, actualSlot);
@@ -173,7 +173,7 @@ public class CatUIController : MonoBehaviour {
     Vector2 prevPos;
     public float scratchTime;
     const float minUnitsSecond = 0.1f;
-    float timeScratched;
+    float minigameTime;
     void ScratchUpdate() {
         if(Input.GetMouseButton(0)) {
             if(!handCursor.enabled) {
@@ -193,19 +193,19 @@ public class CatUIController : MonoBehaviour {
             // Particles simulate in the slot's space, so emitted ones follow the slot instead of
             // the world.
             main.customSimulationSpace = actualSlot.transform;
-            // Progress and particles only run within 1 unit of the cat body. Leaving that range
-            // pauses progress without resetting it.
-            if(distCat < 1) {
+            // Progress and particles only run within interactDistance of the cat body. Leaving that
+            // range pauses progress without resetting it.
+            if(distCat < interactDistance) {
                 emission.enabled = true;
                 interacting = SlotMeta.SlotState.Bored;
                 // This is units per second. A move of 0.01 units in a 0.016 s frame is about 0.6
                 // and counts. A still pointer gives 0 and pauses progress.
                 if(pointerSpeed > minUnitsSecond) {
-                    timeScratched += Time.deltaTime;
+                    minigameTime += Time.deltaTime;
                     // Progress is the held, moving time over scratchTime. With scratchTime 2,
                     // about 2 s of moving contact passes 1 and finishes. A scratchTime of 0
                     // finishes on the first qualifying frame.
-                    minigameCompletition = timeScratched / scratchTime;
+                    minigameCompletition = minigameTime / scratchTime;
                     if(minigameCompletition > 1) {
                         interacting = SlotMeta.SlotState.Idle;
                         emission.enabled = false;
@@ -246,12 +246,12 @@ public class CatUIController : MonoBehaviour {
             ParticleSystem.MainModule main = spongeCursorParts.main;
             main.customSimulationSpace = actualSlot.transform;
             main.simulationSpeed = 1;
-            if(distCat < 1) {
+            if(distCat < interactDistance) {
                 emission.enabled = true;
                 interacting = SlotMeta.SlotState.Dirty;
                 if(pointerSpeed > minUnitsSecond) {
-                    timeScratched += Time.deltaTime;
-                    minigameCompletition = timeScratched / scratchTime;
+                    minigameTime += Time.deltaTime;
+                    minigameCompletition = minigameTime / scratchTime;
                     if(minigameCompletition > 1) {
                         interacting = SlotMeta.SlotState.Idle;
                         // Speeding up the simulation lets the remaining bubbles clear quickly.
@@ -292,15 +292,15 @@ public class CatUIController : MonoBehaviour {
             ParticleSystem.EmissionModule emission = foodCursorParts.emission; //stop the system from emmiting when pointing away from it
             ParticleSystem.MainModule main = foodCursorParts.main;
             main.customSimulationSpace = actualSlot.transform;
-            if(distCat < 1) {
+            if(distCat < interactDistance) {
                 emission.enabled = true;
                 // The sprite is picked from last frame's progress: index 0 below half, 1 from half
                 // on. foodCursors needs at least two entries.
                 foodCursor.sprite = foodCursors[minigameCompletition < 0.5 ? 0 : 1];
                 // Unlike the other two minigames, feeding has no speed check, so holding still
                 // over the cat still progresses.
-                timeScratched += Time.deltaTime;
-                minigameCompletition = timeScratched / scratchTime;
+                minigameTime += Time.deltaTime;
+                minigameCompletition = minigameTime / scratchTime;
                 interacting = SlotMeta.SlotState.Hungry;
                 if(minigameCompletition > 1) {
                     emission.enabled = false;

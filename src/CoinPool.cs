@@ -51,7 +51,7 @@ public class CoinPool : MonoBehaviour {
 		coin.origin = _origin;
 		coin.randomizer = _randomizer;
 		coin.time = 0f;
-		coin.aux = false;
+		coin.flying = false;
 		coin.instance.transform.position = _origin;
 		coin.instance.SetActive(true);
 		used[_type].Add(coin);
@@ -59,7 +59,7 @@ public class CoinPool : MonoBehaviour {
 	}
 
 	public void DeactivateCoin(Coin _coin) {
-		_coin.aux = false;
+		_coin.flying = false;
 		_coin.instance.SetActive(false);
 	}
 
@@ -81,7 +81,7 @@ public class CoinPool : MonoBehaviour {
 	public void RestartPool() {
 		for (int t = 0; t < used.Length; t++) {
 			foreach (Coin c in used[t]) {
-				if (!c.aux && c.time > 1f) DeactivateCoin(c);
+				if (!c.flying && c.time > 1f) DeactivateCoin(c);
 			}
 			CleanList(t);
 		}

@@ -85,7 +85,7 @@ public class CoinsController : MonoBehaviour {
 		for (int i = 0; i < c.qty; i++) {
 			// Randomizer in [-1, 1] picks the side and size of the arc bulge.
 			Coin coin = CoinPool.instance.NewCoin(_coinType, UnityEngine.Random.Range(1f, -1f), _origin, _forceCenter);
-			coin.aux = false;
+			coin.flying = false;
 			c.animCoins.Add(coin);
 		}
 
@@ -205,8 +205,8 @@ public class CoinsController : MonoBehaviour {
 				if(coinAnimations[i].cadenceTimer < 0f && coinAnimations[i].coinsLeft > 0) {
 					// Landed coins are out of flight too, but only a coin still to leave has no time.
 					foreach(Coin c in coinAnimations[i].animCoins) {
-						if(!c.aux && c.time == 0f) {
-							c.aux = true;
+						if(!c.flying && c.time == 0f) {
+							c.flying = true;
 							break;
 						}
 					}
@@ -218,7 +218,7 @@ public class CoinsController : MonoBehaviour {
 					bool flushCoins = false;
 
 					foreach(Coin c in coinAnimations[i].animCoins) {
-						if(c.aux) {
+						if(c.flying) {
 							// Eases along the straight line from origin to the counter icon.
 							c.instance.transform.position = Vector3.Lerp(c.origin, coinsTransform[coinAnimations[i].type].position, CoinPool.instance.speedChange.Evaluate(c.time));
 
@@ -230,7 +230,7 @@ public class CoinsController : MonoBehaviour {
 							c.instance.transform.localScale = CoinPool.instance.coinScale * Camera.main.orthographicSize / 5f * Vector3.one;
 
 							if(c.time > 1f) {
-								c.aux = false;
+								c.flying = false;
 								// Parked off-screen until the pool reuses it.
 								c.instance.transform.position = new Vector3(30f, 30f, 0f);
 								coinAnimations[i].coinsFinished++;
@@ -341,15 +341,15 @@ public class CoinsController : MonoBehaviour {
 			MelvovexAudio.WEvent("button", 0f, 1f, 1f);
 
 			if(QuestsBoard.instance != null) {
-				UnityEvent newQBoard = new UnityEvent();
-				newQBoard.AddListener(QuestsBoard.instance.UpdateCoinsColor);
-				newMarket.callbackList.Add(newQBoard);
+				UnityEvent questsBoardCallback = new UnityEvent();
+				questsBoardCallback.AddListener(QuestsBoard.instance.UpdateCoinsColor);
+				newMarket.callbackList.Add(questsBoardCallback);
 			}
 
 			if(UpgradePager.instance != null) {
-				UnityEvent newHUBoard = new UnityEvent();
-				newHUBoard.AddListener(UpgradePager.instance.UpdateUpgradePanels);
-				newMarket.callbackList.Add(newHUBoard);
+				UnityEvent upgradePagerCallback = new UnityEvent();
+				upgradePagerCallback.AddListener(UpgradePager.instance.UpdateUpgradePanels);
+				newMarket.callbackList.Add(upgradePagerCallback);
 			}
 			newMarket.callbackList.Add(myEvent);
 		}

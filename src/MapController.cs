@@ -131,21 +131,21 @@ public class MapController : Interface {
 		if(Input.GetMouseButtonUp(0) && !IsPointerOverUIObject()) {
 			int unlockedZones = GeneralStats.GetZonesUnlocked();
 			Vector3 p = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-			int index = -1;
+			int tappedZone = -1;
 			// A point counts as inside when it is on the same side of every outline edge. The
 			// outline must be convex and wound consistently. When outlines overlap, the later zone
 			// wins.
 			for (int i = 0; i < zonesBoundaries.Count && i <= unlockedZones; i++) {
-				bool sign = true;
+				bool inside = true;
 				for (int j = 0; j < zonesBoundaries[i].Length; j++) {
 					if(Sign(zonesBoundaries[i][j].position, zonesBoundaries[i][(j + 1) % zonesBoundaries[i].Length].position, p) < 0) {
-						sign = false;
+						inside = false;
 					}
 				}
-				if(sign) index = i;
+				if(inside) tappedZone = i;
 			}
-			if(index >= 0) {
-				BuyZone(index);
+			if(tappedZone >= 0) {
+				BuyZone(tappedZone);
 			}
 		}
 	}

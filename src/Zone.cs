@@ -120,8 +120,7 @@ public class Zone : MonoBehaviour {
 
         float lp = (Mathf.Sin(_idleTime * 5f) + 1) / 2f;
 
-        Vector3 sc = new Vector3(z * Mathf.Lerp(0.925f, 1.075f, lp), z * Mathf.Lerp(1.075f, 0.925f, lp), z);
-        _t.localScale = sc;
+        _t.localScale = new Vector3(z * Mathf.Lerp(0.925f, 1.075f, lp), z * Mathf.Lerp(1.075f, 0.925f, lp), z);
         return _idleTime;
 
     }
@@ -186,7 +185,7 @@ public class Zone : MonoBehaviour {
 		if(miniAnimTime > 0){
 			miniAnimTime -= Time.deltaTime;
 			Vector3 pos = GameControl.instance.boat.transform.position;
-			pos.x = Mathf.LerpUnclamped(6, 0, boatMove.Evaluate((maxMiniAnimTime - miniAnimTime) / maxMiniAnimTime));
+			pos.x = Mathf.LerpUnclamped(boatInitial, 0, boatMove.Evaluate((maxMiniAnimTime - miniAnimTime) / maxMiniAnimTime));
 			GameControl.instance.boat.transform.position = pos;
 
 			if(miniAnimTime <= 0){
