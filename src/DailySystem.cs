@@ -233,7 +233,6 @@ public class DailySystem : ScriptableObject
     /// </summary>
     private static void SetMarketBoat()
     {
-        int zones = Mathf.Max(GeneralStats.GetZonesUnlocked(), 1);
         for (int i = 0; i < 8; i++)
         {
             var zone = GeneralStats.zoneMetas[i];
@@ -278,7 +277,7 @@ public class DailySystem : ScriptableObject
         return questAmount[_level].content < 0;
     }
 
-    private static long auxStartTime = 0;
+    private static long cycleStart = 0;
     /// <summary>
     /// Wood or coins is rolled by weighted probability. The amount is the tier's base quantity
     /// times startingSlots, e.g. 150 * 2 = 300 for tier 1 with two slots.
@@ -287,11 +286,10 @@ public class DailySystem : ScriptableObject
     {
         Tutorial.instance.GetQuestReward();
         MelvovexAudio.WEvent("popup", 0f, 1f, 1f);
-        FishingPopup instance = null;
-        instance = PopupPool.Instance.ReusePopup<FishingPopup>();
-        instance.ForceQuestMenu();
+        FishingPopup popup = PopupPool.Instance.ReusePopup<FishingPopup>();
+        popup.ForceQuestMenu();
 
-        instance.ForceOrder(Market.instance.canvas.sortingOrder + 100, Market.instance.canvas.sortingLayerName);
+        popup.ForceOrder(Market.instance.canvas.sortingOrder + 100, Market.instance.canvas.sortingLayerName);
 
         GeneralStats.RewardType rewardType = (GeneralStats.RewardType)Fishing.GetProbArray(new float[] { r_woodProb.content * Fishing.WoodProbMultiplier(), r_coinsProb.content * Fishing.CoinProbMultiplier() });
         int amount = 0;
@@ -312,12 +310,12 @@ public class DailySystem : ScriptableObject
             case GeneralStats.RewardType.Wood:
                 amount = r_woodQty[_index].content * startingSlots.content;
                 GeneralStats.AddWood(amount);
-                instance.Wood(amount, FishingPopup.RewardLocation.Quest);
+                popup.Wood(amount, FishingPopup.RewardLocation.Quest);
                 break;
             case GeneralStats.RewardType.Coins:
                 amount = r_coinsQty[_index].content * startingSlots.content;
                 GeneralStats.AddCoins(amount);
-                instance.Money(amount, FishingPopup.RewardLocation.Quest);
+                popup.Money(amount, FishingPopup.RewardLocation.Quest);
                 break;
             default:
                 break;
@@ -335,14 +333,14 @@ public class DailySystem : ScriptableObject
     {
         if (System.DateTime.Now.Hour >= 0 && System.DateTime.Now.Hour < 12)
         {
-            auxStartTime = StartTimeInSeconds(0);
+            cycleStart = StartTimeInSeconds(0);
         }
         else
         {
-            auxStartTime = StartTimeInSeconds(12);
+            cycleStart = StartTimeInSeconds(12);
         }
 
-        if (force || auxStartTime > startTime.content)
+        if (force || cycleStart > startTime.content)
         {
             GeneralStats.newCycleBottlesFished.SetValue(0, false);
             shareDone.SetValue(false, false);
@@ -361,7 +359,7 @@ public class DailySystem : ScriptableObject
 
             // Stored after SetNewQuests and the other resets, so the next call compares against
             // this half-day and does not reset again.
-            startTime.SetValue(auxStartTime, false);
+            startTime.SetValue(cycleStart, false);
             hardResetTimes.SetValue(0, false);
             resetDone.SetValue(false, false);
             startingSlots.SetValue(GeneralStats.NPCsMultiplier(), false);
@@ -400,15 +398,15 @@ public class DailySystem : ScriptableObject
 
         // Until every first quest is completed, fixed tutorial quests are set instead: indexes 1,
         // 1 and 3. The amounts are then left as they are.
-        bool noQuest = false;
+        bool firstQuestsPending = false;
         for (int i = 0; i < GeneralStats.firstQuestsCompleted.prefs.Length; i++)
         {
             if (!GeneralStats.firstQuestsCompleted.prefs[i].content)
             {
-                noQuest = true;
+                firstQuestsPending = true;
             }
         }
-        if (!noQuest)
+        if (!firstQuestsPending)
         {
             foreach (var item in questAmount)
             {
@@ -481,16 +479,16 @@ public class DailySystem : ScriptableObject
 
     private static bool IsShipUpgradeAvailable()
     {
-        bool zoneOpen = false;
+        bool upgradeAvailable = false;
         foreach (var zone in GeneralStats.zoneMetas)
         {
             if (zone.state.content > -1 && zone.boat.state.content < 2)
             {
-                zoneOpen = true;
+                upgradeAvailable = true;
                 break;
             }
         }
-        return zoneOpen;
+        return upgradeAvailable;
     }
 
     public static bool QuestCompleted()

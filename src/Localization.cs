@@ -20,15 +20,15 @@ public static class Localization {
     public static bool Initialize() {
         bool success = false;
 
-        int lang = (Options.language != null ? Options.language : Options.language).content;
+        int lang = Options.language.content;
 
         string fname = FileName (lang);
 
         TextAsset txt = Resources.Load ("Localization/" + fname) as TextAsset;
-		string n = txt.text;
-        if (n != current) {
-            current = n;
-            texts = n.Split('\n');
+		string fileText = txt.text;
+        if (fileText != current) {
+            current = fileText;
+            texts = fileText.Split('\n');
             Filter();
             success = true;
         }
@@ -72,21 +72,20 @@ public static class Localization {
     static void Filter() {
         indexes = new Dictionary<string, int>();
         for (int i = 0; i < texts.Length; i++) {
-            int ev = i;
-            string n = texts[i];
-            texts[ev] = n.Replace("\\n", "\n").TrimEnd();
-            if (n.StartsWith("##")) {
-                indexes.Add(texts[ev].Substring(3).TrimEnd(), ev + 2);
+            string rawLine = texts[i];
+            texts[i] = rawLine.Replace("\\n", "\n").TrimEnd();
+            if (rawLine.StartsWith("##")) {
+                indexes.Add(texts[i].Substring(3).TrimEnd(), i + 2);
             }
         }
     }
 
-    public static string GetText(string _index, int _id, bool _plural = false) {
+    public static string GetText(string _section, int _id, bool _plural = false) {
         if (texts == null) { Initialize(); }
-        if (string.IsNullOrEmpty(_index)) {
+        if (string.IsNullOrEmpty(_section)) {
             return GetText(_id, _plural);
         }
-        int index = indexes[_index];
+        int index = indexes[_section];
         return GetText(index + _id, _plural);
     }
 
@@ -108,25 +107,25 @@ public static class Localization {
         return result;
     }
 
-    public static string GetCapitalized(int _id, int _size, bool _special, string _index = "") {
+    public static string GetCapitalized(int _id, int _size, bool _special, string _section = "") {
         List<char> capitals = new List<char>();
         List<char> extras = new List<char>();
         capitals.AddRange(new char[] { 'A', 'B', 'C', 'D', 'F', 'G', 'H', 'I', 'J', 'K', 'L', 'M', 'N', 'O', 'P', 'Q', 'R', 'S', 'T', 'U', 'V', 'X', 'Y', 'Z', 'Ñ', 'Ç', '¡', '!', 'É'});
         extras.AddRange(new char[] { '\n', ' '});
-        string baseStr = GetText(_index, _id);
+        string baseStr = GetText(_section, _id);
         string result = string.Empty;
 
         float size = _special ? (_size * (Screen.height / 747f)) : _size;
         string tag = "<size=" + Mathf.RoundToInt(size).ToString() + ">";
 
         for (int j = 0; j < baseStr.Length; j++) {
-            string string0 = string.Empty;
+            string piece = string.Empty;
             if ((char.IsUpper(baseStr[j]) || capitals.Contains(baseStr[j])) && !extras.Contains(baseStr[j])) {
-                string0 = tag + baseStr[j].ToString() +"</size>";
+                piece = tag + baseStr[j].ToString() +"</size>";
             } else {
-                string0 = baseStr[j].ToString();
+                piece = baseStr[j].ToString();
             }
-            result += string0;
+            result += piece;
         }
         return result;
     }

@@ -127,10 +127,6 @@ public class LocalizedText : MonoBehaviour
                     _text = Tags(_text);
                 }
 
-                GUIStyle style = new GUIStyle();
-                style.font = text.font;
-                style.fontSize = text.fontSize;
-                style.fontStyle = text.fontStyle;
                 if (useTags)
                 {
                     _text = RestoreTags(_text);
@@ -182,17 +178,16 @@ public class LocalizedText : MonoBehaviour
         int markPos = -1;
 
         StringBuilder result = new StringBuilder(_original);
-        string txt = _original;
-        for (int i = txt.Length - 1; i >= 0; i--)
+        for (int i = _original.Length - 1; i >= 0; i--)
         {
-            if (!identifyStart && txt[i] == '>')
+            if (!identifyStart && _original[i] == '>')
             {
                 markPos = i;
                 identifyStart = true;
             }
-            else if (identifyStart && txt[i] == '<')
+            else if (identifyStart && _original[i] == '<')
             {
-                markTags.Add(txt.Substring(i, markPos - i + 1));
+                markTags.Add(_original.Substring(i, markPos - i + 1));
                 result.Remove(i, markPos - i + 1);
                 result.Insert(i, '|');
                 identifyStart = false;
@@ -206,10 +201,9 @@ public class LocalizedText : MonoBehaviour
     {
         int tagPos = 0;
         StringBuilder result = new StringBuilder(_original);
-        string txt = _original;
-        for (int i = txt.Length - 1; i >= 0; i--)
+        for (int i = _original.Length - 1; i >= 0; i--)
         {
-            if (txt[i] == '|')
+            if (_original[i] == '|')
             {
                 result.Remove(i, 1);
                 result.Insert(i, markTags[tagPos]);

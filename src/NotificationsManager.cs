@@ -430,22 +430,22 @@ public class ResetNotification : NotificationInstance
 
     public override long GetTime()
     {
-        long currentTime = 0;
+        long secondsToReset = 0;
 
         // Counts down to the next noon or midnight. At 10:30:15 this gives 3600+29*60+45 = 5385
         // seconds, which is the time to 12:00:00.
         if (DateTime.Now.Hour < 12)
         {
-            currentTime = ((11 - DateTime.Now.Hour) * 60 * 60) + ((59 - DateTime.Now.Minute) * 60) + (60 - DateTime.Now.Second);
+            secondsToReset = ((11 - DateTime.Now.Hour) * 60 * 60) + ((59 - DateTime.Now.Minute) * 60) + (60 - DateTime.Now.Second);
 
         }
         else
         {
-            currentTime = ((23 - DateTime.Now.Hour) * 60 * 60) + ((59 - DateTime.Now.Minute) * 60) + (60 - DateTime.Now.Second);
+            secondsToReset = ((23 - DateTime.Now.Hour) * 60 * 60) + ((59 - DateTime.Now.Minute) * 60) + (60 - DateTime.Now.Second);
 
         }
 
-        return currentTime;
+        return secondsToReset;
     }
 
 }

@@ -77,18 +77,18 @@ public static class RelicSystem
     public static void RemoveRelicGiven(int _index)
     {
         bool allGiven = true;
-        foreach (PrefInt a in givenRelics)
+        foreach (PrefInt entry in givenRelics)
         {
-            if (a.content == -1)
+            if (entry.content == -1)
             {
                 allGiven = false;
             }
         }
-        foreach (PrefInt a in givenRelics)
+        foreach (PrefInt entry in givenRelics)
         {
-            if (a.content == _index)
+            if (entry.content == _index)
             {
-                a.SetValue(-1);
+                entry.SetValue(-1);
             }
         }
 
@@ -136,8 +136,7 @@ public static class RelicSystem
             // stays empty, but the interval is still used up.
             if (now > (initialPoint.content + randomSecond.content) && givenRelics[i].content < 0)
             {
-                int next = nextCat.content;
-                givenRelics[i].SetValue(next);
+                givenRelics[i].SetValue(nextCat.content);
                 initialPoint.SetValue(initialPoint.content + relicDelay.content);
                 randomSecond.SetValue(Random.Range(0, relicDelay.content));
                 RefreshNextRelicCat();
@@ -189,19 +188,19 @@ public static class RelicSystem
 
 
 
-                int slotsAvailable = 0;
+                int seatedCats = 0;
                 // Counts slots 1..equipedState that have a crew member assigned.
                 for (int s = 1; s <= GeneralStats.allBoats[zone].equipedState.content; s++)
                 {
                     if(GeneralStats.allBoats[zone].slots[s].catIdPref.content >= 0)
                     {
-                        slotsAvailable++;
+                        seatedCats++;
                     }
                 }
                 
                 // The zone's boat must be owned, and it must have an occupied slot without a given
                 // relic.
-                if (givenInZone < slotsAvailable && (GeneralStats.allBoats[zone].state.content > 0) && !avoidBecauseOfRelicShoal)
+                if (givenInZone < seatedCats && (GeneralStats.allBoats[zone].state.content > 0) && !avoidBecauseOfRelicShoal)
                 {
                     possibleZones.Add(zone);
                 }
@@ -299,9 +298,9 @@ public static class RelicSystem
     public static int TotalRelics()
     {
         int total = 0;
-        foreach (int i in totalRelics)
+        foreach (int zoneCount in totalRelics)
         {
-            total += i;
+            total += zoneCount;
         }
         return total;
     }
@@ -311,18 +310,18 @@ public static class RelicSystem
     /// </summary>
     public static int GetAvailableRelicsForZone(int _zone)
     {
-        int total = relicsPerZone - TotalRelicsZone(_zone);
+        int relicsLeft = relicsPerZone - TotalRelicsZone(_zone);
 
-        int givers = 0;
+        int givenInZone = 0;
         for (int i = 0; i < givenRelics.Length; i++)
         {
             if (givenRelics[i].content >= 0 && givenRelics[i].content / 4 == _zone)
             {
-                givers++;
+                givenInZone++;
             }
         }
 
-        return total - givers;
+        return relicsLeft - givenInZone;
     }
 
     public static void CleanImpossibles()
@@ -356,9 +355,9 @@ public static class RelicSystem
             locked.Clear();
         }
 
-        // haveAll stays true only when no relic of the zone is unlocked. In that case the zone's
+        // noneFound stays true only when no relic of the zone is unlocked. In that case the zone's
         // zonerelic is returned instead of a random one.
-        bool haveAll = true;
+        bool noneFound = true;
         foreach (KeyValuePair<int, RelicMeta> r in GeneralStats.idRelics)
         {
             if (r.Value.state.content == 0 && (int)r.Value.zone == zone)
@@ -366,7 +365,7 @@ public static class RelicSystem
                 locked.Add(r.Value);
             } else if ((int)r.Value.zone == zone)
             {
-                haveAll = false;
+                noneFound = false;
             }
         }
 
@@ -375,7 +374,7 @@ public static class RelicSystem
             return null;
         }
 
-        if (haveAll)
+        if (noneFound)
         {
             return GeneralStats.zoneMetas[zone].zonerelic;
         }
@@ -392,27 +391,22 @@ public static class RelicSystem
     /// </summary>
     public static List<int> GetLockRelicListFromZone(int zone)
     {
-        List<int> lockedStates = new List<int>();
+        List<int> lockedIds = new List<int>();
 
-        bool haveAll = true;
         foreach (KeyValuePair<int, RelicMeta> r in GeneralStats.idRelics)
         {
             if (r.Value.state.content == 0 && (int)r.Value.zone == zone)
             {
-                lockedStates.Add(r.Value.id);
-            }
-            else if ((int)r.Value.zone == zone)
-            {
-                haveAll = false;
+                lockedIds.Add(r.Value.id);
             }
         }
 
-        if (lockedStates.Count == 0)
+        if (lockedIds.Count == 0)
         {
             return null;
         }
 
-        return lockedStates;
+        return lockedIds;
     }
 
 
