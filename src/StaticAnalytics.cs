@@ -433,30 +433,30 @@ public static class StaticAnalytics
     /// </summary>
     private static int GetCurrencyAmount(PurchaseEventArgs e)
     {
-        string str = e.purchasedProduct.metadata.localizedPriceString;
-        string amt = string.Empty;
+        string priceString = e.purchasedProduct.metadata.localizedPriceString;
+        string digits = string.Empty;
 
-        for (int i = 0; i < str.Length; i++)
+        for (int i = 0; i < priceString.Length; i++)
         {
-            if (str[i] == '0' ||
-            str[i] == '1' ||
-            str[i] == '2' ||
-            str[i] == '3' ||
-            str[i] == '4' ||
-            str[i] == '5' ||
-            str[i] == '6' ||
-            str[i] == '7' ||
-            str[i] == '8' ||
-            str[i] == '9')
+            if (priceString[i] == '0' ||
+            priceString[i] == '1' ||
+            priceString[i] == '2' ||
+            priceString[i] == '3' ||
+            priceString[i] == '4' ||
+            priceString[i] == '5' ||
+            priceString[i] == '6' ||
+            priceString[i] == '7' ||
+            priceString[i] == '8' ||
+            priceString[i] == '9')
             {
-                amt += str[i];
+                digits += priceString[i];
             }
         }
 
        int value = 0;
         // TryParse failing, for example on a digit run too long for an int, leaves value at 0, so
         // a bad price string is reported as zero rather than throwing.
-        int.TryParse(amt, out value);
+        int.TryParse(digits, out value);
 
         return value;
     }

@@ -32,15 +32,15 @@ public static class StaticAnalytics_DDNA
     }
 
     public static bool read = false;
-    static CoroutineCaller go = null;
+    static CoroutineCaller caller = null;
     public static void RefreshDDNA()
     {
         // The guard lets only one fetch run at a time. Because read is set only after a usable
         // reply, a failed or timed-out fetch leaves it false, so a later call tries again.
-        if (!read && go == null)
+        if (!read && caller == null)
         {
-            go = CoroutineCaller.Create();
-            go.StartCoroutine(M_RefreshDDNA());
+            caller = CoroutineCaller.Create();
+            caller.StartCoroutine(M_RefreshDDNA());
         }
     }
 
@@ -51,8 +51,7 @@ public static class StaticAnalytics_DDNA
     /// </summary>
     static IEnumerator M_RefreshDDNA()
     {
-        string url = check;
-        WWW www = new WWW(url);
+        WWW www = new WWW(check);
 
         // The timer adds up Time.deltaTime, so the timeout counts frame time and not wall-clock
         // time. For example, with timeOut 10 at 60 frames per second, the loop gives up after
@@ -92,10 +91,10 @@ public static class StaticAnalytics_DDNA
             www.Dispose();
         }
 
-        // This cleanup runs on every path: timeout, error and success. Clearing go lets
+        // This cleanup runs on every path: timeout, error and success. Clearing caller lets
         // RefreshDDNA start another fetch.
-        GameObject.Destroy(go.gameObject);
-        go = null;
+        GameObject.Destroy(caller.gameObject);
+        caller = null;
     }
 
     /// <summary>
@@ -140,7 +139,7 @@ public static class StaticAnalytics_DDNA
 
     /// <summary>
     /// Sends two events per rewarded video: videoSeen for the game, and adShow in the SDK's ad
-    /// format. _wood is attached only for the locations that set the wood flag.
+    /// format. _wood is attached only for the locations that set the sendWood flag.
     /// </summary>
     public static void AdSeen(StaticAnalytics.VideoLocation _location, int _wood = 0)
     {
@@ -148,7 +147,7 @@ public static class StaticAnalytics_DDNA
         string location = "ResetQuest";
         // also wood so record that as well
 
-        bool wood = false;
+        bool sendWood = false;
         // A location not listed here keeps the default name "ResetQuest". ResetQuest itself never
         // attaches a wood amount.
         switch (_location)
@@ -158,23 +157,23 @@ public static class StaticAnalytics_DDNA
                 break;
             case StaticAnalytics.VideoLocation.WoodFish:
                 location = "WoodFish";
-                wood = true;
+                sendWood = true;
                 break;
             case StaticAnalytics.VideoLocation.WoodNPC:
                 location = "WoodNPC";
-                wood = true;
+                sendWood = true;
                 break;
             case StaticAnalytics.VideoLocation.CoinBottle:
                 location = "CoinBottle";
-                wood = true;
+                sendWood = true;
                 break;
             case StaticAnalytics.VideoLocation.WoodBottle:
                 location = "WoodBottle";
-                wood = true;
+                sendWood = true;
                 break;
             case StaticAnalytics.VideoLocation.ResetZone:
                 location = "ResetZone";
-                wood = true;
+                sendWood = true;
                 break;
         }
 
@@ -196,7 +195,7 @@ public static class StaticAnalytics_DDNA
 
         // The wood amount is added after ev was built, but before it is recorded, so it is still
         // sent.
-        if (wood)
+        if (sendWood)
             ev.AddParam("woodAmount", _wood);
 
         DDNA.Instance.RecordEvent(ev);
@@ -517,7 +516,7 @@ public static class StaticAnalytics_DDNA
     /// </summary>
     public static void ChangeHard(int _hard, int _coins)
     {
-        GameEvent ev2 = new GameEvent("transaction")
+        GameEvent ev = new GameEvent("transaction")
             .AddParam("transactionName", StaticAnalytics.TransactionToString(StaticAnalytics.TransactionType.ExchangeHard))
             .AddParam("currentCoins", GeneralStats.coins.content)
             .AddParam("currentHard", GeneralStats.hardCoins.content)
@@ -529,12 +528,12 @@ public static class StaticAnalytics_DDNA
             .AddParam("transactionType", "TRADE")
             .AddParam("userLevel", GeneralStats.CatSlotsUnlocked());
 
-        DDNA.Instance.RecordEvent(ev2);
+        DDNA.Instance.RecordEvent(ev);
     }
 
     public static void ChangeWood(int _wood, int _coins)
     {
-        GameEvent ev2 = new GameEvent("transaction")
+        GameEvent ev = new GameEvent("transaction")
             .AddParam("transactionName", StaticAnalytics.TransactionToString(StaticAnalytics.TransactionType.ExchangeWood))
             .AddParam("currentCoins", GeneralStats.coins.content)
             .AddParam("currentHard", GeneralStats.hardCoins.content)
@@ -546,7 +545,7 @@ public static class StaticAnalytics_DDNA
             .AddParam("transactionType", "TRADE")
             .AddParam("userLevel", GeneralStats.CatSlotsUnlocked());
 
-        DDNA.Instance.RecordEvent(ev2);
+        DDNA.Instance.RecordEvent(ev);
     }
 
     /// <summary>
@@ -555,7 +554,7 @@ public static class StaticAnalytics_DDNA
     /// </summary>
     public static void PurchaseHard(int _hard, string _currency, int _value)
     {
-        GameEvent ev2 = new GameEvent("transaction")
+        GameEvent ev = new GameEvent("transaction")
             .AddParam("transactionName", StaticAnalytics.TransactionToString(StaticAnalytics.TransactionType.PurchaseHard))
             .AddParam("currentCoins", GeneralStats.coins.content)
             .AddParam("currentHard", GeneralStats.hardCoins.content)
@@ -567,7 +566,7 @@ public static class StaticAnalytics_DDNA
             .AddParam("transactionType", "PURCHASE")
             .AddParam("userLevel", GeneralStats.CatSlotsUnlocked());
 
-        DDNA.Instance.RecordEvent(ev2);
+        DDNA.Instance.RecordEvent(ev);
     }
 
     /// <summary>

@@ -125,7 +125,7 @@ namespace Belnoren {
 		//consent api
 		public const string checkConsent = "https://consent-service.example/activeG_ANDROID";
         public static bool read = false;
-        private static bool reading1 = false;
+        private static bool reading = false;
 
 		const string stats_base = "https://consent-service.example/g_android_";
 
@@ -156,49 +156,49 @@ namespace Belnoren {
 		/// the transition.
 		/// </summary>
 		public static void HitMinor() {
-			LegalState l0 = state;
-			bool c0 = consented;
+			LegalState stateBefore = state;
+			bool consentedBefore = consented;
 			minor.SetValue(true, false);
-			if (onChangedConsent != null && consented != c0) {
+			if (onChangedConsent != null && consented != consentedBefore) {
 				onChangedConsent();
 			}
 			if (!askedFirst.content) {
 				SendBase(state);
 				askedFirst.SetValue(true, false);
 			} else {
-				SendChange(l0, state);
+				SendChange(stateBefore, state);
 			}
 		}
 
 		public static void HitNoConsent() {
-			LegalState l0 = state;
-			bool c0 = consented;
+			LegalState stateBefore = state;
+			bool consentedBefore = consented;
 			minor.SetValue(false, false);
 			consent.SetValue(false, false);
-			if (onChangedConsent != null && consented != c0) {
+			if (onChangedConsent != null && consented != consentedBefore) {
 				onChangedConsent();
 			}
 			if (!askedFirst.content) {
 				SendBase(state);
 				askedFirst.SetValue(true, false);
 			} else {
-				SendChange(l0, state);
+				SendChange(stateBefore, state);
 			}
 		}
 
 		public static void HitConsent() {
-			LegalState l0 = state;
-			bool c0 = consented;
+			LegalState stateBefore = state;
+			bool consentedBefore = consented;
 			minor.SetValue(false, false);
 			consent.SetValue(true, false);
-			if (onChangedConsent != null && consented != c0) {
+			if (onChangedConsent != null && consented != consentedBefore) {
 				onChangedConsent();
 			}
 			if (!askedFirst.content) {
 				SendBase(state);
 				askedFirst.SetValue(true, false);
 			} else {
-				SendChange(l0, state);
+				SendChange(stateBefore, state);
 			}
 		}
 
@@ -210,18 +210,18 @@ namespace Belnoren {
 
 			Initialize();
 
-			if(!read && !reading1){
-                reading1 = true;
+			if(!read && !reading){
+                reading = true;
 				Beacon.ReadFirebaseWS(checkConsent, text => {
 					read = true;
 					// The text can turn consented on or off, so listeners hear of it as of an answer.
-					bool c0 = consented;
+					bool consentedBefore = consented;
 					consentText.SetValue(text);
-					if (onChangedConsent != null && consented != c0) {
+					if (onChangedConsent != null && consented != consentedBefore) {
 						onChangedConsent();
 					}
 				}, success => {
-					reading1 = false;
+					reading = false;
                     if(_caller != null && _callback != null) {
     					_callback();
 					}
@@ -236,8 +236,8 @@ namespace Belnoren {
 			url += LegalStateToString(_state);
 
 			Beacon.ReadFirebaseWS(url, text => {}, success => {
-				string url0 = "https://consent-service.example/g_android_total";
-				Beacon.ReadFirebaseWS(url0, text => {}, success0 => {}, timeOut);
+				string totalUrl = "https://consent-service.example/g_android_total";
+				Beacon.ReadFirebaseWS(totalUrl, text => {}, success0 => {}, timeOut);
 			}, timeOut);
 		}
 
@@ -246,14 +246,14 @@ namespace Belnoren {
 		/// No request is sent when the state is unchanged. For example, going from no to yes
 		/// appends "no_yes" to stats_base.
 		/// </summary>
-		private static void SendChange(LegalState _state, LegalState _state2) {
-			if (_state2 == _state) { return; }
+		private static void SendChange(LegalState _from, LegalState _to) {
+			if (_to == _from) { return; }
 
 			Initialize();
 
 			string url = stats_base;
-			url += LegalStateToString(_state);
-			url += "_" + LegalStateToString(_state2);
+			url += LegalStateToString(_from);
+			url += "_" + LegalStateToString(_to);
 			Beacon.ReadFirebaseWS(url, text => { }, success => {}, timeOut);
 		
 		}

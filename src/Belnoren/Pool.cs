@@ -76,12 +76,11 @@ namespace Belnoren {
             // plain PoolObject is created and stored as active.
             if (mPrefab != null) {
                 GameObject newGO = GameObject.Instantiate(mPrefab);
-                PoolObject comp = newGO.GetComponent<PoolObject>();
-                return comp;
+                return newGO.GetComponent<PoolObject>();
             } else {
-                PoolObject newGO = new PoolObject();
-                pool.Add(new PoolItem<PoolObject>(newGO));
-                return newGO;
+                PoolObject newObject = new PoolObject();
+                pool.Add(new PoolItem<PoolObject>(newObject));
+                return newObject;
             }
         }
     }

@@ -14,8 +14,8 @@ namespace Belnoren {
             int tick = Time.frameCount;
             if (tick != nowSeconds_tick) {
                 DateTime wolotesEpoch = new DateTime(1970, 1, 1, 0, 0, 0, 0);
-                TimeSpan date = (DateTime.Now.ToUniversalTime() - wolotesEpoch);
-                nowSeconds_cache = (long)date.TotalSeconds;
+                TimeSpan sinceEpoch = (DateTime.Now.ToUniversalTime() - wolotesEpoch);
+                nowSeconds_cache = (long)sinceEpoch.TotalSeconds;
                 nowSeconds_tick = tick;
             }
             return nowSeconds_cache;
@@ -26,9 +26,8 @@ namespace Belnoren {
         /// </summary>
         public static long NowDays() {
             DateTime wolotesEpoch = new DateTime(1970, 1, 1, 0, 0, 0, 0);
-            TimeSpan date = (DateTime.Now.ToUniversalTime() - wolotesEpoch);
-            long days = (long) date.TotalDays;
-            return days;
+            TimeSpan sinceEpoch = (DateTime.Now.ToUniversalTime() - wolotesEpoch);
+            return (long) sinceEpoch.TotalDays;
         }
 
         /// <summary>

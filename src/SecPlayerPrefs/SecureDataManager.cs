@@ -36,8 +36,7 @@ namespace SecPlayerPrefs
                 return new T();
             }
             string data = SecurePlayerPrefs.GetString(key, string.Empty);
-            T obj = DeserializeObject(data);
-            return obj;
+            return DeserializeObject(data);
         }
 
         public void Save(T stats)
@@ -50,16 +49,13 @@ namespace SecPlayerPrefs
 
         string SerializeObject(T pObject)
         {
-            string XmlizedString = null;
             MemoryStream memoryStream = new MemoryStream();
 
             XmlSerializer xs = new XmlSerializer(typeof(T));
             XmlTextWriter xmlTextWriter = new XmlTextWriter(memoryStream, Encoding.UTF8);
             xs.Serialize(xmlTextWriter, pObject);
             memoryStream = (MemoryStream)xmlTextWriter.BaseStream;
-            XmlizedString = UTF8ByteArrayToString(memoryStream.ToArray());
-
-            return XmlizedString;
+            return UTF8ByteArrayToString(memoryStream.ToArray());
         }
 
         T DeserializeObject(string pXmlizedString)
@@ -81,15 +77,13 @@ namespace SecPlayerPrefs
         static string UTF8ByteArrayToString(byte[] characters)
         {
             UTF8Encoding encoding = new UTF8Encoding();
-            string constructedString = encoding.GetString(characters);
-            return constructedString;
+            return encoding.GetString(characters);
         }
 
         static byte[] StringToUTF8ByteArray(string pXmlString)
         {
             UTF8Encoding encoding = new UTF8Encoding();
-            byte[] byteArray = encoding.GetBytes(pXmlString);
-            return byteArray;
+            return encoding.GetBytes(pXmlString);
         }
     }
 }
