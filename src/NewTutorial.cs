@@ -593,7 +593,7 @@ public class NewTutorial : MonoBehaviour
 		if (patusa.enabled)
 		{
 			// Bounces between 0 and -75 local units once per second.
-			patusa.transform.localPosition = new Vector3(patusa.transform.localPosition.x, (0f - Mathf.PingPong(Time.timeSinceLevelLoad * 2f, 1f)) * 75f, patusa.transform.localPosition.z);
+			patusa.transform.localPosition = new Vector3(patusa.transform.localPosition.x, -Mathf.PingPong(Time.timeSinceLevelLoad * 2f, 1f) * 75f, patusa.transform.localPosition.z);
 		}
 		foreach (GameObject bait in baits)
 		{
@@ -616,7 +616,7 @@ public class NewTutorial : MonoBehaviour
 				PrepareFor(7);
 			}
 			bottleSlotArrow.SetActive(true);
-			bottleSlotArrow.transform.localPosition = new Vector3(0f, (0f - Mathf.PingPong(Time.timeSinceLevelLoad * 2f, 1f)) * 75f, 0f);
+			bottleSlotArrow.transform.localPosition = new Vector3(0f, -Mathf.PingPong(Time.timeSinceLevelLoad * 2f, 1f) * 75f, 0f);
 		}
 		else if (bottleSlotArrow.activeSelf)
 		{
@@ -630,7 +630,7 @@ public class NewTutorial : MonoBehaviour
 		if (BottleSlots.instance.popup.activeSelf && GeneralStats.openedBottles.content == 1)
 		{
 			speedUpSlotArrow.SetActive(true);
-			speedUpSlotArrow.transform.localPosition = new Vector3(0f, (0f - Mathf.PingPong(Time.timeSinceLevelLoad * 2f, 1f)) * 75f, 0f);
+			speedUpSlotArrow.transform.localPosition = new Vector3(0f, -Mathf.PingPong(Time.timeSinceLevelLoad * 2f, 1f) * 75f, 0f);
 		}
 		else if (speedUpSlotArrow.activeSelf)
 		{
@@ -646,7 +646,7 @@ public class NewTutorial : MonoBehaviour
 				instance.PrepareFor(22);
 				upgradeMenuArrow.SetActive(true);
 			}
-			upgradeMenuArrow.transform.localPosition = new Vector3(0f, (0f - Mathf.PingPong(Time.timeSinceLevelLoad * 2f, 1f)) * 75f, 0f);
+			upgradeMenuArrow.transform.localPosition = new Vector3(0f, -Mathf.PingPong(Time.timeSinceLevelLoad * 2f, 1f) * 75f, 0f);
 		}
 		else if (upgradeMenuArrow.activeSelf)
 		{
@@ -657,7 +657,7 @@ public class NewTutorial : MonoBehaviour
 		if (UpgradeController.instance != null && GeneralStats.currentZone.content == 0 && GameControl.instance.boat.meta.state.content == 0 && GeneralStats.zoneMetas[0].boat.r_coinCosts[GeneralStats.zoneMetas[0].boat.state.content].content <= GeneralStats.coins.content && GeneralStats.zoneMetas[0].boat.r_woodCosts[GeneralStats.zoneMetas[0].boat.state.content].content <= GeneralStats.wood.content)
 		{
 			UpgradeController.instance.upgradeArrow.SetActive(true);
-			UpgradeController.instance.upgradeArrow.transform.localPosition = new Vector3(0f, (0f - Mathf.PingPong(Time.timeSinceLevelLoad * 2f, 1f)) * 75f, 0f);
+			UpgradeController.instance.upgradeArrow.transform.localPosition = new Vector3(0f, -Mathf.PingPong(Time.timeSinceLevelLoad * 2f, 1f) * 75f, 0f);
 		}
 		else if (UpgradeController.instance != null && UpgradeController.instance.upgradeArrow.activeSelf)
 		{
@@ -667,7 +667,7 @@ public class NewTutorial : MonoBehaviour
 		if (GeneralStats.zoneMetas[1].state.content == 1 || mapArrow)
 		{
 			mapMenuArrow.SetActive(true);
-			mapMenuArrow.transform.localPosition = new Vector3(0f, (0f - Mathf.PingPong(Time.timeSinceLevelLoad * 2f, 1f)) * 75f, 0f);
+			mapMenuArrow.transform.localPosition = new Vector3(0f, -Mathf.PingPong(Time.timeSinceLevelLoad * 2f, 1f) * 75f, 0f);
 		}
 		else if (mapMenuArrow.activeSelf)
 		{

@@ -58,7 +58,7 @@ public class RatePopup : Popup
 		{
 			ClosetPager.instance.isShowingPopup = false;
 		}
-		base.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 		active = false;
 		base.Back();
 	}
