@@ -32,12 +32,12 @@ public static class RelicSystem
     public static void Initialize()
     {
         // An initialPoint of -1 means the timer was never started.
-        initialPoint = new PrefLong("initialPoint", Pref.MergeType.Local, -1l, true);
+        initialPoint = new PrefLong("initialPoint", Pref.MergeType.Local, -1L, true);
         randomSecond = new PrefInt("randomSecond", Pref.MergeType.Local, -1, true);
         nextCat = new PrefInt("nextCat", Pref.MergeType.Local, -1, true);
         // Defaults to 12*3600 = 43200 seconds between grants and can be overridden by the server.
         relicDelay = new ServerInt("relicDelay", 12 * 3600, ServerConfigs.ProviderType.Any);
-        if (initialPoint.content < 0l)
+        if (initialPoint.content < 0L)
         {
             initialPoint.SetValue(Belnoren.Tools.NowSeconds());
             // The int Range excludes its max, so the first grant comes 60 to 43199 seconds after
